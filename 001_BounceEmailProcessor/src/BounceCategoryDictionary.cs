@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace BounceEmailProcessor
+{
+    /// <summary>
+    /// Dictionary of <see cref="BounceCategory"/> items keyed by category code
+    /// </summary>
+    public class BounceCategoryDictionary : Dictionary<int, BounceCategory>
+    { }
+}
