@@ -1,0 +1,29 @@
+using System;
+using System.Windows.Forms;
+
+namespace Mailer
+{
+	/// <summary>
+	/// The Mailer's start: creates the globals and the main window, and runs it.
+	/// </summary>
+	public static class Program
+	{
+		[STAThread]
+		public static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(Start());
+		}
+
+		/// <summary>
+		/// Creates <see cref="m"/> and <see cref="MainForm"/> as the program joins them.
+		/// </summary>
+		public static MainForm Start()
+		{
+			m.Init();
+			m.MainForm = new MainForm();
+			return m.MainForm;
+		}
+	}
+}
