@@ -22,7 +22,7 @@ namespace Stubs.Jet
 					while (rd.Read())
 					{
 						object[] row = new object[rd.FieldCount];
-						rd.GetValues(row);
+						for (int i = 0; i < row.Length; i++) row[i] = rd.GetValue(i);
 						rows.Add(row);
 						for (int i = row.Length; i > width; i--)
 							if (row[i - 1] != null && row[i - 1] != DBNull.Value) { width = i; break; }
