@@ -101,6 +101,12 @@ namespace Stubs.Jet
 			}
 			SqliteConnection cn = new SqliteConnection(b.ToString());
 			cn.Open();
+			using (SqliteCommand check = cn.CreateCommand())
+			{
+				check.CommandText = "SELECT count(*) FROM sqlite_master";
+				try { check.ExecuteScalar(); }
+				catch { cn.Dispose(); throw new InvalidDataException("Unrecognized database format '" + path + "'."); }
+			}
 			if (kind == "excel")
 				JetExcel.Load(cn, path, !Regex.IsMatch(cnstring, @"HDR\s*=\s*No", RegexOptions.IgnoreCase));
 			return cn;
