@@ -31,6 +31,7 @@ namespace Common
         Text,
         Other,
         Foxpro,
+        FoxPro = Foxpro, OracleODBC
     }
 
     /// <summary>

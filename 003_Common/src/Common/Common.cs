@@ -300,7 +300,7 @@ namespace Common
 		/* SharpZipLib */
 		public static void CompressFiles(string[] filenames, string zipFileName)
 		{
-			ICSharpCode.SharpZipLib.Checksums.Crc32 crc32=new ICSharpCode.SharpZipLib.Checksums.Crc32();
+			ICSharpCode.SharpZipLib.Checksum.Crc32 crc32=new ICSharpCode.SharpZipLib.Checksum.Crc32();
 			ICSharpCode.SharpZipLib.Zip.ZipOutputStream s=new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(zipFileName));
 			s.SetLevel(6); // 0 - store only to 9 - means best compression
 
@@ -457,7 +457,7 @@ namespace Common
 		public static byte[] CompressV1(byte[] img)
 		{
 			byte[] result=null;
-			ICSharpCode.SharpZipLib.Checksums.Crc32 crc32=new ICSharpCode.SharpZipLib.Checksums.Crc32();
+			ICSharpCode.SharpZipLib.Checksum.Crc32 crc32=new ICSharpCode.SharpZipLib.Checksum.Crc32();
 			MemoryStream ms=new MemoryStream();
 			ICSharpCode.SharpZipLib.Zip.ZipOutputStream s=new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(ms);
 			s.SetLevel(6);
@@ -551,7 +551,8 @@ namespace Common
 		{
 			Activate,
 			Next,
-			Back
+			Back,
+			Load = Activate, Start = Activate, INIT = Activate, NEXT = Next, Prev = Back
 		}	
 				
 		#region Do & Go

@@ -370,7 +370,7 @@ namespace Common
                 rs = GetTop100Recordset(tableName);
                 for (int i = 0; i < rs.Fields.Count; i++)
                 {
-                    Field field = new Field(rs.Fields[i].Name);
+                    Query.Field field = new Query.Field(rs.Fields[i].Name);
                     table.Fields.Add(field);
                 }
             }

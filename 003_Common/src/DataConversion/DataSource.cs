@@ -10,6 +10,7 @@ using System.Threading;
 using System.Globalization;
 using System.Reflection;
 using Excel;
+using SylaRa;
 
 namespace DataConversion
 {

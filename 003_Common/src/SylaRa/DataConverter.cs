@@ -9,6 +9,7 @@ using Excel;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Globalization;
+using DataConversion;
 
 namespace SylaRa
 {

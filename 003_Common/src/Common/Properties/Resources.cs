@@ -1,0 +1,31 @@
+namespace Common.Properties
+{
+	/// <summary>
+	/// Strongly typed access to the resources of Resources.resx.
+	/// </summary>
+	internal class Resources
+	{
+		private static System.Resources.ResourceManager resourceMan;
+
+		internal static System.Resources.ResourceManager ResourceManager
+		{
+			get
+			{
+				if (resourceMan == null)
+					resourceMan = new System.Resources.ResourceManager("Common.Properties.Resources", typeof(Resources).Assembly);
+				return resourceMan;
+			}
+		}
+
+		internal static System.Globalization.CultureInfo Culture;
+
+		internal static System.Drawing.Bitmap Clear { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Clear", Culture); } }
+		internal static System.Drawing.Bitmap Delete { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Delete", Culture); } }
+		internal static System.Drawing.Bitmap Edit { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Edit", Culture); } }
+		internal static System.Drawing.Bitmap Monitoring { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Monitoring", Culture); } }
+		internal static System.Drawing.Bitmap New { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("New", Culture); } }
+		internal static System.Drawing.Bitmap Send { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Send", Culture); } }
+		internal static System.Drawing.Bitmap Table { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("Table", Culture); } }
+		internal static System.Drawing.Bitmap stop { get { return (System.Drawing.Bitmap)ResourceManager.GetObject("stop", Culture); } }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Interfaces
+{
+	/// <summary>
+	/// The steps of a wizard by name.
+	/// </summary>
+	public class StepsDictionary : Dictionary<string, IWizardStep>
+	{
+	}
+}
