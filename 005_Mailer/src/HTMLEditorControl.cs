@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using Common;
-using Microsoft.mshtml;
 
 
 namespace Mailer

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using ADODB;
 using Microsoft.Win32;
 using Common;
-using NetworkLibrary.Mailer;
 using ContactLists;
 using WABHelper;
 using Import;

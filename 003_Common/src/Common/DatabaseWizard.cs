@@ -7,7 +7,6 @@ using System.Data.OleDb;
 using System.ComponentModel;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
-using DevExpress.Utils.Menu;
 using Common;
 using Common.Properties;
 

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using mshtml;
 
 namespace Mailer.HTMLEditor
 {

@@ -8,7 +8,6 @@ using Mailer.ContactLists;
 
 using Common;
 
-using Transmitter;
 
 using ADODB;
 
