@@ -6,7 +6,6 @@ using System.Data;
 using Common.Query;
 using System.Runtime.Serialization;
 using System.Data.OleDb;
-using Common.SourceGrid2;
 
 namespace Common {
     [Serializable]

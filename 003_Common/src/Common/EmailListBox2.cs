@@ -118,6 +118,7 @@ namespace Common
 			this.gridView.OptionsView.ColumnAutoWidth = false;
 			this.gridView.OptionsView.ShowGroupPanel = false;
 			this.gridView.CalcRowHeight += new DevExpress.XtraGrid.Views.Grid.RowHeightEventHandler(this.gridView_CalcRowHeight);
+			this.gridView.RowStyle += new DevExpress.XtraGrid.Views.Grid.RowStyleEventHandler(this.gridView_RowStyle);
 			this.gridView.FocusedRowChanged += new DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler(this.gridView_FocusedRowChanged);
 			// 
 			// pagerBox
