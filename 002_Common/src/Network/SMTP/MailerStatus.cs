@@ -1,0 +1,8 @@
+namespace Network.SMTP
+{
+	public enum MailerStatus
+	{
+		Stopped,
+		Work
+	}
+}

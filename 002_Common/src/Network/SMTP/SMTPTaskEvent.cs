@@ -1,0 +1,4 @@
+namespace Network.SMTP
+{
+	public delegate void SMTPTaskEvent(SMTPTask smtpTask);
+}
