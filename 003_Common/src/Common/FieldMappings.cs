@@ -18,6 +18,14 @@ namespace Common
 		}
 
 		/// <summary>
+		/// The mapping of that field, or null.
+		/// </summary>
+		public FieldMapping this[string name]
+		{
+			get { return Find(mapping => mapping.Name == name); }
+		}
+
+		/// <summary>
 		/// Unmaps every field.
 		/// </summary>
 		public void ClearValue()
