@@ -10,6 +10,8 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Globalization;
 using DataConversion;
+// Releases only what is a COM object: the Excel stand-in's objects are plain ones.
+using Marshal = Common.Tools;
 
 namespace SylaRa
 {

@@ -11,6 +11,7 @@ namespace Common.Query
 	{
 		public string Name;
 		public Fields Fields = new Fields();
+		public bool Checked;
 
 		public Table(string name)
 		{
