@@ -26,7 +26,7 @@ namespace Excel
 		{
 			Workbook book = new Workbook(null);
 			book.Worksheets.Add(null, null, null, null);
-			Add(book);
+			base.Add(book);
 			return book;
 		}
 
@@ -35,7 +35,7 @@ namespace Excel
 		{
 			Workbook book = new Workbook(Filename);
 			book.Load();
-			Add(book);
+			base.Add(book);
 			return book;
 		}
 	}

@@ -816,7 +816,7 @@ namespace SylaRa
 				return;
 			}
 			ADODB.Connection Connector;
-			Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
+			Type tConnection = typeof(ADODB.Connection);
 			Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			if(Cancel)
 				return;
@@ -1512,8 +1512,8 @@ namespace SylaRa
 			ADODB.Recordset recSource = Results;
 			ADODB.Connection Connector;
 			ADODB.Recordset rs;
-			Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
-			Type trecordset = Type.GetTypeFromProgID("ADODB.Recordset");
+			Type tConnection = typeof(ADODB.Connection);
+			Type trecordset = typeof(ADODB.Recordset);
 			Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			rs = (ADODB.Recordset)Activator.CreateInstance(trecordset);
 			try
@@ -1671,8 +1671,8 @@ namespace SylaRa
 		{
 			ADODB.Connection Connector;
 			ADODB.Recordset rs;
-			Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
-			Type trecordset = Type.GetTypeFromProgID("ADODB.Recordset");
+			Type tConnection = typeof(ADODB.Connection);
+			Type trecordset = typeof(ADODB.Recordset);
 			Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			rs = (ADODB.Recordset)Activator.CreateInstance(trecordset);
 			try
@@ -1795,8 +1795,8 @@ namespace SylaRa
 		{
 			ADODB.Connection Connector;
 			ADODB.Recordset rs;
-			Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
-			Type trecordset = Type.GetTypeFromProgID("ADODB.Recordset");
+			Type tConnection = typeof(ADODB.Connection);
+			Type trecordset = typeof(ADODB.Recordset);
 			Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			rs = (ADODB.Recordset)Activator.CreateInstance(trecordset);
 			try
@@ -1907,7 +1907,7 @@ namespace SylaRa
 			Cancel = false; 
 			if(source==null) source = _Source;
 			ADODB.Connection Connector;
-			Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
+			Type tConnection = typeof(ADODB.Connection);
 			Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			if(source !=null)
 			{
@@ -1954,7 +1954,7 @@ namespace SylaRa
             Cancel = false;
             if (source == null) source = _Source;
             ADODB.Connection Connector;
-            Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
+            Type tConnection = typeof(ADODB.Connection);
             Connector = (ADODB.Connection)Activator.CreateInstance(tConnection);
             if (source != null)
             {
@@ -2172,7 +2172,7 @@ namespace SylaRa
 			ADODB.Connection Connector;
 			try
 			{
-				Type tConnection = Type.GetTypeFromProgID("ADODB.Connection");
+				Type tConnection = typeof(ADODB.Connection);
 				Connector =(ADODB.Connection)Activator.CreateInstance(tConnection);
 			}
 			catch(Exception)
@@ -2190,7 +2190,7 @@ namespace SylaRa
 			ADODB.Recordset rs;
 			try
 			{
-				Type trecordset = Type.GetTypeFromProgID("ADODB.Recordset");
+				Type trecordset = typeof(ADODB.Recordset);
 				rs = (ADODB.Recordset)Activator.CreateInstance(trecordset);
 			}
 			catch(Exception)
