@@ -39,7 +39,7 @@ namespace Common
 
         public HTMLBuilder(string to, HtmlEditorDocument htmlEditorDocument, bool deleteScriptFromHtml)
         {
-            ToFileName =  @"\Message.htm";
+            ToFileName =  "Message.htm";
             ToDirName = to;
             // Example: "C:\msg\42" is built in "C:\msg\42_".
             TempDir = ToDirName.Insert(ToDirName.Length, "_");
@@ -69,7 +69,7 @@ namespace Common
                      {
                          string fileName = HtmlEditorDocument.SourceFilesNameList[i].ToString();
 
-                         string retFilName = Copy(fileName, TempDir + "\\" + Path.GetFileName(fileName));
+                         string retFilName = Copy(fileName, Path.Combine(TempDir, Path.GetFileName(fileName)));
                          if (retFilName != null)
                          {
                              try
@@ -96,10 +96,10 @@ namespace Common
                                              // Appended to the main list only after the second
                                              // copy loop, so they are not copied twice.
                                              cssResources.Add(cssResouce);
-                                             string retCssFile = Copy(cssResouce, TempDir + "\\" + Path.GetFileName(cssResouce));
+                                             string retCssFile = Copy(cssResouce, Path.Combine(TempDir, Path.GetFileName(cssResouce)));
                                              if (retCssFile != null)
                                              {
-                                                 index = retCssFile.LastIndexOf("\\");
+                                                 index = retCssFile.LastIndexOf(Path.DirectorySeparatorChar);
                                                  // Drops the character before the last backslash, the
                                                  // '_' of TempDir, giving the path after the move:
                                                  // "C:\msg\42_\a.png" becomes "C:\msg\42\a.png".
@@ -114,7 +114,7 @@ namespace Common
                                      }
                                      // Overwrites the copy made above with the rewritten
                                      // stylesheet; an unknown charset name throws and is alerted.
-                                     StreamWriter sw = new StreamWriter(TempDir + "\\" + Path.GetFileName(retFilName), false, System.Text.Encoding.GetEncoding(cssEditorDocument.Charset));
+                                     StreamWriter sw = new StreamWriter(Path.Combine(TempDir, Path.GetFileName(retFilName)), false, System.Text.Encoding.GetEncoding(cssEditorDocument.Charset));
                                      sw.Write(cssEditorDocument.Html);
                                      sw.Close();
                                  }
@@ -123,7 +123,7 @@ namespace Common
                              {
                                  ExMgr.Alert(ex);
                              }
-                             index = retFilName.LastIndexOf("\\");
+                             index = retFilName.LastIndexOf(Path.DirectorySeparatorChar);
                              retFilName = retFilName.Remove(index - 1, 1);
                              this.HtmlEditorDocument.NewFilesNameList.Add(retFilName);
                              usedFileIndex = i;
@@ -137,7 +137,7 @@ namespace Common
                      for (i = usedFileIndex; i < HtmlEditorDocument.SourceFilesNameList.Count; i++)
                      {
                          string fileName = HtmlEditorDocument.SourceFilesNameList[i].ToString();
-                         Copy(fileName, TempDir + "\\" + Path.GetFileName(fileName));
+                         Copy(fileName, Path.Combine(TempDir, Path.GetFileName(fileName)));
                      }
                      HtmlEditorDocument.SourceFilesNameList.AddRange(cssResources);
                  }
@@ -153,7 +153,7 @@ namespace Common
 
                  // Only these exact casings are removed; <Tbody> or a tag with attributes stays.
                  RemoveTags();
-                 StreamWriter writer = new StreamWriter(TempDir + "\\" + ToFileName, false, System.Text.Encoding.GetEncoding(HtmlEditorDocument.Charset));
+                 StreamWriter writer = new StreamWriter(Path.Combine(TempDir, ToFileName), false, System.Text.Encoding.GetEncoding(HtmlEditorDocument.Charset));
                  writer.Write(HtmlEditorDocument.Html);
                  writer.Close();
                  try
