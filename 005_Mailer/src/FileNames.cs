@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 
 #pragma warning disable 1591
@@ -32,7 +34,7 @@ namespace Mailer
 		{
 			// Files under StartupPath are shipped with the program next to the executable. Files
 			// under Folders.Data are the per-user copies and settings.
-			TemplDatabaseFileName = Application.StartupPath + @"\data\ContactLists.mdb";
+			TemplDatabaseFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb");
 			TemplTrackingFileName = Application.StartupPath + @"\data\Tracking.mdb";
 			ContactsDatabases	= Folders.Data + @"\ContactsDatabase.bin";
 			Log					= Folders.Data + @"\log.mdb";

@@ -10,6 +10,7 @@ namespace Mailer
 	{
 		public TreeView treeView;
 		public Panel panelScreen;
+		public ContactLists.ContactListsBox contactListsBox;
 
 		public MainForm()
 		{
@@ -17,6 +18,16 @@ namespace Mailer
 			panelScreen = new Panel { Dock = DockStyle.Fill };
 			Controls.Add(panelScreen);
 			Controls.Add(treeView);
+			contactListsBox = new ContactLists.ContactListsBox { Dock = DockStyle.Fill };
+			m.Lists.ContactListsBox = contactListsBox;
+			contactListsBox.Bind(m.Lists);
+			treeView.Nodes.Add("Contact lists");
+			treeView.AfterSelect += delegate
+			{
+				panelScreen.Controls.Clear();
+				if (treeView.SelectedNode.Text == "Contact lists")
+					panelScreen.Controls.Add(contactListsBox);
+			};
 			Text = "Mailer";
 			ClientSize = new System.Drawing.Size(900, 600);
 		}

@@ -8,12 +8,16 @@ namespace Mailer
 	public class m
 	{
 		public static MainForm MainForm;
+		public static ContactLists.Lists Lists;
+		public static ContactLists.ListManager listManager;
 
 		/// <summary>
 		/// Creates the globals that the program's parts use.
 		/// </summary>
 		public static void Init()
 		{
+			ContactLists.StaticLists.Lists = Lists = new ContactLists.Lists(FileNames.ContactsDatabases, FileNames.TemplDatabaseFileName, Folders.Data);
+			listManager = ContactLists.StaticLists.ListManager;
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace VerifierPro
 {
@@ -14,6 +15,9 @@ namespace VerifierPro
 		/// </summary>
 		public static void Init()
 		{
+			string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LiveSoftware", "VerifierPro");
+			Directory.CreateDirectory(data);
+			ContactLists.StaticLists.Lists = new ContactLists.Lists(Path.Combine(data, "ContactsDatabase.bin"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb"), data);
 		}
 	}
 }
