@@ -56,7 +56,7 @@ namespace ContactLists
 				return null;
 			List list = new List(name.Trim(), comments);
 			lists.Add(list);
-			return SelectedList = list;
+			return list;
 		}
 
 		public bool EditList(List list)
@@ -328,9 +328,10 @@ namespace ContactLists
 		public List SplitList(List from, int count)
 		{
 			List first = null;
+			string name = from.Name;
 			for (int part = 2; count > 0 && from.Count > count; part++)
 			{
-				List to = NewList(from.Name + " " + part, "");
+				List to = NewList(name + " " + part, "");
 				if (to == null)
 					break;
 				ExtractSurplus(from, count, to);
