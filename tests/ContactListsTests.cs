@@ -122,6 +122,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ImportOutlookAndAddressBookAndExportExcel()
+		{
+			string outlook = Path.Combine(dir, "outlook.txt"), wab = Path.Combine(dir, "book.wab");
+			File.WriteAllLines(outlook, new[] { "[Contacts]", "Ann <ann@a.com>", "[Partners]", "bob@b.org" });
+			File.WriteAllLines(wab, new[] { "Cy Young <cy@c.net>" });
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Office\Outlook"))
+				key.SetValue("Contacts File", outlook);
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\WAB\WAB4\Wab File Name"))
+				key.SetValue("", wab);
+			List list = manager.NewList("Contacts", "");
+			manager.ImportOutlook(list);
+			manager.ImportWAB(list);
+			Assert.Equal(new[] { "ann@a.com", "bob@b.org", "cy@c.net" }, Emails(list));
+			Assert.Same(list, manager.SelectedList);
+
+			string file = Path.Combine(dir, "Contacts.xls");
+			manager.ExportExcel(list, file);
+			DataSource dataSource = new DataSource(DataSourceFormat.Excel97, file);
+			dataSource.TableName = dataSource.GetTables().Last();
+			List back = manager.NewList("Back", "");
+			manager.ImportDataSource(dataSource, back);
+			Assert.Equal(new[] { "ann@a.com", "bob@b.org", "cy@c.net" }, Emails(back));
+		}
+
+		[Fact]
 		public void ExportToATextFileAndADatabase()
 		{
 			List list = ListOf("Out", "ann@a.com", "bob@b.org");

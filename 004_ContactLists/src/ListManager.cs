@@ -447,7 +447,7 @@ namespace ContactLists
 			if (fileName == null)
 				return DialogResult.Cancel;
 			DataSource dataSource = new DataSource(DataSourceFormat.Excel97, fileName);
-			List to = AskTo(messages.Import, messages.Worksheet, dataSource.GetWorkSheets());
+			List to = AskTo(messages.Import, messages.Worksheet, dataSource.GetTables());
 			if (to == null)
 				return DialogResult.Cancel;
 			dataSource.TableName = Parameter;
@@ -597,6 +597,8 @@ namespace ContactLists
 			DataConverter converter = new DataConverter();
 			converter.Destination = new DataSource(DataSourceFormat.Excel97, fileName);
 			ManualResetEvent done = new ManualResetEvent(false);
+			converter.InitProgress += delegate { };
+			converter.Progress += delegate { };
 			converter.ProgressCompleted += delegate { done.Set(); };
 			converter.Error += delegate(object sender, ErrorArgs args) { done.Set(); };
 			converter.ExportToExcel(rs);
