@@ -23,7 +23,7 @@ namespace VerifierPro
 		{
 			m.Init();
 			m.MainForm = new MainForm();
-			Common.StaticCommon.MainForm = m.MainForm;
+			ContactLists.StaticLists.MainForm = Common.StaticCommon.MainForm = m.MainForm;
 			return m.MainForm;
 		}
 	}
