@@ -17,13 +17,14 @@ namespace Mailer
 		{ }
 
 		/// <summary>
-		/// The name runs from index 2 to the first space. Input without a space makes Substring
-		/// throw ArgumentOutOfRangeException.
+		/// The name runs from index 2 to the first space, or to the closing braces of a call
+		/// without parameters.
 		/// </summary>
 		public ScriptCall(string matchString)
 		{
 			MatchString = matchString;
 			int ind = matchString.IndexOf(" ");
+			if (ind < 0) ind = matchString.Length - 2;
 			Name = matchString.Substring(2, ind-2);
 
 			Parameters = Script.ParseParameters(matchString);

@@ -374,7 +374,7 @@ namespace Mailer
 		{
 			this.script = script;
 			RefreshView();
-			return ShowDialog(ContactLists.StaticLists.MainForm);
+			return ShowDialog(m.MainForm);
 		}
 
 		public void RefreshView()

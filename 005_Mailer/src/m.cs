@@ -8,12 +8,14 @@ namespace Mailer
 	public class m
 	{
 		public static MainForm MainForm;
+		public static Scripts Scripts;
 
 		/// <summary>
 		/// Creates the globals that the program's parts use.
 		/// </summary>
 		public static void Init()
 		{
+			Scripts = Scripts.Deserialize(FileNames.Scripts);
 		}
 	}
 }
