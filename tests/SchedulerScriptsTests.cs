@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using MailerApp::Mailer;
 using Xunit;
 
+// The programs' globals are static: tests that start a program run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	/// <summary>
