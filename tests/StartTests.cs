@@ -8,11 +8,13 @@ namespace Tests
 	/// <summary>
 	/// Each program's start, done the way its Main does it.
 	/// </summary>
+	[Collection("Mailer")]
 	public class StartTests
 	{
 		[Fact]
 		public void MailerStarts()
 		{
+			MailerHost.Init();
 			Form form = MailerApp::Mailer.Program.Start();
 			form.Show();
 			Application.DoEvents();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 
 #pragma warning disable 1591
@@ -22,6 +23,7 @@ namespace Mailer
 		public static string	CustomRulesSettings;
 		public static string	SendingResultsTemplate;
 		public static string	SendingResultsXml;
+		public static string	LogTemplate;
 		public static string	Help;
 
 		/// <summary>
@@ -32,25 +34,26 @@ namespace Mailer
 		{
 			// Files under StartupPath are shipped with the program next to the executable. Files
 			// under Folders.Data are the per-user copies and settings.
-			TemplDatabaseFileName = Application.StartupPath + @"\data\ContactLists.mdb";
-			TemplTrackingFileName = Application.StartupPath + @"\data\Tracking.mdb";
-			ContactsDatabases	= Folders.Data + @"\ContactsDatabase.bin";
-			Log					= Folders.Data + @"\log.mdb";
-			Tracking			= Folders.Data + @"\Tracking.mdb";
-			Databases			= Folders.Data + @"\databases.bin";
-			Settings			= Folders.Data + @"\settings.ini";
-			Scripts				= Folders.Data + @"\scripts.bin";
-			Campaigns			= Folders.Data + @"\campaigns.bin";
-			Queries				= Folders.Data + @"\queries.bin";
-			DataSources			= Folders.Data + @"\DBSources.soap";
-			Accounts			= Folders.Data + @"\Accounts.bin";
-			TableViewInfo		= Folders.Data + @"\ListTableSettings.bin";
-			CustomRulesSettings = Folders.Data + @"\CustomRulesSettings.bin";
-			SendingResultsTemplate = Application.StartupPath + @"\data\SendingResults.mdb";
-			SendingResultsXml		= Application.StartupPath + @"\data\SendingResults.Xml";	
+			TemplDatabaseFileName = Path.Combine(Application.StartupPath, "data", "ContactLists.mdb");
+			TemplTrackingFileName = Path.Combine(Application.StartupPath, "data", "Tracking.mdb");
+			ContactsDatabases	= Path.Combine(Folders.Data, "ContactsDatabase.bin");
+			Log					= Path.Combine(Folders.Data, "log.mdb");
+			Tracking			= Path.Combine(Folders.Data, "Tracking.mdb");
+			Databases			= Path.Combine(Folders.Data, "databases.bin");
+			Settings			= Path.Combine(Folders.Data, "settings.ini");
+			Scripts				= Path.Combine(Folders.Data, "scripts.bin");
+			Campaigns			= Path.Combine(Folders.Data, "campaigns.bin");
+			Queries				= Path.Combine(Folders.Data, "queries.bin");
+			DataSources			= Path.Combine(Folders.Data, "DBSources.soap");
+			Accounts			= Path.Combine(Folders.Data, "Accounts.bin");
+			TableViewInfo		= Path.Combine(Folders.Data, "ListTableSettings.bin");
+			CustomRulesSettings = Path.Combine(Folders.Data, "CustomRulesSettings.bin");
+			SendingResultsTemplate = Path.Combine(Application.StartupPath, "data", "SendingResults.mdb");
+			SendingResultsXml		= Path.Combine(Application.StartupPath, "data", "SendingResults.Xml");	
+			LogTemplate			= Path.Combine(Application.StartupPath, "data", "log.mdb");
 
 			// Unlike the paths above, this one is outside the data subfolder.
-			Help				= Application.StartupPath + "\\fede.chm";
+			Help				= Path.Combine(Application.StartupPath, "fede.chm");
 		}
 	}
 }

@@ -22,12 +22,12 @@ namespace Mailer
 		static Folders()
 		{
 			CommonProgramFiles = Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles);
-			Database = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\LiveSoftware\Database";
-			Data = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\LiveSoftware\Mailer";
+			Database = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LiveSoftware", "Database");
+			Data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LiveSoftware", "Mailer");
 			// Temp, Messages and Templates sit under Data, so Data's path must be set before them.
-			Temp = Data + @"\Temp";
-			Messages = Data + @"\Messages";
-			Templates = Data + @"\Templates";
+			Temp = Path.Combine(Data, "Temp");
+			Messages = Path.Combine(Data, "Messages");
+			Templates = Path.Combine(Data, "Templates");
 
 			if(!Directory.Exists(Database)) Directory.CreateDirectory(Database);
 			if(!Directory.Exists(Data)) Directory.CreateDirectory(Data);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Mailer
 {
@@ -8,12 +9,38 @@ namespace Mailer
 	public class m
 	{
 		public static MainForm MainForm;
+		public static Settings Settings;
+		public static Network.SMTP.Mailer Mailer;
+		public static Common.Registration Registration;
+		public static Common.SendingResults SendingResults;
+		public static Log Log;
+
+		/// <summary>
+		/// What a trial may send in one session.
+		/// </summary>
+		public static int EmailsPerSessionLimit = 50;
+		public static string HKEY = @"Software\LiveSoftware\Mailer";
+		public static string HomePage = "http://www.livesoftware.example";
+		public static string SupportEmail = "support@livesoftware.example";
+		public static string cnstringTemplate = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}";
+		public static CultureInfo cultureInfo = CultureInfo.InvariantCulture;
+		public static CultureInfo cultureInfoTracking = CultureInfo.CurrentCulture;
 
 		/// <summary>
 		/// Creates the globals that the program's parts use.
 		/// </summary>
 		public static void Init()
 		{
+			Settings = Settings.Load(FileNames.Settings);
+			Registration = new Common.Registration();
+			SendingResults = new Common.SendingResults();
+			Log = new Log(FileNames.Log);
+			Mailer = new Network.SMTP.Mailer();
+		}
+
+		public static void Register()
+		{
+			new Common.RegistrationDlg().Open(Registration);
 		}
 	}
 }

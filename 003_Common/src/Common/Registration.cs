@@ -24,6 +24,11 @@ namespace Common
 			get { return !Registered; }
 		}
 
+		public Edition VersionType
+		{
+			get { return Edition.Free; }
+		}
+
 		public string RegistartionText
 		{
 			get { return Registered ? "Registered version" : "Trial version"; }

@@ -131,6 +131,21 @@ namespace Common
 			}
 		}
 		/// <summary>
+		/// The codes by the names the sending report gives them
+		/// </summary>
+		public enum Status
+		{
+			SendingStopped = SendingStatus.New,
+			OK = SendingStatus.OK,
+			UnknownReason = SendingStatus.Unknown,
+			BadEmailAddress = SendingStatus.WrongSyntax,
+			Duplicate = SendingStatus.Duplicate,
+			Unsubscribed = SendingStatus.Unsubscribed,
+			UnknownAddress = SendingStatus.WrongMailBox,
+			MailFromAddressRejected = SendingStatus.Rejected,
+			SuppressionList = SendingStatus.DontSendDomain
+		}
+		/// <summary>
 		/// Unknown
 		/// </summary>
 		public const int UnknownCode = 2;
