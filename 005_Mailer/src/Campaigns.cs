@@ -152,7 +152,7 @@ namespace Mailer
                     {
                         // A scheduled send caught mid-way is treated as done, while any other send
                         // becomes resumable as Stopped.
-                        if(msg.SendType == CampaignMessageSendType.Scheduled)
+                        if(msg.SendType == MessageSendType.Scheduled)
                             msg.State = CampaignMessageState.Sent;
                         else
                             msg.State = CampaignMessageState.Stopped;

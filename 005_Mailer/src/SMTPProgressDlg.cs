@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using Common;
-using Lists;
 using Network;
 using Network.SMTP;
 

@@ -16,7 +16,6 @@ using Common.Data;
 
 // bounce category
 using BounceEmailProcessor;
-using Mailer.Bounced;
 
 namespace Mailer
 {
@@ -647,7 +646,7 @@ namespace Mailer
 				}
 
 				// Only list-sourced messages unsubscribe, from the list named by the source.
-				if (message.RecipientsSource.Type == SourceType.List)
+				if (message.RecipientsSource.Type == RecipientsSourceType.List)
 				{
 
 					Track.TrackingManager.Unsubscribe(email, false, SubscriptionFromBox.UnsubscriptionTypeEnum.Lists, message.RecipientsSource.Name);

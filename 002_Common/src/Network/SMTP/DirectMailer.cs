@@ -20,7 +20,7 @@ namespace Network.SMTP
 		public TaskQueue Queue = new TaskQueue();
 		public TaskQueue Processed = new TaskQueue();
 		public ArrayList Pool = new ArrayList();
-		public event Action ThreadCountChanged;
+		public event Common.VoidDelegate ThreadCountChanged;
 		public event SMTPTaskEvent MessageSent;
 
 		protected SMTPSettings settings;
