@@ -1,25 +1,18 @@
 using System;
-using System.Collections.Generic;
+using System.Collections;
 
 namespace Mailer
 {
 	/// <summary>
-	/// A script's parameters in order: each a name and its value (in a script call, the recipient
-	/// field that gives the value).
+	/// A script's parameters, or the values a script call gives them, in order.
 	/// </summary>
 	[Serializable]
-	public class Parameters : List<Parameters.Parameter>
+	public class Parameters : ArrayList
 	{
-		[Serializable]
-		public class Parameter
+		public new Parameter this[int index]
 		{
-			public string Name;
-			public string Value;
-		}
-
-		public void Add(string name, string value)
-		{
-			Add(new Parameter { Name = name, Value = value });
+			get { return (Parameter)base[index]; }
+			set { base[index] = value; }
 		}
 
 		/// <summary>
@@ -29,17 +22,24 @@ namespace Mailer
 		{
 			get
 			{
-				Parameter parameter = Find(p => p.Name == name);
-				return parameter == null ? "" : parameter.Value;
+				foreach (Parameter p in this)
+					if (p.Name == name)
+						return p.Value;
+				return "";
 			}
 		}
 
-		public Parameters Clone()
+		public int Add(string name, string value)
 		{
-			Parameters clone = new Parameters();
-			foreach (Parameter parameter in this)
-				clone.Add(parameter.Name, parameter.Value);
-			return clone;
+			return base.Add(new Parameter(name, value));
+		}
+
+		public new Parameters Clone()
+		{
+			Parameters parameters = new Parameters();
+			foreach (Parameter p in this)
+				parameters.Add(p.Name, p.Value);
+			return parameters;
 		}
 	}
 }

@@ -3,24 +3,19 @@ using System;
 namespace Mailer
 {
 	/// <summary>
-	/// When a campaign message is sent by the scheduler: once at StartTime, or repeatedly every
-	/// TimeStep from it. Scheduled marks a task the user has set up; Enabled whether it runs.
+	/// When a message is sent by the scheduler: once at StartTime, or repeatedly every TimeStep.
 	/// </summary>
 	[Serializable]
 	public class SchedulerTask
 	{
 		public delegate void CampaignMessageTimeChangedDelegate(SchedulerTask schedulerTask);
-
-		/// <summary>
-		/// Raised whenever a task's start time changes, on the thread that changes it.
-		/// </summary>
 		public static event CampaignMessageTimeChangedDelegate SendingTimeChanged;
 
-		public bool Enabled;
 		public bool Scheduled;
+		public bool Enabled;
 		public bool Repeatedly;
 		public bool Sent;
-		public TimeSpan TimeStep = new TimeSpan(1, 0, 0, 0);
+		public TimeSpan TimeStep = TimeSpan.FromDays(1);
 		private DateTime startTime = DateTime.Now;
 
 		public DateTime StartTime
@@ -35,25 +30,21 @@ namespace Mailer
 		}
 
 		/// <summary>
-		/// Moves a repeated task's start time past the times already gone by, a step at a time.
+		/// Moves a repeated task's start past the present by whole steps.
 		/// </summary>
 		public void CreteNextStartTime()
 		{
-			if (TimeStep <= TimeSpan.Zero || startTime >= DateTime.Now)
+			if (TimeStep <= TimeSpan.Zero)
 				return;
-			long steps = (DateTime.Now - startTime).Ticks / TimeStep.Ticks + 1;
-			StartTime = startTime.AddTicks(steps * TimeStep.Ticks);
+			DateTime next = startTime;
+			while (next < DateTime.Now)
+				next += TimeStep;
+			StartTime = next;
 		}
 
-		/// <summary>
-		/// Takes the message off the schedule.
-		/// </summary>
 		public void Clear()
 		{
-			Enabled = false;
-			Scheduled = false;
-			Repeatedly = false;
-			Sent = false;
+			Scheduled = Enabled = Repeatedly = Sent = false;
 		}
 
 		public SchedulerTask Clone()
