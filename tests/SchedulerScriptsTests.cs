@@ -87,5 +87,28 @@ namespace Tests
 			parameters.Add("who", "Ann");
 			Assert.Equal("Dear Ann", script.Run(parameters));
 		}
+	
+		[Fact]
+		public void SenderIsAddedAndChosen()
+		{
+			int count = m.Settings.FromList.Count;
+			FromsDlg dlg = new FromsDlg();
+			bool warned = false;
+			OnWindows(form =>
+			{
+				dlg.fromsBox.textBoxName.Text = "Sales";
+				dlg.fromsBox.textBoxEmail.Text = "sales at shop.example";
+				dlg.fromsBox.buttonAdd.PerformClick();
+				Assert.Equal(count, m.Settings.FromList.Count);
+				dlg.fromsBox.textBoxEmail.Text = "sales@shop.example";
+				dlg.fromsBox.buttonAdd.PerformClick();
+				Find<Button>(dlg, "buttonOk").PerformClick();
+			}, warning => { warned = true; warning.Close(); });
+			Assert.Equal(DialogResult.OK, dlg.Open(m.Settings.FromList));
+
+			Assert.True(warned);
+			Assert.Equal("sales@shop.example", dlg.fromsBox.fromItem.Email);
+			Assert.Equal(count + 1, Settings.Load(FileNames.Settings).FromList.Count);
+		}
 	}
 }
