@@ -1,0 +1,4 @@
+namespace Mailer
+{
+	public delegate void CampaignMessageStateChangedDelegate(CampaignMessage campaignMessage);
+}
