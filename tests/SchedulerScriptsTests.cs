@@ -19,7 +19,7 @@ namespace Tests
 	{
 		public SchedulerScriptsTests()
 		{
-			Program.Start();
+			Program.Start().Show();
 		}
 
 		public void Dispose()
@@ -69,6 +69,7 @@ namespace Tests
 			box.Bind(m.Scripts);
 			int count = m.Scripts.Count;
 			string name = "Greeting" + Guid.NewGuid().ToString("N");
+			bool warned = false;
 			OnWindows(dlg =>
 			{
 				Find<ComboBox>(dlg, "CBLanguage").Text = "JScript";
@@ -78,8 +79,10 @@ namespace Tests
 				Assert.Equal(count, m.Scripts.Count);
 				Find<TextBox>(dlg, "textBoxName").Text = name;
 				Click(Find<ToolBar>(dlg, "ToolBaredit"), 0);
-			});
+			}, warning => { warned = true; warning.Close(); });
 			Click(box.toolBar, 0);
+
+			Assert.True(warned);
 
 			Assert.Equal(count + 1, m.Scripts.Count);
 			Script script = Scripts.Deserialize(FileNames.Scripts)[name];

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 
@@ -34,7 +35,7 @@ namespace Mailer
 		{
 			// Files under StartupPath are shipped with the program next to the executable. Files
 			// under Folders.Data are the per-user copies and settings.
-			TemplDatabaseFileName = Path.Combine(Application.StartupPath, "data", "ContactLists.mdb");
+			TemplDatabaseFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb");
 			TemplTrackingFileName = Path.Combine(Application.StartupPath, "data", "Tracking.mdb");
 			ContactsDatabases	= Path.Combine(Folders.Data, "ContactsDatabase.bin");
 			Log					= Path.Combine(Folders.Data, "log.mdb");

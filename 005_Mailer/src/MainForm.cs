@@ -4,12 +4,22 @@ using System.Windows.Forms;
 namespace Mailer
 {
 	/// <summary>
-	/// The Mailer's main window: a navigation tree on the left, the selected screen on the right.
+	/// The Mailer's main window: a navigation tree on the left, the selected screen on the right,
+	/// and the campaign commands in its menu.
 	/// </summary>
 	public class MainForm : Form
 	{
 		public TreeView treeView;
 		public Panel panelScreen;
+		public ContactLists.ContactListsBox contactListsBox;
+		public TreeNode nodeCampaigns;
+		public Panel panelMessage;
+		public TextBox textBoxSubject;
+		public TextBox textBoxFromName;
+		public TextBox textBoxFromEmail;
+		public HTMLEditor.MessageEditorBox messageEditorBox;
+		public HTMLEditorBox htmlEditorBox;
+		public Label labelReport;
 
 		public MainForm()
 		{
@@ -17,8 +27,232 @@ namespace Mailer
 			panelScreen = new Panel { Dock = DockStyle.Fill };
 			Controls.Add(panelScreen);
 			Controls.Add(treeView);
+			contactListsBox = new ContactLists.ContactListsBox { Dock = DockStyle.Fill };
+			m.Lists.ContactListsBox = contactListsBox;
+			contactListsBox.Bind(m.Lists);
+			treeView.Nodes.Add("Contact lists").Tag = contactListsBox;
+			nodeCampaigns = treeView.Nodes.Add("Campaigns");
+			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
+
+			panelMessage = new Panel { Dock = DockStyle.Fill };
+			textBoxSubject = AddField("Subject:", 8);
+			textBoxFromName = AddField("From name:", 34);
+			textBoxFromEmail = AddField("From e-mail:", 60);
+			htmlEditorBox = new HTMLEditorBox { Dock = DockStyle.Fill };
+			messageEditorBox = new HTMLEditor.MessageEditorBox();
+			messageEditorBox.Controls.Add(htmlEditorBox);
+			messageEditorBox.SetBounds(8, 88, 640, 380);
+			messageEditorBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			labelReport = new Label { Dock = DockStyle.Bottom, Height = 90 };
+			panelMessage.Controls.Add(messageEditorBox);
+			panelMessage.Controls.Add(labelReport);
+
+			MenuStrip menu = new MenuStrip();
+			ToolStripMenuItem campaign = new ToolStripMenuItem("&Campaign");
+			campaign.DropDownItems.Add("&New campaign...", null, delegate { NewCampaign(); });
+			campaign.DropDownItems.Add("New &message...", null, delegate { NewMessage(); });
+			campaign.DropDownItems.Add("&Rename campaign...", null, delegate { RenameCampaign(); });
+			campaign.DropDownItems.Add("&Delete", null, delegate { Delete(); });
+			ToolStripMenuItem message = new ToolStripMenuItem("&Message");
+			message.DropDownItems.Add("&Save", null, delegate { SaveMessage(); });
+			message.DropDownItems.Add("Se&nd", null, delegate { Send(false); });
+			message.DropDownItems.Add("&Test send...", null, delegate { Send(true); });
+			message.DropDownItems.Add("Save &failed to a file...", null, delegate { SelectedMessage.Report.SaveToTextFile(); });
+			message.DropDownItems.Add("&Move failed to a list...", null, delegate { SelectedMessage.Report.MoveToList(); });
+			ToolStripMenuItem help = new ToolStripMenuItem("&Help");
+			help.DropDownItems.Add("&Register...", null, delegate { m.Register(); });
+			help.DropDownItems.Add("&About...", null, delegate { new AboutDlg().ShowDialog(this); });
+			menu.Items.AddRange(new ToolStripItem[] { campaign, message, help });
+			Controls.Add(menu);
+			MainMenuStrip = menu;
+
 			Text = "Mailer";
 			ClientSize = new System.Drawing.Size(900, 600);
+			BindCampaigns();
+			Shown += delegate
+			{
+				if (m.Settings.ShowWizardWhenStartApp)
+					NewCampaign();
+			};
+		}
+
+		private TextBox AddField(string caption, int top)
+		{
+			panelMessage.Controls.Add(new Label { Text = caption, Left = 8, Top = top + 3, Width = 80 });
+			TextBox textBox = new TextBox { Left = 90, Top = top, Width = 400 };
+			panelMessage.Controls.Add(textBox);
+			return textBox;
+		}
+
+		public Campaign SelectedCampaign
+		{
+			get
+			{
+				TreeNode node = treeView.SelectedNode;
+				if (node != null && node.Tag is CampaignMessage)
+					node = node.Parent;
+				return node == null ? null : node.Tag as Campaign;
+			}
+		}
+
+		public CampaignMessage SelectedMessage
+		{
+			get { return treeView.SelectedNode == null ? null : treeView.SelectedNode.Tag as CampaignMessage; }
+		}
+
+		/// <summary>
+		/// Fills the tree's campaigns with their messages and selects the given object's node.
+		/// </summary>
+		public void BindCampaigns(object select = null)
+		{
+			nodeCampaigns.Nodes.Clear();
+			for (int i = 0; i < m.Campaigns.Count; i++)
+			{
+				TreeNode node = nodeCampaigns.Nodes.Add(m.Campaigns[i].Name);
+				node.Tag = m.Campaigns[i];
+				if (select == node.Tag)
+					treeView.SelectedNode = node;
+				for (int j = 0; j < m.Campaigns[i].Messages.Count; j++)
+				{
+					CampaignMessage message = m.Campaigns[i].Messages[j];
+					TreeNode child = node.Nodes.Add(message.Message.Subject.Length > 0 ? message.Message.Subject : "Message " + (j + 1));
+					child.Tag = message;
+					if (select == message)
+						treeView.SelectedNode = child;
+				}
+			}
+			nodeCampaigns.ExpandAll();
+		}
+
+		private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
+		{
+			panelScreen.Controls.Clear();
+			if (e.Node.Tag is Control)
+				panelScreen.Controls.Add((Control)e.Node.Tag);
+			else if (e.Node.Tag is CampaignMessage)
+			{
+				ShowMessage((CampaignMessage)e.Node.Tag);
+				panelScreen.Controls.Add(panelMessage);
+			}
+		}
+
+		private void ShowMessage(CampaignMessage message)
+		{
+			FromItem from = m.Settings.FromList.Count > 0 ? m.Settings.FromList[0] : new FromItem();
+			textBoxSubject.Text = message.Message.Subject;
+			textBoxFromName.Text = message.FromEmail.Length > 0 ? message.FromName : from.Name;
+			textBoxFromEmail.Text = message.FromEmail.Length > 0 ? message.FromEmail : from.Email;
+			htmlEditorBox.Bind();
+			htmlEditorBox.textBox.Text = message.Message.HTMLBody;
+			htmlEditorBox.BaseUrl = message.dirNameHtml;
+			ShowReport(message);
+		}
+
+		public void ShowReport(CampaignMessage message)
+		{
+			SendingReport report = message.Report;
+			string text = string.Format("To: {0}    State: {1}\r\nTotal: {2}   Sent: {3}   Failed: {4}   Unsubscribed: {5}",
+				message.RecipientsSource.To, message.Status, message.RecipientsCount, report.CountOK, report.CountFailed, report.CountUnsubscribed);
+			for (int i = 2; i < report.statescnt.Length; i++)
+				if (report.statescnt[i] > 0 && i != (int)Common.SendingResults.Status.Unsubscribed)
+					text += string.Format("\r\n    {0}: {1}", m.SendingResults[i].Name, report.statescnt[i]);
+			labelReport.Text = text;
+		}
+
+		/// <summary>
+		/// Builds the selected message from the subject, sender and HTML of the view and saves it.
+		/// </summary>
+		public void SaveMessage()
+		{
+			CampaignMessage message = SelectedMessage;
+			message.FromName = textBoxFromName.Text;
+			message.FromEmail = textBoxFromEmail.Text;
+			message.Message.Subject = textBoxSubject.Text;
+			if (!message.Build(null, htmlEditorBox.Document, message.LoadResources))
+				return;
+			message.SaveMime();
+			message.Serialize();
+			treeView.SelectedNode.Text = message.Message.Subject;
+		}
+
+		public void NewCampaign()
+		{
+			CampaignWizard wizard = new CampaignWizard();
+			if (wizard.Open(m.Lists) != DialogResult.OK)
+				return;
+			m.Campaigns.Add(wizard.campaign);
+			wizard.campaign.Messages.Add(wizard.message);
+			BindCampaigns(wizard.message);
+		}
+
+		public void NewMessage()
+		{
+			Campaign campaign = SelectedCampaign;
+			if (campaign == null)
+				return;
+			CampaignWizard wizard = new CampaignWizard();
+			if (wizard.OpenForMessage(campaign, m.Lists) != DialogResult.OK)
+				return;
+			campaign.Messages.Add(wizard.message);
+			BindCampaigns(wizard.message);
+		}
+
+		public void RenameCampaign()
+		{
+			Campaign campaign = SelectedCampaign;
+			if (campaign != null && new RenameCampaignDlg().Open(campaign) == DialogResult.OK)
+			{
+				m.Campaigns.Serialize();
+				BindCampaigns(campaign);
+			}
+		}
+
+		/// <summary>
+		/// Deletes the selected message, or the selected campaign with its messages.
+		/// </summary>
+		public void Delete()
+		{
+			CampaignMessage message = SelectedMessage;
+			Campaign campaign = SelectedCampaign;
+			if (campaign == null || Common.Dialogs.Question(Properties.messages.Are_you_sure_) != DialogResult.Yes)
+				return;
+			if (message != null)
+			{
+				campaign.Messages.Remove(message);
+				message.DeleteDirectory();
+			}
+			else
+			{
+				m.Campaigns.Remove(campaign);
+				m.Campaigns.Serialize();
+				for (int i = 0; i < campaign.Messages.Count; i++)
+					campaign.Messages[i].DeleteDirectory();
+			}
+			BindCampaigns();
+		}
+
+		/// <summary>
+		/// Sends the selected message (to the addresses of TestEmailDlg for a test) and monitors it
+		/// in SMTPProgressDlg; its Stop stops the sending.
+		/// </summary>
+		public void Send(bool test)
+		{
+			CampaignMessage message = SelectedMessage;
+			if (message == null)
+				return;
+			if (test)
+			{
+				TestEmailDlg dlg = new TestEmailDlg();
+				dlg.Open();
+				if (dlg.DialogResult != DialogResult.OK)
+					return;
+				message.RecipientsSource.isTestSending = true;
+			}
+			message.SendType = MessageSendType.Send;
+			message.StartSend();
+			if (new SMTPProgressDlg().Open(message) == DialogResult.OK)
+				message.StopSend();
+			ShowReport(message);
 		}
 	}
 }

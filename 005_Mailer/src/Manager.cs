@@ -374,7 +374,7 @@ namespace Mailer
 				LimitExceeded = true;
 				return true;
 			}
-			else if (m.Registration.VersionType != Common.ProductVersion.Professional
+			else if (m.Registration.VersionType != Common.Edition.Professional
 				&& (CampaignMessage.Report.CountProcessed + tasks.Count >= m.EmailsPerSessionLimit)
 				&& CampaignMessage.RecipientsSource.Type == RecipientsSourceType.DBSource)
 			{
