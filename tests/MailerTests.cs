@@ -110,6 +110,80 @@ namespace Tests
 namespace Tests
 {
 	/// <summary>
+	/// An SMTP server (aiosmtpd) on a loopback address: it keeps each recipient's messages in a
+	/// file named by the address, logs every RCPT and answers 451 to addresses starting "later".
+	/// </summary>
+	public class SmtpServer : IDisposable
+	{
+		const string Script = @"
+import sys, os
+from aiosmtpd.controller import Controller
+host, port, out = sys.argv[1], int(sys.argv[2]), sys.argv[3]
+class H:
+    async def handle_RCPT(self, server, session, envelope, address, options):
+        open(os.path.join(out, 'rcpt.log'), 'a').write(address + '\n')
+        if address.startswith('later'):
+            return '451 4.7.1 Try again later'
+        envelope.rcpt_tos.append(address)
+        return '250 OK'
+    async def handle_DATA(self, server, session, envelope):
+        for r in envelope.rcpt_tos:
+            open(os.path.join(out, r), 'ab').write(envelope.original_content)
+        return '250 OK'
+c = Controller(H(), hostname=host, port=port)
+c.start()
+print('ready', flush=True)
+sys.stdin.read()
+c.stop()
+";
+		Process process;
+		public string Folder;
+		public int Port;
+
+		public SmtpServer(string host = "127.0.0.1", int port = 0)
+		{
+			if (port == 0)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+			}
+			Port = port;
+			Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(Folder);
+			string script = Path.Combine(Folder, "server.py");
+			File.WriteAllText(script, Script);
+			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", script + " " + host + " " + port + " " + Folder)
+				{ UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+			Assert.Equal("ready", process.StandardOutput.ReadLine());
+		}
+
+		public string Received(string address)
+		{
+			string path = Path.Combine(Folder, address);
+			return File.Exists(path) ? File.ReadAllText(path) : null;
+		}
+
+		public string[] Rcpts
+		{
+			get
+			{
+				string path = Path.Combine(Folder, "rcpt.log");
+				return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
+			}
+		}
+
+		public void Dispose()
+		{
+			process.StandardInput.Close();
+			if (!process.WaitForExit(5000))
+				process.Kill();
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	/// <summary>
 	/// Campaigns made, sent and reported from the main window, against SMTP servers on loopback.
 	/// </summary>
 	[Collection("Mailer")]
@@ -151,6 +225,87 @@ namespace Tests
 			});
 			form.NewCampaign();
 			return m.Campaigns[name];
+		}
+
+
+		/// <summary>
+		/// The message of a new campaign composed in the message view: subject, sender and HTML
+		/// with a merge field, saved through CampaignMessage's build; its recipients a text file.
+		/// </summary>
+		CampaignMessage Compose(string campaign, params string[] recipients)
+		{
+			if (m.Lists["Compose list"] == null)
+			{
+				ContactLists.List list = m.listManager.NewList("Compose list", "");
+				m.listManager.ImportFromTextFile(Temp("compose.txt", "eve@example.test"), list);
+			}
+			CampaignMessage message = NewCampaign(campaign, "Compose list").Messages[0];
+			Assert.Same(message, form.SelectedMessage);
+			form.textBoxSubject.Text = "News for [Email]";
+			form.htmlEditorBox.textBox.Text = "<html><body><p>Hello [Email]</p></body></html>";
+			form.SaveMessage();
+			RecipientsSource source = new RecipientsSource();
+			source.Type = RecipientsSourceType.TextFile;
+			source.Name = Temp(campaign + ".txt", recipients);
+			message.RecipientsSource = source;
+			return message;
+		}
+
+		/// <summary>
+		/// Sends the selected message from the main window and closes the sending monitor when done.
+		/// </summary>
+		void Send(CampaignMessage message, bool test = false)
+		{
+			MailerHost.Answer<SMTPProgressDlg>(dlg =>
+			{
+				MailerHost.Wait(() => message.manager.thread != null && !message.manager.thread.IsAlive);
+				dlg.Close();
+			});
+			form.Send(test);
+		}
+
+		static Dictionary<string, int> Statuses(CampaignMessage message)
+		{
+			Dictionary<string, int> statuses = new Dictionary<string, int>();
+			ADODB.Connection cn = new ADODB.Connection();
+			cn.Open(string.Format(m.cnstringTemplate, message.fileNameSendingResults), "", "", -1);
+			object ra;
+			ADODB.Recordset rs = cn.Execute("SELECT Email, Status FROM SendingResults", out ra, -1);
+			for (; !rs.EOF; rs.MoveNext())
+				statuses[(string)rs.Fields["Email"].Value] = Convert.ToInt32(rs.Fields["Status"].Value);
+			cn.Close();
+			return statuses;
+		}
+
+		[Fact]
+		public void ARelaySendsEachRecipientItsMessageAndReportsTheFailures()
+		{
+			using (SmtpServer relay = new SmtpServer())
+			{
+				Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
+				smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
+				smtp.RelayServers.Clear();
+				smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
+				smtp.Attempts = 2;
+				smtp.UseDontSendDomains = true;
+				smtp.DontSendDomains = new List<string> { "blocked.test" };
+				CampaignMessage message = Compose("Relay", "ann@a.test", "bob@b.test", "not-an-address", "carl@blocked.test", "later@c.test");
+
+				Send(message);
+
+				Assert.Contains("Hello ann@a.test", relay.Received("ann@a.test"));
+				Assert.Contains("Subject: News for bob@b.test", relay.Received("bob@b.test"));
+				Assert.Contains("From: Ann Sender <ann@sender.test>", relay.Received("bob@b.test"));
+				Assert.Equal(3, relay.Rcpts.Count(r => r == "later@c.test"));
+				Dictionary<string, int> statuses = Statuses(message);
+				Assert.Equal(Common.SendingStatus.OK, statuses["ann@a.test"]);
+				Assert.Equal(Common.SendingStatus.GreyListed, statuses["later@c.test"]);
+				Assert.Equal(2, message.Report.CountOK);
+				// Addresses refused before sending are counted, not stored.
+				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.WrongSyntax]);
+				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.DontSendDomain]);
+				Assert.Equal(CampaignMessageState.Sent, message.State);
+			}
 		}
 
 		[Fact]
