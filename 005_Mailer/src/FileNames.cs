@@ -25,6 +25,7 @@ namespace Mailer
 		public static string	SendingResultsTemplate;
 		public static string	SendingResultsXml;
 		public static string	LogTemplate;
+		public static string	UserImage;
 		public static string	Help;
 
 		/// <summary>
@@ -52,6 +53,7 @@ namespace Mailer
 			SendingResultsTemplate = Path.Combine(Application.StartupPath, "data", "SendingResults.mdb");
 			SendingResultsXml		= Path.Combine(Application.StartupPath, "data", "SendingResults.Xml");	
 			LogTemplate			= Path.Combine(Application.StartupPath, "data", "log.mdb");
+			UserImage			= Path.Combine(Application.StartupPath, "data", "User Image.JPG");
 
 			// Unlike the paths above, this one is outside the data subfolder.
 			Help				= Path.Combine(Application.StartupPath, "fede.chm");

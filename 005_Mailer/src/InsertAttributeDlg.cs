@@ -113,9 +113,9 @@ namespace Mailer
 		private void InsertAttribute_Load(object sender, System.EventArgs e)
 		{
 			ComboBox.Items.Clear();
-			// Only DB and query sources fill the list. For other types it stays empty and Insert
+			// Only list and query sources fill the list. For other types it stays empty and Insert
 			// does nothing.
-			if (RecipientSource.Type == RecipientsSourceType.DBSource)
+			if (RecipientSource.Type == RecipientsSourceType.List)
 			{
 				ArrayList fields = m.listManager.GetUserFields();
 				foreach (string field in fields)

@@ -254,7 +254,7 @@ namespace Mailer
 						fieldMappings.Clear();
 						for(int i=0; i<script.Parameters.Count; i++)
 							fieldMappings.Add(script.Parameters[i].Name);
-						mappingBox.Open(fieldMappings, fields);
+						mappingBox.Open(fieldMappings, new System.Collections.Generic.List<string>(fields));
 						break;
 						//Finish
 					case Common.WizardBaseOld.ActionType.TryGotoNext:

@@ -20,6 +20,9 @@ namespace Mailer
 		public HTMLEditor.MessageEditorBox messageEditorBox;
 		public HTMLEditorBox htmlEditorBox;
 		public Label labelReport;
+		public SchedulerBox schedulerBox;
+		public ScriptsBox scriptsBox;
+		public InsertAttributeBox insertAttributeBox;
 
 		public MainForm()
 		{
@@ -32,6 +35,11 @@ namespace Mailer
 			contactListsBox.Bind(m.Lists);
 			treeView.Nodes.Add("Contact lists").Tag = contactListsBox;
 			nodeCampaigns = treeView.Nodes.Add("Campaigns");
+			schedulerBox = new SchedulerBox { Dock = DockStyle.Fill, flSelectSchedulerBox = true };
+			treeView.Nodes.Add("Scheduler").Tag = schedulerBox;
+			scriptsBox = new ScriptsBox { Dock = DockStyle.Fill };
+			scriptsBox.Bind(m.Scripts);
+			treeView.Nodes.Add("Scripts").Tag = scriptsBox;
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
 
 			panelMessage = new Panel { Dock = DockStyle.Fill };
@@ -46,6 +54,9 @@ namespace Mailer
 			labelReport = new Label { Dock = DockStyle.Bottom, Height = 90 };
 			panelMessage.Controls.Add(messageEditorBox);
 			panelMessage.Controls.Add(labelReport);
+			insertAttributeBox = new InsertAttributeBox { Dock = DockStyle.Right };
+			insertAttributeBox.ButtonClick += delegate { Insert(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox, "[" + insertAttributeBox.FieldName + "]"); };
+			panelMessage.Controls.Add(insertAttributeBox);
 
 			MenuStrip menu = new MenuStrip();
 			ToolStripMenuItem campaign = new ToolStripMenuItem("&Campaign");
@@ -59,10 +70,19 @@ namespace Mailer
 			message.DropDownItems.Add("&Test send...", null, delegate { Send(true); });
 			message.DropDownItems.Add("Save &failed to a file...", null, delegate { SelectedMessage.Report.SaveToTextFile(); });
 			message.DropDownItems.Add("&Move failed to a list...", null, delegate { SelectedMessage.Report.MoveToList(); });
+			message.DropDownItems.Add("Insert f&ield...", null, delegate { InsertField(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
+			message.DropDownItems.Add("Insert s&cript...", null, delegate { InsertScript(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
+			message.DropDownItems.Add("Sen&ders...", null, delegate { ChooseSender(); });
+			ToolStripMenuItem loadTemplate = (ToolStripMenuItem)message.DropDownItems.Add("&Load template");
+			message.DropDownOpening += delegate { ListTemplates(loadTemplate, LoadTemplate); };
+			ToolStripMenuItem templates = new ToolStripMenuItem("&Templates");
+			templates.DropDownItems.Add("&New template...", null, delegate { EditTemplate(new Template(), false); });
+			ToolStripMenuItem editTemplate = (ToolStripMenuItem)templates.DropDownItems.Add("&Edit template");
+			templates.DropDownOpening += delegate { ListTemplates(editTemplate, t => EditTemplate(t, true)); };
 			ToolStripMenuItem help = new ToolStripMenuItem("&Help");
 			help.DropDownItems.Add("&Register...", null, delegate { m.Register(); });
 			help.DropDownItems.Add("&About...", null, delegate { new AboutDlg().ShowDialog(this); });
-			menu.Items.AddRange(new ToolStripItem[] { campaign, message, help });
+			menu.Items.AddRange(new ToolStripItem[] { campaign, message, templates, help });
 			Controls.Add(menu);
 			MainMenuStrip = menu;
 
@@ -127,6 +147,8 @@ namespace Mailer
 		private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
 		{
 			panelScreen.Controls.Clear();
+			if (e.Node.Tag == schedulerBox)
+				schedulerBox.Bind(m.Campaigns);
 			if (e.Node.Tag is Control)
 				panelScreen.Controls.Add((Control)e.Node.Tag);
 			else if (e.Node.Tag is CampaignMessage)
@@ -145,6 +167,8 @@ namespace Mailer
 			htmlEditorBox.Bind();
 			htmlEditorBox.textBox.Text = message.Message.HTMLBody;
 			htmlEditorBox.BaseUrl = message.dirNameHtml;
+			insertAttributeBox.RecipientSource = message.RecipientsSource;
+			insertAttributeBox.Open();
 			ShowReport(message);
 		}
 
@@ -253,6 +277,75 @@ namespace Mailer
 			if (new SMTPProgressDlg().Open(message) == DialogResult.OK)
 				message.StopSend();
 			ShowReport(message);
+		}
+	
+		private void Insert(TextBox into, string text)
+		{
+			into.SelectedText = text;
+		}
+
+		/// <summary>
+		/// Inserts a recipient field chosen in InsertAttributeDlg as [Field] into the subject or body.
+		/// </summary>
+		public void InsertField(TextBox into)
+		{
+			InsertAttributeDlg dlg = new InsertAttributeDlg();
+			dlg.RecipientSource = SelectedMessage.RecipientsSource;
+			if (dlg.ShowDialog(this) == DialogResult.OK)
+				Insert(into, "[" + dlg.FieldName + "]");
+		}
+
+		/// <summary>
+		/// Inserts a script call made in InsertScriptWizard as {{Name /parameter=Field}}.
+		/// </summary>
+		public void InsertScript(TextBox into)
+		{
+			InsertScriptWizard wizard = new InsertScriptWizard();
+			wizard.RecipientSource = SelectedMessage.RecipientsSource;
+			wizard.InsertAttributeInSubject = into == textBoxSubject;
+			if (wizard.Open() == DialogResult.OK)
+				Insert(into, "{{" + wizard.ScriptText + "}}");
+		}
+
+		/// <summary>
+		/// The sender chosen in FromsDlg becomes the message's sender.
+		/// </summary>
+		public void ChooseSender()
+		{
+			FromsDlg dlg = new FromsDlg();
+			if (dlg.Open(m.Settings.FromList) != DialogResult.OK || dlg.fromsBox.fromItem == null)
+				return;
+			textBoxFromName.Text = dlg.fromsBox.fromItem.Name;
+			textBoxFromEmail.Text = dlg.fromsBox.fromItem.Email;
+		}
+
+		private void ListTemplates(ToolStripMenuItem menu, Action<Template> action)
+		{
+			Templates templates = new Templates();
+			templates.Init();
+			menu.DropDownItems.Clear();
+			for (int i = 0; i < templates.Count; i++)
+			{
+				Template template = templates[i];
+				menu.DropDownItems.Add(template.Name, null, delegate { action(template); });
+			}
+		}
+
+		public DialogResult EditTemplate(Template template, bool edit)
+		{
+			TemplateEditorDlg dlg = new TemplateEditorDlg();
+			dlg.Bind(template, edit);
+			if (edit)
+				dlg.htmlEditorBox.Load(System.IO.Path.Combine(template.HTMLDirName, "Message.htm"));
+			return dlg.ShowDialog(this);
+		}
+
+		/// <summary>
+		/// Starts the selected message's HTML from the template's page.
+		/// </summary>
+		public void LoadTemplate(Template template)
+		{
+			htmlEditorBox.Load(System.IO.Path.Combine(template.HTMLDirName, "Message.htm"));
 		}
 	}
 }

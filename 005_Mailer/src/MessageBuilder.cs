@@ -71,7 +71,24 @@ namespace Mailer
 		/// </summary>
 		private string RunScript(ScriptCall call, MemFields fields)
 		{
-			return null;
+			Script script = m.Scripts[call.Name];
+			if (script == null)
+				return null;
+			Parameters values = new Parameters();
+			foreach (Parameter parameter in call.Parameters)
+			{
+				MemField field = fields[parameter.Value];
+				values.Add(parameter.Name, field == null ? "" : Convert.ToString(field.Value));
+			}
+			try
+			{
+				return script.Run(values);
+			}
+			catch (Exception ex)
+			{
+				ExMgr.Alert(ex);
+				return null;
+			}
 		}
 
 		/// <summary>

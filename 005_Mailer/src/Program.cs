@@ -13,7 +13,9 @@ namespace Mailer
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(Start());
+			MainForm form = Start();
+			new Scheduler().Start();
+			Application.Run(form);
 		}
 
 		/// <summary>

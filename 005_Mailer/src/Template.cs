@@ -34,8 +34,8 @@ namespace Mailer
 			Name=name;
 			FullName=fullName;
 			// сразу инициализируем в нужном порядке
-			ImageFileName=fullName+"\\Preview.JPG";
-			HTMLDirName=fullName + "\\html";
+			ImageFileName=System.IO.Path.Combine(fullName, "Preview.JPG");
+			HTMLDirName=System.IO.Path.Combine(fullName, "html");
 		}
 
 		public Template Clone()

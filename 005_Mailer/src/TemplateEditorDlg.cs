@@ -134,7 +134,7 @@ namespace Mailer
 				// Cancelling abandons the whole save.
 				do{
 					if (d.ShowDialog() != DialogResult.OK) return;
-					ex = Directory.Exists(Folders.Templates + "\\" + d.textBoxName.Text);
+					ex = Directory.Exists(Path.Combine(Folders.Templates, d.textBoxName.Text));
 					if (ex)
 					{
 						Common.Dialogs.Information(string.Format("{0} \r\n {1}", Properties.messages.Template_already_exists_,
@@ -143,12 +143,12 @@ namespace Mailer
 				}
 				while(ex);
 				Template.Name = d.textBoxName.Text;
-				// Creates Templates\<Name> with Preview.JPG copied from "User Image.JPG", plus an
+				// Creates Templates\<Name> with Preview.JPG copied from the shipped "User Image.JPG", plus an
 				// html subfolder that receives the page.
 				DirectoryInfo dirInfo = new DirectoryInfo(Folders.Templates);
 				dirInfo = dirInfo.CreateSubdirectory(Template.Name);
-				Template.ImageFileName = dirInfo.FullName + "\\Preview.JPG";
-				File.Copy(Folders.Templates + "\\User Image.JPG", Template.ImageFileName);
+				Template.ImageFileName = Path.Combine(dirInfo.FullName, "Preview.JPG");
+				File.Copy(FileNames.UserImage, Template.ImageFileName);
 				Template.FullName = dirInfo.FullName;
 				dirInfo = dirInfo.CreateSubdirectory("html");
 				this.Template.HTMLDirName = dirInfo.FullName;

@@ -69,7 +69,7 @@ namespace Mailer
 					Template item=new Template(dirs[i].Name, dirs[i].FullName);
 					// A folder becomes a template only if it has Preview.JPG and html\Message.htm;
 					// other folders are skipped without notice.
-					if(File.Exists(item.ImageFileName) && File.Exists(item.HTMLDirName + "\\Message.htm")) 
+					if(File.Exists(item.ImageFileName) && File.Exists(Path.Combine(item.HTMLDirName, "Message.htm"))) 
 					  this.Add(item);
 				}
 				catch(Exception ex)

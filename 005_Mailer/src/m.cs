@@ -54,6 +54,7 @@ namespace Mailer
 			TrackProxy = new TrackProxy();
 			Campaigns = Campaigns.Deserialize(FileNames.Campaigns);
 			Campaigns.Init();
+			Scripts.isUsed = Campaigns.OnUsedScript;
 			RecipientsWizard = new RecipientsWizard();
 		}
 
