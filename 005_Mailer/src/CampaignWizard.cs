@@ -72,7 +72,7 @@ namespace Mailer
 
 			// Only the Enterprise edition turns on and relabels the contact-lists choice;
 			// elsewhere it keeps its designer state.
-			if (m.Registration.VersionType == ProductVersion.Enterprise) {
+			if (m.Registration.VersionType == Common.Edition.Enterprise) {
 				radioButtonLists.Enabled = true;
 				radioButtonLists.Text = "Use Contact Lists";
 			}

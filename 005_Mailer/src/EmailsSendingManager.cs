@@ -158,9 +158,9 @@ namespace Mailer
 		{
 			ID = id;
 			this.CampaignMessage = campaignMessage;
-			SelectedStates = new bool[Globals.SendingResults.Count];
-			statescnt = new int[Globals.SendingResults.Count];
-			statescntResendFailed = new int[Globals.SendingResults.Count];
+			SelectedStates = new bool[m.SendingResults.Count];
+			statescnt = new int[m.SendingResults.Count];
+			statescntResendFailed = new int[m.SendingResults.Count];
 
 			this.cnstring = cnstring;
 			Init();
@@ -514,7 +514,7 @@ namespace Mailer
 				if(rsbrowse.RecordCount == 0) return;
 				SaveFileDialog sfd = new SaveFileDialog();
 				sfd.Filter = "Text file (*.txt)|*.txt|All files (*.*)|*.*";
-				if(sfd.ShowDialog(Globals.MainForm) != DialogResult.OK)
+				if(sfd.ShowDialog(m.MainForm) != DialogResult.OK)
 					return;
 				string filename = sfd.FileName;
 				sfd.Dispose();
@@ -557,12 +557,12 @@ namespace Mailer
 				}
 				ADODB.Recordset rs = new ADODB.RecordsetClass();
 				string sql = "SELECT MAX(EmailID) FROM Addresses";
-				rs.Open(sql, Globals.cn, ADODB.CursorTypeEnum.adOpenStatic, ADODB.LockTypeEnum.adLockReadOnly, -1);
+				rs.Open(sql, ContactLists.Lists.cn, ADODB.CursorTypeEnum.adOpenStatic, ADODB.LockTypeEnum.adLockReadOnly, -1);
 				int min = (int)rs.Fields[0].Value;
 				rs.Close();
 				string s = "";
 				ADODB.CommandClass cmdMove = new ADODB.CommandClass();
-				cmdMove.ActiveConnection = Globals.cn;
+				cmdMove.ActiveConnection = ContactLists.Lists.cn;
 				cmdMove.CommandText = "UPDATE Addresses SET ListName = ? WHERE Email = ?";
 				rsbrowse.MoveFirst();
 				int i = 0;
@@ -579,11 +579,11 @@ namespace Mailer
 				}
 				Tools.ReleaseComObject(cmdMove);
 				sql = "UPDATE Consts SET LastIdentity="+s+" WHERE Id=1";
-				Globals.cn.Execute(sql, out ra, -1);
+				ContactLists.Lists.cn.Execute(sql, out ra, -1);
 				// The cached list sizes are shifted by the number of rows visited. Each row is
 				// counted whether or not its UPDATE matched an address.
-				Globals.Lists[mtld.ListName].Count += i;
-				Globals.Lists[ListName].Count -= i;
+				m.Lists[mtld.ListName].Count += i;
+				m.Lists[ListName].Count -= i;
 			}
 			catch(Exception e)
 			{
