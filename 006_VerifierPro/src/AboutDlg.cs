@@ -25,8 +25,8 @@ namespace VerifierPro
 			// The version shown comes from the assembly's product version.
 			labelVersion.Text = "Version " + Application.ProductVersion;
 			labelRegistered.Text = m.Registration.RegistartionText;
-			// The register button is visible only when Registered is true.
-			buttonRegister.Visible = m.Registration.Registered;
+			// The register button is visible only in the trial.
+			buttonRegister.Visible = m.Registration.IsTrial;
 		}
 
 		// dispose disposes of the components

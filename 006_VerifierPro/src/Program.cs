@@ -23,6 +23,7 @@ namespace VerifierPro
 		{
 			m.Init();
 			m.MainForm = new MainForm();
+			Common.StaticCommon.MainForm = m.MainForm;
 			return m.MainForm;
 		}
 	}

@@ -138,6 +138,12 @@ namespace Common
 		/// Undefined
 		/// </summary>
 		public const int UnverifiedCode = 0;
+		/// <summary>
+		/// The codes under the names VerifierPro reads them by; Bad stands for any failed check
+		/// </summary>
+		public const int Not_Checked = SendingStatus.New, OK = SendingStatus.OK, Bad = SendingStatus.Unknown,
+			Not_a_Valid_Email = SendingStatus.WrongSyntax, Just_does_not_exist = SendingStatus.WrongDomain,
+			Not_Exists = SendingStatus.WrongMailBox, Just_blocked = SendingStatus.Antispam, GreyListed = SendingStatus.GreyListed;
 
 		private const string colorNew = "FFFFFFFF";
 		private const string colorOk = "FFEAFFE8";

@@ -1,0 +1,9 @@
+namespace VerifierPro
+{
+	public enum ConveyerState
+	{
+		Stopped,
+		Working,
+		Finished
+	}
+}

@@ -1,0 +1,12 @@
+namespace VerifierPro
+{
+	/// <summary>
+	/// What a domain rule does; the values index DomainRule.ActionNames.
+	/// </summary>
+	public enum DomainAction
+	{
+		None,
+		MarkBad,
+		MarkGood
+	}
+}

@@ -1,0 +1,9 @@
+namespace VerifierPro
+{
+	public enum RecipientsSourceType
+	{
+		List,
+		DBSource,
+		TextSource
+	}
+}
