@@ -39,6 +39,7 @@ namespace VerifierPro
 			Log = new Log( Path.Combine( Folder, "Log.txt" ) );
 			Registration = new Registration();
 			DomainRules = DomainRules.Deserialize( Path.Combine( Folder, "DomainRules.bin" ) );
+			ContactLists.StaticLists.Lists = new ContactLists.Lists( Path.Combine( Folder, "ContactsDatabases.bin" ), Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb" ), Folder );
 		}
 
 		public static void Register()
