@@ -33,9 +33,12 @@ namespace ContactLists
 
 		static List()
 		{
+			// The check results go by the names the verifier and the email list give them.
+			string[] results = { "VerificationDate", "Date", "StatusCode", "Code", "StatusName", "Result", "StatusDescription", "Description" };
 			foreach (string column in Columns)
 			{
-				FieldMapping fieldMapping = new FieldMapping(column, column == "Email");
+				int result = Array.IndexOf(results, column);
+				FieldMapping fieldMapping = new FieldMapping(result < 0 ? column : results[result + 1], column == "Email");
 				fieldMapping.TableField = column;
 				FieldMappings.Add(fieldMapping);
 				TableViewInfo.Add(new ColumnViewInfo(column, Array.IndexOf(Columns, column) < 7));

@@ -256,8 +256,8 @@ namespace VerifierPro
 										}
 										else if( domainRule.Action == DomainAction.MarkBad )
 										{
-											sendingResult = m.SendingResults[(int)SendingResults.Not_Exists];
-											sendingResult.Name = "Marked as Bad";
+											SendingResult notExists = m.SendingResults[(int)SendingResults.Not_Exists];
+											sendingResult = new SendingResult( notExists.Code, StrFields.Bad, notExists.Description, notExists.Hint, notExists.RgbColor, notExists.SMTPCodes );
 										}
 										Update( email, sendingResult, sRule, domainRule.ActionName, "" );
 										continue;

@@ -37,7 +37,7 @@ namespace VerifierPro
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( EmailStatisticsDlg ) );
 			this.imageList = new System.Windows.Forms.ImageList( this.components );
-			this.emailStatisticsBox = new VerifierPro.EmailStatisticsBox();
+			this.emailStatisticsBox = new Common.EmailStatisticsBox();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.buttonVerify = new DevExpress.XtraEditors.SimpleButton();
 			this.panel1.SuspendLayout();
@@ -113,7 +113,7 @@ namespace VerifierPro
 
 		private void Open( int[] emailState, int countTotal )
 		{
-			emailStatisticsBox.Open(emailState, countTotal, 18);
+			emailStatisticsBox.Open(emailState, countTotal);
 			this.ShowDialog();
 		}
 

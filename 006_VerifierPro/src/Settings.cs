@@ -11,7 +11,7 @@ namespace VerifierPro
 	/// </summary>
 	public class Settings
 	{
-		public SMTPSettings SMTPSettings = new SMTPSettings();
+		public SMTPSettings SMTPSettings = new SMTPSettings{ SendingMode = SendingMode.RcptOnly };
 		public bool DontCheckGoodEmailsWithin = false;
 		public int DontCheckGoodEmailsWithinDays = 30;
 		public bool DontCheckBadEmailsWithin = false;

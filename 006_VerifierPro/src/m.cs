@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Common;
+using ContactLists;
 using Network.SMTP;
 
 namespace VerifierPro
@@ -39,7 +40,8 @@ namespace VerifierPro
 			Log = new Log( Path.Combine( Folder, "Log.txt" ) );
 			Registration = new Registration();
 			DomainRules = DomainRules.Deserialize( Path.Combine( Folder, "DomainRules.bin" ) );
-			ContactLists.StaticLists.Lists = new ContactLists.Lists( Path.Combine( Folder, "ContactsDatabases.bin" ), Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb" ), Folder );
+			DBSource.Verifier = true;
+			StaticLists.Lists = new Lists( Path.Combine( Folder, "ContactsDatabases.bin" ), Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb" ), Folder );
 		}
 
 		public static void Register()
