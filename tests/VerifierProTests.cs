@@ -14,6 +14,7 @@ using Common;
 using ContactLists;
 using DevExpress.XtraBars;
 using VerifierApp::VerifierPro;
+using Microsoft.Data.Sqlite;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
@@ -119,11 +120,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Clicks the button that shows item in the window, and waits for the run it starts.
+		/// Clicks the button that shows item in the window.
 		/// </summary>
 		void Click(BarItem item)
 		{
-			Conveyer before = form.conveyer;
 			Queue<Control> controls = new Queue<Control>(new Control[] { form });
 			while (controls.Count > 0)
 			{
@@ -135,13 +135,24 @@ namespace Tests
 						if (view.Tag == item && view.Enabled)
 							view.PerformClick();
 			}
+		}
+
+		/// <summary>
+		/// Clicks a Start button and waits for the run it starts, if any.
+		/// </summary>
+		void Run(BarItem start)
+		{
+			Conveyer before = form.conveyer;
+			Click(start);
 			Wait(before);
 		}
 
 		void Wait(Conveyer before)
 		{
+			DateTime until = DateTime.Now.AddSeconds(20);
 			while (form.conveyer != before && form.conveyer.thread != null && form.conveyer.thread.IsAlive)
 			{
+				Assert.True(DateTime.Now < until, "The run ends in time.");
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
@@ -183,37 +194,191 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ListIsVerifiedEachAddressGettingItsResult()
+		public void ListIsVerifiedAndItsResultsCountedVerifiedAgainByResultAndCleared()
 		{
 			List list = NewList("ann@good.test", "zed@good.test", "ann@@good.test", "ann@nowhere.test");
 			Show(list);
-			Click(form.contactListsBox.barButtonItemStart);
+			Run(form.contactListsBox.barButtonItemStart);
 			Dictionary<string, string> results = Results(list);
 			Assert.Equal("OK", results["ann@good.test"]);
 			Assert.Equal("Wrong mailbox", results["zed@good.test"]);
 			Assert.Equal("Wrong syntax", results["ann@@good.test"]);
 			Assert.Equal("Wrong domain", results["ann@nowhere.test"]);
+			Assert.Equal(new[] { 1, 3 }, new[] { form.conveyer.SendMgr.CountOK, form.conveyer.SendMgr.CountFailed });
+			Assert.Equal(3, form.conveyer.SendMgr.CountFailed);
+
+			// The statistics give the count of each result; the addresses of the results checked
+			// there are verified again, and no other.
+			form.CheckType = CheckType.Specified;
+			Dictionary<string, string> counts = null;
+			Answering(dlg =>
+			{
+				ListView listView = Get<Common.EmailStatisticsBox>(dlg, "emailStatisticsBox").listView;
+				counts = listView.Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.SubItems[1].Text);
+				listView.Items.Cast<ListViewItem>().First(i => i.Text == "Wrong mailbox").Checked = true;
+				Get<Button>(dlg, "buttonVerify").PerformClick();
+			}, () => Run(form.contactListsBox.barButtonItemStart));
+			Assert.Equal("1", counts["OK"]);
+			Assert.Equal("1", counts["Wrong mailbox"]);
+			Assert.Equal("1", counts["Wrong domain"]);
+			Assert.Equal("0", counts["Greylisted"]);
+			// Addresses of a wrong syntax are marked in every run, before any filter.
+			Assert.Equal(new[] { 0, 1, 1, 0 }, new[] { SendingStatus.OK, SendingStatus.WrongMailBox, SendingStatus.WrongSyntax, SendingStatus.WrongDomain }.Select(c => form.conveyer.SendMgr.statescnt[c]));
+
+			Click(form.contactListsBox.barButtonItemClearResults);
+			Assert.All(Results(list).Values, result => Assert.Equal("", result));
 		}
 
 		[Fact]
-		public void DomainRuleWithNoDomainIsRefused()
+		public void TextFileIsVerifiedIntoItsGoodAndBadFiles()
 		{
-			bool refused = false;
-			List<string> messages = Answering(form =>
+			string file = Path.Combine(m.Folder, "emails.txt");
+			File.WriteAllLines(file, new[] { "Ann <ann@good.test>", "zed@good.test", "no address" });
+			Conveyer before = form.conveyer;
+			form.VerifyTextFile(file);
+			Wait(before);
+			Assert.Equal(new[] { "ann@good.test" }, File.ReadAllLines(Path.Combine(m.Folder, "emails_good.txt")));
+			Assert.Equal(new[] { "zed@good.test", "Bad" }, File.ReadAllLines(Path.Combine(m.Folder, "emails_bad.txt")).OrderBy(l => l.Length).Reverse());
+		}
+
+		[Fact]
+		public void DatabaseSourceIsVerifiedIntoItsColumns()
+		{
+			string path = Path.Combine(m.Folder, "Contacts.mdb");
+			SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
 			{
-				DomainRuleDlg dlg = (DomainRuleDlg)form;
-				dlg.comboBoxAction.SelectedIndex = (int)DomainAction.MarkGood;
-				if (refused)
-					dlg.Close();
+				cn.Open();
+				SqliteCommand cmd = cn.CreateCommand();
+				cmd.CommandText = "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY, Email TEXT(100), Code LONG, Result TEXT(100), Description MEMO,"
+					+ " SMTPServer TEXT(100), SMTPServerReply MEMO, [Date] DATETIME, Log MEMO);"
+					+ "INSERT INTO Contacts (Email) VALUES ('bob@good.test'), ('zed@good.test')";
+				cmd.ExecuteNonQuery();
+			}
+			Database db = new Database();
+			db.Name = "Contacts";
+			db.DataProvider = DataProviderEnum.Access;
+			db.DataSource = path;
+			db.InitConnectionString();
+			Databases databases = Databases.Deserialize(Path.Combine(m.Folder, "Databases.bin"));
+			databases.Add(db);
+			DBSource source = new DBSource();
+			source.Name = "Contacts";
+			source.Database = db;
+			source.table = new Common.Query.Table("Contacts");
+			foreach (FieldMapping mapping in source.fieldMappings)
+			{
+				if (mapping.Name != "ID")
+					mapping.TableField = mapping.Name;
+				source.table.Fields.Add(new Common.Query.Field(mapping.Name) { Checked = true });
+			}
+			source.CreateSqlText();
+			DBSources sources = DBSources.Deserialize(Path.Combine(m.Folder, "DBSources.bin"));
+			sources.Add(source);
+			form.dbSourceBox.Bind(databases, sources);
+			form.dbSourceBox.DBSource = source;
+			Run(form.dbSourceBox.barButtonItemStart);
+
+			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+			{
+				cn.Open();
+				SqliteCommand cmd = cn.CreateCommand();
+				cmd.CommandText = "SELECT Email, Code, Result, SMTPServerReply FROM Contacts ORDER BY Email";
+				SqliteDataReader reader = cmd.ExecuteReader();
+				Assert.True(reader.Read());
+				Assert.Equal(new object[] { "bob@good.test", 1L, "OK" }, new object[] { reader[0], reader[1], reader[2] });
+				Assert.True(reader.Read());
+				Assert.Equal(new object[] { "zed@good.test", 11L, "Wrong mailbox" }, new object[] { reader[0], reader[1], reader[2] });
+				Assert.Contains("user unknown", (string)reader[3]);
+			}
+		}
+
+		[Fact]
+		public void RunIsStopped()
+		{
+			m.Settings.SMTPSettings.ThreadsCount = 1;
+			List list = NewList(Enumerable.Range(1, 40).Select(i => "user" + i + "@good.test").ToArray());
+			Show(list);
+			Conveyer before = form.conveyer;
+			Click(form.contactListsBox.barButtonItemStart);
+			Assert.False(form.contactListsBox.barButtonItemStart.Enabled);
+			Click(form.contactListsBox.barButtonItemStop);
+			Wait(before);
+			Assert.Equal(ConveyerState.Stopped, form.conveyer.State);
+			Assert.InRange(Results(list).Values.Count(r => r != ""), 0, 39);
+			Assert.True(form.contactListsBox.barButtonItemStart.Enabled);
+		}
+
+		[Fact]
+		public void DomainRulesMarkTheirDomainsGoodOrBadWithoutCheckingAndARuleNeedsADomain()
+		{
+			foreach (string domain in new[] { "", "good.test", "refusing.test" })
+			{
+				bool done = false;
+				List<string> messages = Answering(form =>
+				{
+					DomainRuleDlg dlg = (DomainRuleDlg)form;
+					if (done)
+						dlg.Close();
+					else
+					{
+						done = true;
+						dlg.textBoxDomain.Text = domain;
+						dlg.comboBoxAction.SelectedIndex = (int)(domain == "good.test" ? DomainAction.MarkBad : DomainAction.MarkGood);
+						dlg.buttonOK.PerformClick();
+					}
+				}, form.domainRulesBox.Add);
+				Assert.Equal(domain == "" ? new[] { "Please, enter domain!" } : new string[0], messages);
+			}
+			Assert.Equal(new[] { "good.test Mark Bad", "refusing.test Mark Good" }, form.domainRulesBox.listView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text));
+			Assert.Equal(2, DomainRules.Deserialize(m.DomainRules.fileName).Count);
+
+			List list = NewList("ann@good.test", "bob@refusing.test", "zed@mail.test");
+			Show(list);
+			Run(form.contactListsBox.barButtonItemStart);
+			Dictionary<string, string> results = Results(list);
+			Assert.Equal("Marked as Bad", results["ann@good.test"]);
+			Assert.Equal("OK", results["bob@refusing.test"]);
+			Assert.Equal("Wrong mailbox", results["zed@mail.test"]);
+		}
+
+		[Fact]
+		public void ConnectionTestReportsWhatStandsInTheWayAndCancelDropsTheRun()
+		{
+			m.Settings.SMTPSettings.CheckConnection = true;
+			List list = NewList("ann@good.test");
+			Show(list);
+			foreach (string from in new[] { "check@refusing.test", "bob@good.test" })
+			{
+				m.Settings.SMTPSettings.MailFROM = from;
+				string report = null;
+				Answering(form =>
+				{
+					TestDlg dlg = (TestDlg)form;
+					report = dlg.textBox.Text;
+					(from == "bob@good.test" ? dlg.buttonOK : dlg.buttonCancel).PerformClick();
+				}, () => Run(form.contactListsBox.barButtonItemStart));
+				if (from == "bob@good.test")
+				{
+					Assert.StartsWith("127.13.", report);
+					Assert.Equal("OK", Results(list)["ann@good.test"]);
+				}
 				else
 				{
-					refused = true;
-					dlg.buttonOK.PerformClick();
+					Assert.StartsWith("Direct verifying (port 25) is blocked by your ISP", report);
+					Assert.Equal("", Results(list)["ann@good.test"]);
 				}
-			}, form.domainRulesBox.Add);
-			Assert.Equal(new[] { "Please, enter domain!" }, messages);
-			Assert.Empty(m.DomainRules);
-			Assert.Equal(0, form.domainRulesBox.listView.Items.Count);
+			}
+		}
+
+		[Fact]
+		public void TrialStopsTheRunAtItsLimitWithItsNotice()
+		{
+			List list = NewList(Enumerable.Range(1, 53).Select(i => "user" + i + "@good.test").ToArray());
+			Show(list);
+			List<string> messages = Answering(form => { }, () => Run(form.contactListsBox.barButtonItemStart));
+			Assert.Equal(new[] { "Trial version may verify only 50 messages per session!\r\nPlease register the product for the full functionality." }, messages);
+			Assert.Equal(50, Results(list).Values.Count(r => r == "Wrong mailbox"));
 		}
 	}
 }

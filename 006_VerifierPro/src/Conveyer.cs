@@ -86,6 +86,8 @@ namespace VerifierPro
 
 			m.Log.Add( "Verification", string.Format( "Start verification of {0}.", source.Name ), string.Format( "Total Addresses: {0}\r\n", SendMgr.CountTotal ) );
 
+			// Working is set before the thread starts, so a Stop made at once is not undone by it.
+			State = ConveyerState.Working;
 			thread = new Thread( new ThreadStart( Run ) );
 			thread.Name = "Conveyer";
 			thread.IsBackground = true;
@@ -109,7 +111,6 @@ namespace VerifierPro
 			try
 			{
 				#region Start Mailing
-				State = ConveyerState.Working;
 				string email;	// recipient as stored
 				string to;		// recipient
 				MemField codeField;

@@ -97,6 +97,8 @@ namespace SourceGrid2
 
 		public void RemoveRange(int start, int count)
 		{
+			// Mono's grid fails to move a current cell off a removed row.
+			grid.CurrentCell = null;
 			for (int i = 0; i < count; i++)
 				grid.GridRows.RemoveAt(start);
 		}
