@@ -39,14 +39,14 @@ namespace VerifierPro
 			}
 			RibbonStatusBar statusBar = new RibbonStatusBar();
 			statusBar.ItemLinks.Add( barStaticItemStatus );
+			barStaticItemStatus.Caption = m.Registration.RegistartionText;
 			menuVerify.DropDownItems.Add( "Text file...", null, delegate { VerifyTextFile( Dialogs.SelectFile( std.TextFilesFilterExt ) ); } );
 			menuVerify.DropDownItems.Add( new ToolStripSeparator() );
 			foreach( CheckType checkType in Enum.GetValues( typeof( CheckType ) ) )
 				menuVerify.DropDownItems.Add( new ToolStripMenuItem( checkType.ToString(), null, menuCheckType_Click ) { Tag = checkType, Checked = checkType == CheckType } );
 			MenuStrip menu = new MenuStrip();
 			menu.Items.Add( menuVerify );
-			menu.Items.Add( new ToolStripMenuItem( "Help", null, new ToolStripMenuItem( "Register...", null, delegate { m.Register(); } ),
-				new ToolStripMenuItem( "About", null, delegate { using( AboutDlg dlg = new AboutDlg() ) dlg.ShowDialog( this ); } ) ) );
+			menu.Items.Add( new ToolStripMenuItem( "Help", null, new ToolStripMenuItem( "About", null, delegate { using( AboutDlg dlg = new AboutDlg() ) dlg.ShowDialog( this ); } ) ) );
 			Controls.Add( tabControl );
 			Controls.Add( statusBar );
 			Controls.Add( menu );
@@ -72,16 +72,17 @@ namespace VerifierPro
 
 		private void barButtonItem_Click( object sender, ItemClickEventArgs e )
 		{
-			bool list = e.Item == contactListsBox.barButtonItemStart || e.Item == contactListsBox.barButtonItemClearResults;
 			RecipientsSource source = new RecipientsSource();
-			source.Type = list ? RecipientsSourceType.List : RecipientsSourceType.DBSource;
+			bool db = e.Item == dbSourceBox.barButtonItemStart || e.Item == dbSourceBox.barButtonItemClearResults;
+			source.Type = db ? RecipientsSourceType.DBSource : RecipientsSourceType.List;
 			source.List = contactListsBox.contactListBox.List;
 			source.DBSource = dbSourceBox.DBSource;
-			if( e.Item == contactListsBox.barButtonItemStart || e.Item == dbSourceBox.barButtonItemStart )
+			bool chosen = db ? source.DBSource != null : source.List != null;
+			if( chosen && ( e.Item == contactListsBox.barButtonItemStart || e.Item == dbSourceBox.barButtonItemStart ) )
 				Start( source );
 			else if( e.Item == contactListsBox.barButtonItemStop || e.Item == dbSourceBox.barButtonItemStop )
 				conveyer.Stop();
-			else if( e.Item == contactListsBox.barButtonItemClearResults || e.Item == dbSourceBox.barButtonItemClearResults )
+			else if( chosen && ( e.Item == contactListsBox.barButtonItemClearResults || e.Item == dbSourceBox.barButtonItemClearResults ) )
 			{
 				source.ClearResults();
 				RefreshView( source );
@@ -145,7 +146,7 @@ namespace VerifierPro
 				dbSourceBox.Start();
 			else
 				dbSourceBox.Stop();
-			contactListsBox.barButtonItemStart.Enabled = contactListsBox.barButtonItemClearResults.Enabled = dbSourceBox.barButtonItemStart.Enabled = !running;
+			contactListsBox.barButtonItemStart.Enabled = contactListsBox.barButtonItemClearResults.Enabled = !running;
 			contactListsBox.barButtonItemStop.Enabled = contactListsBox.barButtonItemMonitor.Enabled = running;
 			menuVerify.Enabled = !running;
 		}
