@@ -18,9 +18,6 @@ using Microsoft.Data.Sqlite;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
-// The programs' globals (m, StaticCommon) are process-wide: their tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	/// <summary>
