@@ -72,7 +72,7 @@ namespace Tests
 	/// VerifierPro's jobs, started as its Program does, with its files in a folder of their own
 	/// and its settings pointing at the local servers.
 	/// </summary>
-	public class VerifierProTests : IClassFixture<LocalMailServers>
+	public class VerifierProTests : IClassFixture<LocalMailServers>, IDisposable
 	{
 		MainForm form;
 
@@ -83,6 +83,11 @@ namespace Tests
 			form.Show();
 			m.Settings.SMTPSettings.DNSServer = "127.0.0.1:" + servers.DnsPort;
 			m.Settings.SMTPSettings.MailFROM = "check@good.test";
+		}
+
+		public void Dispose()
+		{
+			form.Close();
 		}
 
 		/// <summary>
