@@ -8,7 +8,6 @@ using MailerApp::Mailer;
 using Xunit;
 
 // The programs' globals are static: tests that start a program run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
