@@ -48,9 +48,16 @@ namespace DevExpress.XtraGrid
 			get { return mainView as GridView; }
 		}
 
+		// The designer sets the columns' fields and editors after adding them: take them as set now.
 		protected override void OnCreateControl()
 		{
-			View?.ApplyOptions();
+			if (View != null)
+			{
+				object data = DataSource;
+				DataSource = null;
+				View.SyncColumns();
+				DataSource = data;
+			}
 			base.OnCreateControl();
 		}
 
