@@ -119,8 +119,8 @@ namespace BounceEmailProcessor
             AddBounceType((int)BounceType.Generic, "Generic");
             AddBounceType((int)BounceType.Hard, "Hard");
             AddBounceType((int)BounceType.Soft, "Soft");
-            AddBounceType((int)BounceType.Tempory, "Temporary");
-            AddBounceType((int)BounceType.Unknown, "Unknown");
+            AddBounceType((int)BounceType.Temporary, "Temporary");
+            AddBounceType((int)BounceType.Unknow, "Unknown");
         }        
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace BounceEmailProcessor
             {
                 result._address = new String[] { dsn.OriginalRecipientAddress != null ? dsn.OriginalRecipientAddress : dsn.FinalRecipientAddress };
                 result._category = _bounceCategories[dsn.Action == DeliveryStatusNotificationAction.Delayed ? (int)BounceCategoryType.Delayed : (int)BounceCategoryType.Unknown];
-                result._type = _bounceTypes[dsn.Action == DeliveryStatusNotificationAction.Delayed ? (int)BounceType.Soft : (int)BounceType.Unknown];
+                result._type = _bounceTypes[dsn.Action == DeliveryStatusNotificationAction.Delayed ? (int)BounceType.Soft : (int)BounceType.Unknow];
                 result._dsn = dsn;
                 result._index = -1;
                 result._identified = true;

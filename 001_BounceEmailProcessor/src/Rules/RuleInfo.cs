@@ -1,12 +1,13 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 
 namespace BounceEmailProcessor.Rules
 {
     /// <summary>
-    /// Only Pattern round-trips as plain text. After deserialization or the parameterless
-    /// constructor, RegexPattern is null until it is rebuilt from Pattern.
+    /// Only Pattern round-trips as plain text: RegexPattern is rebuilt from it after
+    /// deserialization, and is null after the parameterless constructor.
     /// </summary>
     [Serializable]
     public class RuleInfo
@@ -14,6 +15,7 @@ namespace BounceEmailProcessor.Rules
         /// <summary>
         /// Represent the regex pattern.
         /// </summary>
+        [NonSerialized]
         public Regex RegexPattern;
 
         /// <summary>
@@ -83,6 +85,12 @@ namespace BounceEmailProcessor.Rules
             this.TypeCode = typeCode;
             this.BouncePart = signaturePart;
             this.Enabled = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            this.RegexPattern = new Regex(Pattern, RegexOptions.Compiled);
         }
     }
 }

@@ -75,15 +75,15 @@ namespace BounceEmailProcessor.Rules
                 ruleInfoList.Add(new RuleInfo(@"you[\s\n]are[\s\n]a[\s\n]person.*email.*program", BounceCategory.Challenging, BounceType.Soft));
                 ruleInfoList.Add(new RuleInfo(@"control[\s\n]spam.*message.*approve", BounceCategory.Challenging, BounceType.Soft));
                 ruleInfoList.Add(new RuleInfo(@"verify[\s\n]yourself[\s\n]by[\s\n]clicking", BounceCategory.Challenging, BounceType.Soft));
-                ruleInfoList.Add(new RuleInfo(@"temporary[\s\n]local[\s\n]problem", BounceCategory.InternalError, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"system[\s\n]config[\s\n]error", BounceCategory.InternalError, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"i\/o[\s\n]error", BounceCategory.InternalError, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"connection.*broken", BounceCategory.InternalError, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"delivery.*suspend", BounceCategory.Delayed, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"could[\s\n]not.*trying[\s\n]to[\s\n]deliver", BounceCategory.Delayed, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"delivery.*recipient.*delayed", BounceCategory.Delayed, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"error.*connection[\s\n]timed[\s\n]out", BounceCategory.NotResponding, BounceType.Transient));
-                ruleInfoList.Add(new RuleInfo(@"connect.*\n.*operation[\s\n]timed[\s\n]out", BounceCategory.NotResponding, BounceType.Transient));
+                ruleInfoList.Add(new RuleInfo(@"temporary[\s\n]local[\s\n]problem", BounceCategory.InternalError, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"system[\s\n]config[\s\n]error", BounceCategory.InternalError, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"i\/o[\s\n]error", BounceCategory.InternalError, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"connection.*broken", BounceCategory.InternalError, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"delivery.*suspend", BounceCategory.Delayed, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"could[\s\n]not.*trying[\s\n]to[\s\n]deliver", BounceCategory.Delayed, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"delivery.*recipient.*delayed", BounceCategory.Delayed, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"error.*connection[\s\n]timed[\s\n]out", BounceCategory.NotResponding, BounceType.Temporary));
+                ruleInfoList.Add(new RuleInfo(@"connect.*\n.*operation[\s\n]timed[\s\n]out", BounceCategory.NotResponding, BounceType.Temporary));
                 // Rules with no part argument are body rules; rules from further down that pass
                 // BouncePart.Subject match against the subject.
                 ruleInfoList.Add(new RuleInfo(@"no[\s\n]mailbox", BounceCategory.MailboxUnknow, BounceType.Hard));
@@ -275,8 +275,8 @@ namespace BounceEmailProcessor.Rules
                 ruleInfoList.Add(new RuleInfo(@"unable[\s\n]to[\s\n]process.*message", BounceCategory.MailboxUnknow, BounceType.Hard));
                 // A subject containing unsubscribe also contains subscribe, so with
                 // first-match-in-order lookup this rule fires before the unsubscribe rule below.
-                ruleInfoList.Add(new RuleInfo(@"subscribe", BounceCategory.Subscribe, BounceType.Undefined, BouncePart.Subject));
-                ruleInfoList.Add(new RuleInfo(@"unsubscribe", BounceCategory.Unsubscribe, BounceType.Undefined, BouncePart.Subject));
+                ruleInfoList.Add(new RuleInfo(@"subscribe", BounceCategory.Subscribe, BounceType.Generic, BouncePart.Subject));
+                ruleInfoList.Add(new RuleInfo(@"unsubscribe", BounceCategory.Unsubscribe, BounceType.Generic, BouncePart.Subject));
                 // \x5B and \x5D are the bracket characters, escaped so the subject text [auto
                 // reply] or [auto-reply] is matched literally.
                 ruleInfoList.Add(new RuleInfo(@"\x5Bauto[-\s]reply\x5D", BounceCategory.AutoReply, BounceType.AutoReply, BouncePart.Subject));
