@@ -199,7 +199,7 @@ namespace Mailer.Bounced
 				} 
 				else 
 				{
-					SetProgressStatus( "Login error");
+					SetProgressStatus( "Login error: " + pe.Pop3Reply.Message );
 				}
 			}
 

@@ -1,0 +1,180 @@
+extern alias MailerApp;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Common;
+using MailerApp::Mailer.Bounced;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A POP3 mailbox "bounces" (password "secret") served by Debian's dovecot on a free loopback
+	/// port, with its config, passwd-file and Maildir in a temporary folder.
+	/// </summary>
+	public class Pop3Server : IDisposable
+	{
+		public int Port;
+		public string Maildir;
+		private string folder, config;
+		private Process dovecot;
+
+		public Pop3Server()
+		{
+			folder = Path.Combine(Path.GetTempPath(), "pop3-" + Guid.NewGuid().ToString("N"));
+			Maildir = Path.Combine(folder, "bounces");
+			foreach (string sub in new string[] { "cur", "new", "tmp" })
+				Directory.CreateDirectory(Path.Combine(Maildir, sub));
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			// As root the mail belongs to nobody; otherwise dovecot runs as the user it is started by.
+			bool root = Environment.UserName == "root";
+			string user = root ? "nobody" : Environment.UserName, group = root ? "nogroup" : Run("id", "-gn");
+			string uid = root ? "65534" : Run("id", "-u"), gid = root ? "65534" : Run("id", "-g");
+			File.WriteAllText(Path.Combine(folder, "passwd"), "bounces:{PLAIN}secret\n");
+			config = Path.Combine(folder, "dovecot.conf");
+			File.WriteAllText(config, string.Join("\n", new string[] {
+				"protocols = pop3", "listen = 127.0.0.1", "ssl = no", "disable_plaintext_auth = no",
+				"base_dir = " + folder + "/run", "state_dir = " + folder + "/state", "log_path = " + folder + "/log",
+				"default_internal_user = " + user, "default_login_user = " + user, "default_internal_group = " + group,
+				"mail_location = maildir:" + folder + "/%u", "auth_failure_delay = 0",
+				"service pop3-login {", " inet_listener pop3 {", "  port = " + Port, " }", "}",
+				"passdb {", " driver = passwd-file", " args = scheme=PLAIN " + folder + "/passwd", "}",
+				"userdb {", " driver = static", " args = uid=" + uid + " gid=" + gid + " home=" + folder + "/%u", "}", "" }));
+			Run("chown", "-R " + uid + ":" + gid + " " + folder);
+			dovecot = Process.Start(new ProcessStartInfo("/usr/sbin/dovecot", "-F -c " + config) { UseShellExecute = false });
+			for (int i = 0; i < 100; i++)
+				try
+				{
+					new TcpClient("127.0.0.1", Port).Close();
+					break;
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+				}
+		}
+
+		public void Deliver(string name, string message)
+		{
+			string file = Path.Combine(Maildir, "new", name);
+			File.WriteAllText(file, message.Replace("\n", "\r\n"));
+			Run("chown", "--reference=" + Maildir + " " + file);
+		}
+
+		/// <summary>
+		/// The names of the messages in the mailbox.
+		/// </summary>
+		public string[] Messages()
+		{
+			return Directory.GetFiles(Path.Combine(Maildir, "cur")).Concat(Directory.GetFiles(Path.Combine(Maildir, "new")))
+				.Select(file => Path.GetFileName(file).Split(':')[0]).OrderBy(name => name).ToArray();
+		}
+
+		public void Dispose()
+		{
+			Process.Start("/usr/sbin/dovecot", "-c " + config + " stop").WaitForExit();
+			dovecot.WaitForExit(10000);
+			Directory.Delete(folder, true);
+		}
+
+		private static string Run(string file, string args)
+		{
+			Process process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
+			string output = process.StandardOutput.ReadToEnd().Trim();
+			process.WaitForExit();
+			return output;
+		}
+	}
+
+	/// <summary>
+	/// Bounce processing as the Mailer's bounced emails screen runs it, against a mailbox holding a
+	/// hard bounce, a soft one, a delivery report and a plain message.
+	/// </summary>
+	[Collection("Mailer")]
+	public class BounceTests : IDisposable
+	{
+		private Pop3Server server = new Pop3Server();
+		private Form form = new Form();
+		private BouncedBox box;
+
+		public BounceTests()
+		{
+			MailerHost.Init();
+			// StartTests leaves a closed main window in m.
+			MailerApp::Mailer.m.MainForm = MailerHost.MainForm;
+			server.Deliver("1-hard", "From: MAILER-DAEMON@mx.example.test\nTo: news@shop.example.test\nSubject: Undelivered Mail Returned to Sender\n\n"
+				+ "This is the mail system at host mx.example.test.\n\nI'm sorry to have to inform you that your message could not\n"
+				+ "be delivered to one or more recipients.\n\n<ann@example.test>: host mx.example.test said: 550 5.1.1\n"
+				+ "    <ann@example.test>: Recipient address rejected: User unknown in local\n    recipient table\n");
+			server.Deliver("2-soft", "From: postmaster@example.test\nTo: news@shop.example.test\nSubject: Undeliverable: Spring offer\n\n"
+				+ "Your message to <bob@example.test> was not stored: the mailbox full, try again later.\n");
+			server.Deliver("3-report", "From: Mail Delivery System <mailer-daemon@relay.example.test>\nTo: news@shop.example.test\n"
+				+ "Subject: Warning: message 1qWxYz delayed 24 hours\nMIME-Version: 1.0\n"
+				+ "Content-Type: multipart/report; report-type=delivery-status; boundary=\"b1\"\n\n--b1\nContent-Type: text/plain\n\n"
+				+ "This message was created automatically by mail delivery software.\n"
+				+ "A message that you sent has not yet been delivered to one or more of its recipients after more than 24 hours on the queue.\n\n"
+				+ "The address to which the message has not yet been delivered is:\n\n  carl@example.test\n\n"
+				+ "--b1\nContent-Type: message/delivery-status\n\nReporting-MTA: dns; relay.example.test\n\n"
+				+ "Final-Recipient: rfc822; carl@example.test\nAction: delayed\nStatus: 4.0.0\n\n--b1--\n");
+			server.Deliver("4-plain", "From: Dan <dan@example.test>\nTo: news@shop.example.test\nSubject: Lunch on Friday?\n\nAre you free on Friday?\n");
+			Account account = new Account();
+			account.Host = "127.0.0.1";
+			account.Port = server.Port;
+			account.User = "bounces";
+			account.Password = "secret";
+			box = new BouncedBox();
+			box.accounts.Clear();
+			box.accounts.Add(account);
+			box.Dock = DockStyle.Fill;
+			form.Controls.Add(box);
+			form.Show();
+		}
+
+		public void Dispose()
+		{
+			form.Close();
+			server.Dispose();
+		}
+
+		/// <summary>
+		/// Runs the check as its button does and waits for the run to end.
+		/// </summary>
+		private List<string> Check()
+		{
+			box.buttonCheck.PerformClick();
+			for (DateTime until = DateTime.Now.AddSeconds(30); !box.buttonCheck.Enabled && DateTime.Now < until; )
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Assert.True(box.buttonCheck.Enabled);
+			return box.bounced.Rows.Cast<DataRow>().Select(row => row["Email"] + " " + row["Type"] + " " + row["Category"]).OrderBy(s => s).ToList();
+		}
+
+		[Fact]
+		public void RunFindsTheBouncedAddressesAndDeletesTheHardOne()
+		{
+			Assert.Equal(new string[] { "ann@example.test Hard Mailbox Unknown", "bob@example.test Soft Full", "carl@example.test Soft Defer" }, Check());
+			Assert.Equal(new string[] { "2-soft", "3-report", "4-plain" }, server.Messages());
+		}
+
+		[Fact]
+		public void AWrongPasswordEndsTheRunWithTheServersMessage()
+		{
+			box.accounts[0].Password = "wrong";
+			Assert.Empty(Check());
+			Assert.Equal("Login error: [AUTH] Authentication failed.", box.labelStatus.Text.Trim());
+			Assert.Equal(4, server.Messages().Length);
+		}
+	}
+}
