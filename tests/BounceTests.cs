@@ -112,6 +112,8 @@ namespace Tests
 			MailerHost.Init();
 			// StartTests leaves a closed main window in m.
 			MailerApp::Mailer.m.MainForm = MailerHost.MainForm;
+			// A missing rules file gives the built-in rules.
+			File.Delete(MailerApp::Mailer.FileNames.CustomRulesSettings);
 			server.Deliver("1-hard", "From: MAILER-DAEMON@mx.example.test\nTo: news@shop.example.test\nSubject: Undelivered Mail Returned to Sender\n\n"
 				+ "This is the mail system at host mx.example.test.\n\nI'm sorry to have to inform you that your message could not\n"
 				+ "be delivered to one or more recipients.\n\n<ann@example.test>: host mx.example.test said: 550 5.1.1\n"
@@ -161,11 +163,63 @@ namespace Tests
 			return box.bounced.Rows.Cast<DataRow>().Select(row => row["Email"] + " " + row["Type"] + " " + row["Category"]).OrderBy(s => s).ToList();
 		}
 
+		/// <summary>
+		/// Acts on the next window of type T to open (a modal dialog), from the UI thread.
+		/// </summary>
+		public static void OnOpen<T>(Action<T> act) where T : Form
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				if (form == null) return;
+				timer.Stop();
+				act(form);
+			};
+			timer.Start();
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true)[0];
+		}
+
 		[Fact]
 		public void RunFindsTheBouncedAddressesAndDeletesTheHardOne()
 		{
 			Assert.Equal(new string[] { "ann@example.test Hard Mailbox Unknown", "bob@example.test Soft Full", "carl@example.test Soft Defer" }, Check());
 			Assert.Equal(new string[] { "2-soft", "3-report", "4-plain" }, server.Messages());
+		}
+
+		[Fact]
+		public void ARuleAddedOrDisabledInTheEditorChangesTheNextRunAndIsKept()
+		{
+			const string full = "(?:alias|account|recipient|address|email|mailbox|user).*full";
+			OnOpen<BouncedSettingsDlg>(dlg =>
+			{
+				ListView rules = Find<BounceEmailProcessor.Rules.Forms.BouncedRulesBox>(dlg, "bouncedRulesBox").listViewRules;
+				ListViewItem item = rules.Items.Cast<ListViewItem>().First(i => i.Text == full);
+				item.Selected = true;
+				item.Checked = false;
+				OnOpen<BounceEmailProcessor.Rules.Forms.BouncedRuleDlg>(ruleDlg =>
+				{
+					Find<TextBox>(ruleDlg, "textboxPattern").Text = "Lunch";
+					Find<ComboBox>(ruleDlg, "comboBoxCategory").SelectedItem = "Subscribe";
+					Find<ComboBox>(ruleDlg, "comboBoxType").SelectedItem = "Generic";
+					Find<Button>(ruleDlg, "buttonOK").PerformClick();
+				});
+				Find<Button>(dlg, "buttonAdd").PerformClick();
+				dlg.Close();
+			});
+			box.buttonRules.PerformClick();
+			Assert.Equal(new string[] { "ann@example.test Hard Mailbox Unknown", "carl@example.test Soft Defer", "dan@example.test Generic Subscribe" }, Check());
+
+			BouncedBox restarted = new BouncedBox();
+			BounceEmailProcessor.Rules.RuleInfoList loaded = restarted.bouncedManager.BounceRules;
+			Assert.False(loaded.First(rule => rule.Pattern == full).Enabled);
+			Assert.Equal("Lunch", loaded[loaded.Count - 1].Pattern);
+			Assert.Equal(BounceEmailProcessor.BouncePart.Subject, loaded[loaded.Count - 1].BouncePart);
 		}
 
 		[Fact]
