@@ -10,10 +10,19 @@ namespace Mailer
 	{
 		public static MainForm MainForm;
 		public static Settings Settings;
+		public static Campaigns Campaigns;
+		public static ContactLists.Lists Lists;
+		public static ContactLists.ListManager listManager;
+		public static Common.DBSources DBSources;
+		public static Queries Queries;
+		public static Common.Databases Databases;
+		public static Scripts Scripts;
 		public static Network.SMTP.Mailer Mailer;
 		public static Common.Registration Registration;
 		public static Common.SendingResults SendingResults;
 		public static Log Log;
+		public static RecipientsWizard RecipientsWizard;
+		public static TrackProxy TrackProxy;
 
 		/// <summary>
 		/// What a trial may send in one session.
@@ -36,6 +45,16 @@ namespace Mailer
 			SendingResults = new Common.SendingResults();
 			Log = new Log(FileNames.Log);
 			Mailer = new Network.SMTP.Mailer();
+			ContactLists.StaticLists.Lists = Lists = new ContactLists.Lists(FileNames.ContactsDatabases, FileNames.TemplDatabaseFileName, Folders.Data);
+			listManager = ContactLists.StaticLists.ListManager;
+			DBSources = Common.DBSources.Deserialize(FileNames.DataSources);
+			Queries = Queries.Deserialize(FileNames.Queries);
+			Databases = Common.Databases.Deserialize(FileNames.Databases);
+			Scripts = Scripts.Deserialize(FileNames.Scripts);
+			TrackProxy = new TrackProxy();
+			Campaigns = Campaigns.Deserialize(FileNames.Campaigns);
+			Campaigns.Init();
+			RecipientsWizard = new RecipientsWizard();
 		}
 
 		public static void Register()
