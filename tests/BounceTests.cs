@@ -164,20 +164,42 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Acts on the next window of type T to open (a modal dialog), from the UI thread.
+		/// Runs act from a timer of the UI thread once ready gives true.
 		/// </summary>
-		public static void OnOpen<T>(Action<T> act) where T : Form
+		public static void When(Func<bool> ready, Action act)
 		{
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-				if (form == null) return;
+				if (!ready()) return;
 				timer.Stop();
-				act(form);
+				act();
 			};
 			timer.Start();
+		}
+
+		/// <summary>
+		/// Acts on the next window of type T to open (a modal dialog).
+		/// </summary>
+		public static void OnOpen<T>(Action<T> act) where T : Form
+		{
+			Form[] open = Application.OpenForms.Cast<Form>().ToArray();
+			T form = null;
+			When(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !open.Contains(f))) != null, () => act(form));
+		}
+
+		/// <summary>
+		/// Presses the button of this caption in the next window to open (a message box, a file dialog).
+		/// </summary>
+		public static void Press(string caption, string fileName = null)
+		{
+			OnOpen<Form>(form =>
+			{
+				if (fileName != null)
+					form.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+				form.Controls.OfType<Button>().First(b => b.Text == caption).PerformClick();
+			});
 		}
 
 		public static T Find<T>(Control parent, string name) where T : Control
@@ -188,6 +210,7 @@ namespace Tests
 		[Fact]
 		public void RunFindsTheBouncedAddressesAndDeletesTheHardOne()
 		{
+			Assert.IsType<BouncedBox>(new MailerApp::Mailer.AppTreeViewHelper(MailerHost.MainForm.treeView).NodeByName("Bounced emails").Tag);
 			Assert.Equal(new string[] { "ann@example.test Hard Mailbox Unknown", "bob@example.test Soft Full", "carl@example.test Soft Defer" }, Check());
 			Assert.Equal(new string[] { "2-soft", "3-report", "4-plain" }, server.Messages());
 		}
@@ -220,6 +243,52 @@ namespace Tests
 			Assert.False(loaded.First(rule => rule.Pattern == full).Enabled);
 			Assert.Equal("Lunch", loaded[loaded.Count - 1].Pattern);
 			Assert.Equal(BounceEmailProcessor.BouncePart.Subject, loaded[loaded.Count - 1].BouncePart);
+		}
+
+		/// <summary>
+		/// Runs BounceWizard from the Process button: the action, the types besides Hard, and what
+		/// answers the step between (a confirmation, a file name).
+		/// </summary>
+		private void Wizard(int action, string type, Action between)
+		{
+			OnOpen<BounceWizard>(wizard =>
+			{
+				Button next = Find<Button>(wizard, "buttonNext");
+				Find<DevExpress.XtraEditors.RadioGroup>(wizard, "radioGroupAction").SelectedIndex = action;
+				if (action == 2) between();
+				next.PerformClick();
+				Find<CheckBox>(wizard, type).Checked = true;
+				if (action != 2) between();
+				next.PerformClick();
+				When(() => next.Enabled, () => next.PerformClick());
+			});
+			box.buttonProcess.PerformClick();
+		}
+
+		[Fact]
+		public void TheWizardUnsubscribesTheBouncedAddressesInTheirListAndExportsThem()
+		{
+			ContactLists.Lists lists = ContactLists.StaticLists.Lists = MailerApp::Mailer.m.Lists;
+			lists.Open(lists.ContactsDatabases.Current);
+			ContactLists.List list = ContactLists.StaticLists.ListManager.NewList("Customers " + Guid.NewGuid().ToString("N"), "");
+			string file = Path.GetTempFileName();
+			File.WriteAllLines(file, new string[] { "ann@example.test", "bob@example.test", "carl@example.test", "dan@example.test" });
+			ContactLists.StaticLists.ListManager.ImportFromTextFile(file, list);
+			Check();
+
+			Wizard(1, "checkEditSoft", () => Press("OK"));
+			foreach (string email in new string[] { "ann", "bob", "carl", "dan" })
+			{
+				bool subscribed = false;
+				Assert.True(list.IsEmailExists(email + "@example.test", ref subscribed));
+				Assert.Equal(email == "dan", subscribed);
+			}
+
+			string csv = Path.ChangeExtension(file, ".csv");
+			Wizard(2, "checkEditSoft", () => Press("Save", csv));
+			Assert.Equal(new string[] { "Subject,Email,Type,Category", "Undelivered Mail Returned to Sender,ann@example.test,Hard,Mailbox Unknown" }, File.ReadAllLines(csv).Take(2));
+			Assert.Equal(4, File.ReadAllLines(csv).Length);
+			File.Delete(csv);
 		}
 
 		[Fact]

@@ -32,6 +32,7 @@ namespace Mailer
 			contactListsBox.Bind(m.Lists);
 			treeView.Nodes.Add("Contact lists").Tag = contactListsBox;
 			nodeCampaigns = treeView.Nodes.Add("Campaigns");
+			treeView.Nodes.Add("Bounced emails").Tag = new Bounced.BouncedBox { Dock = DockStyle.Fill };
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
 
 			panelMessage = new Panel { Dock = DockStyle.Fill };

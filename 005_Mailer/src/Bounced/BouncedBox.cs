@@ -16,6 +16,7 @@ namespace Mailer.Bounced
 		public ToolStrip toolStrip = new ToolStrip();
 		public ToolStripButton buttonCheck = new ToolStripButton("Check bounced emails");
 		public ToolStripButton buttonRules = new ToolStripButton("Rules");
+		public ToolStripButton buttonProcess = new ToolStripButton("Process bounced emails");
 		public AccountsBox accountsBox = new AccountsBox();
 		public ListView listViewBounced = new ListView();
 		public Label labelStatus = new Label();
@@ -34,9 +35,10 @@ namespace Mailer.Bounced
 			bouncedManager.BounceRules = RuleInfoList.Load(FileNames.CustomRulesSettings);
 			foreach (string column in new string[] { "Subject", "Email", "Type", "Category" })
 				bounced.Columns.Add(column);
-			toolStrip.Items.AddRange(new ToolStripItem[] { buttonCheck, buttonRules });
+			toolStrip.Items.AddRange(new ToolStripItem[] { buttonCheck, buttonRules, buttonProcess });
 			buttonCheck.Click += new EventHandler(buttonCheck_Click);
 			buttonRules.Click += new EventHandler(buttonRules_Click);
+			buttonProcess.Click += new EventHandler(buttonProcess_Click);
 			accountsBox.Dock = DockStyle.Top;
 			accountsBox.Height = 160;
 			listViewBounced.Dock = DockStyle.Fill;
@@ -88,6 +90,11 @@ namespace Mailer.Bounced
 		private void buttonRules_Click(object sender, EventArgs e)
 		{
 			new BouncedSettingsDlg().Open(bouncedManager);
+		}
+
+		private void buttonProcess_Click(object sender, EventArgs e)
+		{
+			new BounceWizard().Open(bounced);
 		}
 
 		private void listViewBounced_DoubleClick(object sender, EventArgs e)
