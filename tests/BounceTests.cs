@@ -292,6 +292,43 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AccountsAddedOnTheScreenOrImportedFromOutlookAreSavedAndRun()
+		{
+			string key = @"Software\Microsoft\Office\Outlook\OMI Account Manager\Accounts\00000009";
+			using (Microsoft.Win32.RegistryKey outlook = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key))
+			{
+				outlook.SetValue("POP3 Server", "pop.shop.example.test");
+				outlook.SetValue("POP3 Port", 995);
+				outlook.SetValue("POP3 User Name", "news");
+				outlook.SetValue("POP3 Secure Connection", 1);
+			}
+			OnOpen<AccountDlg>(dlg =>
+			{
+				dlg.textBoxHost.Text = "127.0.0.1";
+				dlg.numericUpDownPort.Value = server.Port;
+				dlg.textBoxUser.Text = "bounces";
+				dlg.textBoxPassword.Text = "secret";
+				dlg.checkBoxLeaveMessagesOnServer.Checked = false;
+				dlg.buttonOK.PerformClick();
+			});
+			box.accountsBox.buttonAdd_Click(null, null);
+			OnOpen<ImportAccountsWizard>(wizard => wizard.buttonOK.PerformClick());
+			ToolBar toolBar = Find<ToolBar>(box.accountsBox, "toolBar");
+			typeof(ToolBar).GetMethod("OnButtonClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[4]) });
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(key);
+			box.accountsBox.listView.Items[0].Selected = true;
+			box.accountsBox.listView.Items[0].Checked = false;
+
+			Assert.Equal(3, Check().Count);
+			Assert.Empty(server.Messages());
+			Accounts saved = Accounts.Load(MailerApp::Mailer.FileNames.Accounts);
+			Assert.Equal(new string[] { "False bounces@127.0.0.1:" + server.Port + " False True", "True bounces@127.0.0.1:" + server.Port + " False False",
+				"False news@pop.shop.example.test:995 True True" },
+				saved.Select(a => a.Checked + " " + a.Name + ":" + a.Port + " " + a.UseSSL + " " + a.LeaveMessagesOnServer));
+		}
+
+		[Fact]
 		public void AWrongPasswordEndsTheRunWithTheServersMessage()
 		{
 			box.accounts[0].Password = "wrong";
