@@ -213,6 +213,17 @@ namespace Tests
 			Assert.IsType<BouncedBox>(new MailerApp::Mailer.AppTreeViewHelper(MailerHost.MainForm.treeView).NodeByName("Bounced emails").Tag);
 			Assert.Equal(new string[] { "ann@example.test Hard Mailbox Unknown", "bob@example.test Soft Full", "carl@example.test Soft Defer" }, Check());
 			Assert.Equal(new string[] { "2-soft", "3-report", "4-plain" }, server.Messages());
+
+			string shown = null;
+			OnOpen<BouncedMessageDlg>(dlg =>
+			{
+				shown = Find<TextBox>(dlg, "memoEditMessage").Text;
+				dlg.Close();
+			});
+			box.listViewBounced.Items[0].Selected = true;
+			typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(box.listViewBounced, new object[] { EventArgs.Empty });
+			Assert.Contains("Subject: " + box.listViewBounced.Items[0].SubItems[3].Text, shown);
 		}
 
 		[Fact]
@@ -246,27 +257,23 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs BounceWizard from the Process button: the action, the types besides Hard, and what
-		/// answers the step between (a confirmation, a file name).
+		/// Runs BounceWizard from the Process button: the action, the steps up to the progress
+		/// (Next pressed on each), then Finish once the work is done.
 		/// </summary>
-		private void Wizard(int action, string type, Action between)
+		private void Wizard(int action, Action<BounceWizard, Button> steps)
 		{
 			OnOpen<BounceWizard>(wizard =>
 			{
 				Button next = Find<Button>(wizard, "buttonNext");
 				Find<DevExpress.XtraEditors.RadioGroup>(wizard, "radioGroupAction").SelectedIndex = action;
-				if (action == 2) between();
-				next.PerformClick();
-				Find<CheckBox>(wizard, type).Checked = true;
-				if (action != 2) between();
-				next.PerformClick();
+				steps(wizard, next);
 				When(() => next.Enabled, () => next.PerformClick());
 			});
 			box.buttonProcess.PerformClick();
 		}
 
 		[Fact]
-		public void TheWizardUnsubscribesTheBouncedAddressesInTheirListAndExportsThem()
+		public void TheWizardUnsubscribesTheBouncedAddressesInTheirListExportsThemAndAddsThemToAList()
 		{
 			ContactLists.Lists lists = ContactLists.StaticLists.Lists = MailerApp::Mailer.m.Lists;
 			lists.Open(lists.ContactsDatabases.Current);
@@ -276,7 +283,13 @@ namespace Tests
 			ContactLists.StaticLists.ListManager.ImportFromTextFile(file, list);
 			Check();
 
-			Wizard(1, "checkEditSoft", () => Press("OK"));
+			Wizard(1, (wizard, next) =>
+			{
+				next.PerformClick();
+				Find<CheckBox>(wizard, "checkEditSoft").Checked = true;
+				Press("OK");
+				next.PerformClick();
+			});
 			foreach (string email in new string[] { "ann", "bob", "carl", "dan" })
 			{
 				bool subscribed = false;
@@ -285,10 +298,29 @@ namespace Tests
 			}
 
 			string csv = Path.ChangeExtension(file, ".csv");
-			Wizard(2, "checkEditSoft", () => Press("Save", csv));
+			Wizard(2, (wizard, next) =>
+			{
+				Press("Save", csv);
+				next.PerformClick();
+				Find<CheckBox>(wizard, "checkEditSoft").Checked = true;
+				next.PerformClick();
+			});
 			Assert.Equal(new string[] { "Subject,Email,Type,Category", "Undelivered Mail Returned to Sender,ann@example.test,Hard,Mailbox Unknown" }, File.ReadAllLines(csv).Take(2));
 			Assert.Equal(4, File.ReadAllLines(csv).Length);
 			File.Delete(csv);
+
+			string name = "Hard bounces " + Guid.NewGuid().ToString("N");
+			Wizard(3, (wizard, next) =>
+			{
+				next.PerformClick();
+				Find<TextBox>(wizard, "textEditListName").Text = name;
+				next.PerformClick();
+				next.PerformClick();
+				next.PerformClick();
+			});
+			bool hard = false;
+			Assert.True(lists[name].IsEmailExists("ann@example.test", ref hard));
+			Assert.False(lists[name].IsEmailExists("bob@example.test", ref hard));
 		}
 
 		[Fact]
