@@ -110,8 +110,6 @@ namespace Tests
 		public BounceTests()
 		{
 			MailerHost.Init();
-			// StartTests leaves a closed main window in m.
-			MailerApp::Mailer.m.MainForm = MailerHost.MainForm;
 			// A missing rules file gives the built-in rules.
 			File.Delete(MailerApp::Mailer.FileNames.CustomRulesSettings);
 			server.Deliver("1-hard", "From: MAILER-DAEMON@mx.example.test\nTo: news@shop.example.test\nSubject: Undelivered Mail Returned to Sender\n\n"

@@ -20,6 +20,8 @@ namespace Tests
 			Application.DoEvents();
 			Assert.True(form.Visible);
 			form.Close();
+			// The other Mailer tests go on with the main window MailerHost started.
+			MailerApp::Mailer.m.MainForm = MailerHost.MainForm;
 		}
 
 		[Fact]
