@@ -117,6 +117,7 @@ namespace BounceEmailProcessor.Rules.Forms
       {
         _ri.CategoryCode = _dlg.CategoryCode;
         _ri.Pattern = _dlg.Pattern;
+        _ri.RegexPattern = new System.Text.RegularExpressions.Regex(_ri.Pattern, System.Text.RegularExpressions.RegexOptions.Compiled);
         _ri.BouncePart = _dlg.Part;
         _ri.TypeCode = _dlg.TypeCode;
 
