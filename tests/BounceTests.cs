@@ -306,6 +306,7 @@ namespace Tests
 			Assert.Equal(new string[] { "Subject,Email,Type,Category", "Undelivered Mail Returned to Sender,ann@example.test,Hard,Mailbox Unknown" }, File.ReadAllLines(csv).Take(2));
 			Assert.Equal(4, File.ReadAllLines(csv).Length);
 			File.Delete(csv);
+			File.Delete(file);
 
 			string name = "Hard bounces " + Guid.NewGuid().ToString("N");
 			Wizard(3, (wizard, next) =>
