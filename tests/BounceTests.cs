@@ -103,7 +103,7 @@ namespace Tests
 	[Collection("Mailer")]
 	public class BounceTests : IDisposable
 	{
-		private Pop3Server server = new Pop3Server();
+		private Pop3Server server;
 		private Form form = new Form();
 		private BouncedBox box;
 
@@ -112,6 +112,9 @@ namespace Tests
 			MailerHost.Init();
 			// A missing rules file gives the built-in rules.
 			File.Delete(MailerApp::Mailer.FileNames.CustomRulesSettings);
+			box = new BouncedBox();
+			// Started last: a constructor that throws gets no Dispose.
+			server = new Pop3Server();
 			server.Deliver("1-hard", "From: MAILER-DAEMON@mx.example.test\nTo: news@shop.example.test\nSubject: Undelivered Mail Returned to Sender\n\n"
 				+ "This is the mail system at host mx.example.test.\n\nI'm sorry to have to inform you that your message could not\n"
 				+ "be delivered to one or more recipients.\n\n<ann@example.test>: host mx.example.test said: 550 5.1.1\n"
@@ -132,7 +135,6 @@ namespace Tests
 			account.Port = server.Port;
 			account.User = "bounces";
 			account.Password = "secret";
-			box = new BouncedBox();
 			box.accounts.Clear();
 			box.accounts.Add(account);
 			box.Dock = DockStyle.Fill;
