@@ -20,6 +20,9 @@ namespace Tests
 			Application.DoEvents();
 			Assert.True(form.Visible);
 			form.Close();
+			// Start made new globals: the other Mailer tests go on with a main window over them.
+			MailerHost.MainForm = MailerApp::Mailer.Program.Start();
+			MailerHost.MainForm.Show();
 		}
 
 		[Fact]

@@ -40,6 +40,7 @@ namespace Mailer
 			scriptsBox = new ScriptsBox { Dock = DockStyle.Fill };
 			scriptsBox.Bind(m.Scripts);
 			treeView.Nodes.Add("Scripts").Tag = scriptsBox;
+			treeView.Nodes.Add("Bounced emails").Tag = new Bounced.BouncedBox { Dock = DockStyle.Fill };
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
 
 			panelMessage = new Panel { Dock = DockStyle.Fill };
