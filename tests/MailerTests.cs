@@ -12,6 +12,9 @@ using System.Windows.Forms;
 using MailerApp::Mailer;
 using Xunit;
 
+// The programs keep their state in statics and their windows on one message loop.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	/// <summary>
@@ -39,9 +42,6 @@ namespace Tests
 			MainForm.Show();
 		}
 
-		public static void Init()
-		{
-		}
 
 		/// <summary>
 		/// Runs action on the first visible form of type T once it opens (inside its modal loop).

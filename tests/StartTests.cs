@@ -14,12 +14,10 @@ namespace Tests
 		[Fact]
 		public void MailerStarts()
 		{
-			MailerHost.Init();
-			Form form = MailerApp::Mailer.Program.Start();
-			form.Show();
+			// MailerHost starts the program once, as Main does, for every Mailer test.
+			Form form = MailerHost.MainForm;
 			Application.DoEvents();
 			Assert.True(form.Visible);
-			form.Close();
 		}
 
 		[Fact]
