@@ -12,9 +12,6 @@ using System.Windows.Forms;
 using MailerApp::Mailer;
 using Xunit;
 
-// The programs keep their state in statics and their windows on one message loop.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	/// <summary>
