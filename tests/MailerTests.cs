@@ -274,15 +274,90 @@ c.stop()
 			return statuses;
 		}
 
+
+		void UseRelay(SmtpServer relay)
+		{
+			Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
+			smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
+			smtp.RelayServers.Clear();
+			smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
+			smtp.Attempts = 0;
+			smtp.UseDontSendDomains = false;
+		}
+
+		[Fact]
+		public void TheTrialStopsASessionAfter50MessagesWithItsNotice()
+		{
+			using (SmtpServer relay = new SmtpServer())
+			{
+				UseRelay(relay);
+				CampaignMessage message = Compose("Trial", Enumerable.Range(1, 60).Select(i => "r" + i + "@trial.test").ToArray());
+				string notice = null;
+				MailerHost.AnswerBox("OK", text => notice = text);
+
+				Send(message);
+
+				Assert.Contains("Trial version may send only 50 messages per session", notice);
+				Assert.Equal(50, message.Report.CountOK);
+				Assert.Equal(50, relay.Rcpts.Length);
+			}
+		}
+
+		[Fact]
+		public void ACampaignIsRenamedAndDeleted()
+		{
+			ContactLists.List list = m.listManager.NewList("Rename list", "");
+			m.listManager.ImportFromTextFile(Temp("rename.txt", "fay@example.test"), list);
+			Campaign campaign = NewCampaign("Summer", "Rename list");
+			string folder = Path.Combine(Folders.Messages, campaign.Messages[0].ID.ToString());
+			Assert.True(Directory.Exists(folder));
+			MailerHost.Answer<RenameCampaignDlg>(dlg =>
+			{
+				MailerHost.Get<TextBox>(MailerHost.Get<Common.RenameBox>(dlg, "renameBox"), "textBoxNewName").Text = "Autumn";
+				MailerHost.Click(dlg, "buttonOK");
+			});
+			form.RenameCampaign();
+			Assert.Equal("Autumn", form.treeView.SelectedNode.Text);
+			Assert.NotNull(Campaigns.Deserialize(FileNames.Campaigns)["Autumn"]);
+
+			MailerHost.AnswerBox("Yes");
+			form.Delete();
+			Assert.Null(m.Campaigns["Autumn"]);
+			Assert.Null(Campaigns.Deserialize(FileNames.Campaigns)["Autumn"]);
+			Assert.False(Directory.Exists(folder));
+		}
+
+		[Fact]
+		public void AboutOffersRegisteringAndAKeyIsRefused()
+		{
+			AboutDlg about = new AboutDlg();
+			about.Show(form);
+			Assert.Equal("Trial version", MailerHost.Get<Label>(about, "labelEdition").Text);
+			Assert.True(MailerHost.Get<Control>(about, "buttonRegister").Visible);
+			string warning = null;
+			MailerHost.Answer<Common.RegistrationDlg>(dlg =>
+			{
+				MailerHost.Get<TextBox>(dlg, "textBoxKey").Text = "ABCD-EFGH-IJKL-MNOP";
+				MailerHost.AnswerBox("OK", text =>
+				{
+					warning = text;
+					MailerHost.Answer<Common.RegistrationDlg>(d => d.Close());
+				});
+				MailerHost.Click(dlg, "buttonOK");
+			});
+			MailerHost.Click(about, "buttonRegister");
+			Assert.NotNull(warning);
+			Assert.True(m.Registration.IsTrial);
+			about.Dispose();
+		}
+
 		[Fact]
 		public void ARelaySendsEachRecipientItsMessageAndReportsTheFailures()
 		{
 			using (SmtpServer relay = new SmtpServer())
 			{
+				UseRelay(relay);
 				Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
-				smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
-				smtp.RelayServers.Clear();
-				smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
 				smtp.Attempts = 2;
 				smtp.UseDontSendDomains = true;
 				smtp.DontSendDomains = new List<string> { "blocked.test" };

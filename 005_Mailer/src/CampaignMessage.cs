@@ -17,12 +17,12 @@ namespace Mailer
 
         public void InitDirNames()
         {
-            dirName = String.Format(@"{0}\{1}", Folders.Messages, ID);
-            fileName = String.Format(@"{0}\Message.bin", dirName);
-            dirNameHtml = String.Format(@"{0}\html", dirName);
-            fileNameSendingResults = String.Format(@"{0}\SendingResults.mdb", dirName);
-            fileNameMime = String.Format(@"{0}\mime.txt", dirName);
-            dirNamePreview = String.Format(@"{0}\preview", dirName);
+            dirName = Path.Combine(Folders.Messages, ID.ToString());
+            fileName = Path.Combine(dirName, "Message.bin");
+            dirNameHtml = Path.Combine(dirName, "html");
+            fileNameSendingResults = Path.Combine(dirName, "SendingResults.mdb");
+            fileNameMime = Path.Combine(dirName, "mime.txt");
+            dirNamePreview = Path.Combine(dirName, "preview");
         }
 
 
@@ -277,7 +277,7 @@ namespace Mailer
 
             Directory.CreateDirectory(this.dirNameHtml);
             // An empty Message.htm is created so the HTML folder always holds a main document.
-            File.Create(dirNameHtml + @"\Message.htm").Close();
+            File.Create(Path.Combine(dirNameHtml, "Message.htm")).Close();
             InitSendMgr();
         }
 
@@ -288,7 +288,7 @@ namespace Mailer
                 this.Report.Close();
                 // The results report is closed first so its database file is not held open while
                 // the folder is deleted.
-                string dirname = String.Format(@"{0}\{1}", Folders.Messages, this.ID);
+                string dirname = Path.Combine(Folders.Messages, this.ID.ToString());
 
 
 				Directory.Delete(dirname, true);
@@ -369,7 +369,7 @@ namespace Mailer
 								ExMgr.Alert(x);
 								continue;
 							}
-							string fullName = dirNameHtml + @"\" + Fname;
+							string fullName = Path.Combine(dirNameHtml, Fname);
 
 							try
 							{
@@ -408,7 +408,7 @@ namespace Mailer
 
 			Message.HTMLBody = HtmlText;
 
-			string fullNameMess = dirNameHtml + @"\Message.htm";
+			string fullNameMess = Path.Combine(dirNameHtml, "Message.htm");
 			try
 			{
 				// Message.htm is written as UTF-16 and overwrites any earlier copy.

@@ -180,6 +180,7 @@ namespace Mailer
 			CampaignWizard wizard = new CampaignWizard();
 			if (wizard.Open(m.Lists) != DialogResult.OK)
 				return;
+			wizard.message.SaveMime();
 			m.Campaigns.Add(wizard.campaign);
 			wizard.campaign.Messages.Add(wizard.message);
 			BindCampaigns(wizard.message);
@@ -193,6 +194,7 @@ namespace Mailer
 			CampaignWizard wizard = new CampaignWizard();
 			if (wizard.OpenForMessage(campaign, m.Lists) != DialogResult.OK)
 				return;
+			wizard.message.SaveMime();
 			campaign.Messages.Add(wizard.message);
 			BindCampaigns(wizard.message);
 		}

@@ -458,7 +458,7 @@ namespace Mailer
 				// clear file db
 				try{
 					// For example, ID 12 gives Folders.Messages\12\SendingResults.mdb.
-					string fileName = String.Format("{0}\\{1}\\SendingResults.mdb", Folders.Messages, ID);
+					string fileName = System.IO.Path.Combine(Folders.Messages, ID.ToString(), "SendingResults.mdb");
 					System.IO.File.Delete(fileName);
 					System.IO.File.Copy(FileNames.SendingResultsTemplate, fileName);
 				}
