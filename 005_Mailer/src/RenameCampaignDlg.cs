@@ -94,7 +94,7 @@ namespace Mailer
 			CampaignNewName = renameBox.NewName;
 
 			// A duplicate name clears the box and keeps the dialog open.
-			if ( m.Campaigns.Contains( CampaignNewName ) )
+			if ( m.Campaigns[CampaignNewName] != null )
 			{
 				Common.Dialogs.Warning( Properties.messages.This_name_aready_exists, 
 					Properties.messages.Attention );

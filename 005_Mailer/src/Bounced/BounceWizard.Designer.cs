@@ -320,7 +320,7 @@ namespace Mailer.Bounced {
 		public DialogResult Open( DataTable _dtSource ) {
 			dtSource = _dtSource;
 			Go( "Action" );
-			return ShowDialog( Main.MainForm );
+			return ShowDialog( m.MainForm );
 		}
 		protected override void Do( ActionType actionType ) {
 			try {
@@ -366,7 +366,7 @@ namespace Mailer.Bounced {
 									return;
 								}
 								resultList = new ContactLists.List( textEditListName.Text, "" );
-								Mailer.Main.Lists.Add( resultList );
+								m.Lists.Add( resultList );
 								Go( "ImportFormat" );
                                 break;
 							case ActionType.Prev:
@@ -458,7 +458,7 @@ namespace Mailer.Bounced {
                                 break;
 							case ActionType.Next:
 								if( bouncedAction != BouncedAction.Export )
-									Mailer.Main.Lists.ContactListsBox.Bind( Mailer.Main.Lists );
+									m.Lists.ContactListsBox.Bind( m.Lists );
 								DialogResult = DialogResult.OK;
 								Close();
 								break;

@@ -75,7 +75,7 @@ namespace Mailer.OptInForm
 			}
 			// Placeholders missing from the template are left alone; a missing template file
 			// yields an empty result.
-			result = result.Replace("[additional_fields]", sb_fields.ToString()).Replace("[additional_buttons]", sb_buttons.ToString()).Replace("[additional_hidden_field]", sb_hiddenFields.ToString()).Replace("[form_id]", optInItem.ID.ToString()).Replace("[client_id]", Program.TrackProxy.ClientID.ToString()).Replace("[action_id]", actionID.ToString()).Replace("[buttonValue]", buttonvalue);
+			result = result.Replace("[additional_fields]", sb_fields.ToString()).Replace("[additional_buttons]", sb_buttons.ToString()).Replace("[additional_hidden_field]", sb_hiddenFields.ToString()).Replace("[form_id]", optInItem.ID.ToString()).Replace("[client_id]", m.TrackProxy.ClientID.ToString()).Replace("[action_id]", actionID.ToString()).Replace("[buttonValue]", buttonvalue);
 			return result;
 		}
 		/// <summary>
