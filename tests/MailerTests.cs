@@ -351,6 +351,53 @@ c.stop()
 			about.Dispose();
 		}
 
+
+		[Fact]
+		public void DirectSendingLooksUpEachDomainsMX()
+		{
+			UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+			int port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+			probe.Close();
+			Process dns = Process.Start(new ProcessStartInfo("/usr/sbin/dnsmasq", "--no-daemon --bind-interfaces --listen-address=127.0.0.1 --port=" + port
+				+ " --no-resolv --no-hosts --local=/test/ --mx-host=direct.test,mx.direct.test --host-record=mx.direct.test,127.0.0.2")
+				{ UseShellExecute = false, RedirectStandardError = true });
+			// Ready once its port is taken.
+			for (int i = 0; i < 50; i++)
+				try
+				{
+					new UdpClient(new IPEndPoint(IPAddress.Loopback, port)).Close();
+					Thread.Sleep(100);
+				}
+				catch (SocketException)
+				{
+					break;
+				}
+			try
+			{
+				using (SmtpServer mx = new SmtpServer("127.0.0.2", 25))
+				{
+					Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
+					smtp.SendingMode = Network.SMTP.SendingMode.Mail;
+					smtp.DNSServer = "127.0.0.1:" + port;
+					smtp.Attempts = 0;
+					smtp.UseDontSendDomains = false;
+					CampaignMessage message = Compose("Direct", "gus@direct.test", "hal@nowhere.test");
+
+					Send(message);
+
+					Assert.Contains("Hello gus@direct.test", mx.Received("gus@direct.test"));
+					Dictionary<string, int> statuses = Statuses(message);
+					Assert.Equal(Common.SendingStatus.OK, statuses["gus@direct.test"]);
+					Assert.Equal(Common.SendingStatus.WrongDomain, statuses["hal@nowhere.test"]);
+				}
+			}
+			finally
+			{
+				dns.Kill();
+				dns.WaitForExit();
+			}
+		}
+
 		[Fact]
 		public void ARelaySendsEachRecipientItsMessageAndReportsTheFailures()
 		{
