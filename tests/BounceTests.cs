@@ -109,7 +109,7 @@ namespace Tests
 
 		public BounceTests()
 		{
-			MailerHost.Init();
+			Assert.NotNull(MailerHost.MainForm);
 			// A missing rules file gives the built-in rules.
 			File.Delete(MailerApp::Mailer.FileNames.CustomRulesSettings);
 			box = new BouncedBox();

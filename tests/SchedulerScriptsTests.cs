@@ -21,13 +21,6 @@ namespace Tests
 
 		public SchedulerScriptsTests()
 		{
-			MailerHost.Init();
-			// StartTests closes a main window of its own, which m then still names.
-			if (m.MainForm.IsDisposed)
-			{
-				MailerHost.MainForm = Program.Start();
-				MailerHost.MainForm.Show();
-			}
 			form = MailerHost.MainForm;
 		}
 

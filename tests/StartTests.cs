@@ -14,15 +14,10 @@ namespace Tests
 		[Fact]
 		public void MailerStarts()
 		{
-			MailerHost.Init();
-			Form form = MailerApp::Mailer.Program.Start();
-			form.Show();
+			// MailerHost starts the program once, as Main does, for every Mailer test.
+			Form form = MailerHost.MainForm;
 			Application.DoEvents();
 			Assert.True(form.Visible);
-			form.Close();
-			// Start made new globals: the other Mailer tests go on with a main window over them.
-			MailerHost.MainForm = MailerApp::Mailer.Program.Start();
-			MailerHost.MainForm.Show();
 		}
 
 		[Fact]
