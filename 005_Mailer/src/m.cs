@@ -28,9 +28,10 @@ namespace Mailer
 		/// What a trial may send in one session.
 		/// </summary>
 		public static int EmailsPerSessionLimit = 50;
-		public static string HKEY = @"Software\LiveSoftware\Mailer";
-		public static string HomePage = "http://www.livesoftware.example";
-		public static string SupportEmail = "support@livesoftware.example";
+		public static string HKEY = @"Software\Mailer";
+		// The product's web site and support address are not known here.
+		public static string HomePage = "";
+		public static string SupportEmail = "";
 		public static string cnstringTemplate = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}";
 		public static CultureInfo cultureInfo = CultureInfo.InvariantCulture;
 		public static CultureInfo cultureInfoTracking = CultureInfo.CurrentCulture;
