@@ -41,6 +41,9 @@ namespace Mailer
 			scriptsBox.Bind(m.Scripts);
 			treeView.Nodes.Add("Scripts").Tag = scriptsBox;
 			treeView.Nodes.Add("Bounced emails").Tag = new Bounced.BouncedBox { Dock = DockStyle.Fill };
+			Common.DBSourcesBoxOld dbSourcesBox = new Common.DBSourcesBoxOld { Dock = DockStyle.Fill };
+			dbSourcesBox.Bind(m.Databases, m.DBSources);
+			treeView.Nodes.Add("Database sources").Tag = dbSourcesBox;
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
 
 			panelMessage = new Panel { Dock = DockStyle.Fill };
@@ -65,6 +68,7 @@ namespace Mailer
 			campaign.DropDownItems.Add("New &message...", null, delegate { NewMessage(); });
 			campaign.DropDownItems.Add("&Rename campaign...", null, delegate { RenameCampaign(); });
 			campaign.DropDownItems.Add("&Delete", null, delegate { Delete(); });
+			campaign.DropDownItems.Add("New &query...", null, delegate { NewQuery(); });
 			ToolStripMenuItem message = new ToolStripMenuItem("&Message");
 			message.DropDownItems.Add("&Save", null, delegate { SaveMessage(); });
 			message.DropDownItems.Add("Se&nd", null, delegate { Send(false); });
@@ -222,6 +226,21 @@ namespace Mailer
 			wizard.message.SaveMime();
 			campaign.Messages.Add(wizard.message);
 			BindCampaigns(wizard.message);
+		}
+
+		/// <summary>
+		/// A query over the databases, offered among the recipients once saved.
+		/// </summary>
+		public void NewQuery()
+		{
+			Common.Query.Query query = new Common.Query.Query();
+			Common.Query.QueryWizard wizard = new Common.Query.QueryWizard(m.Databases);
+			wizard.InitializeQuery(query);
+			if (wizard.New() == DialogResult.OK)
+			{
+				m.Queries.Add(query);
+				m.Queries.Serialize();
+			}
 		}
 
 		public void RenameCampaign()
