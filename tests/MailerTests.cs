@@ -428,6 +428,98 @@ c.stop()
 		}
 
 		[Fact]
+		public void ATestSendGoesToTheTestAddressesOnlyAndStopEndsASending()
+		{
+			using (SmtpServer relay = new SmtpServer())
+			{
+				UseRelay(relay);
+				CampaignMessage message = Compose("Test send", "real@t.test");
+				MailerHost.Answer<TestEmailDlg>(dlg =>
+				{
+					MailerHost.Get<TextBox>(dlg, "EmailtextBox").Text = "tess@t.test, tom@t.test";
+					MailerHost.Click(dlg, "buttonSend");
+				});
+
+				Send(message, true);
+
+				Assert.Contains("Hello tess@t.test", relay.Received("tess@t.test"));
+				Assert.NotNull(relay.Received("tom@t.test"));
+				Assert.Null(relay.Received("real@t.test"));
+				Assert.False(message.RecipientsSource.isTestSending);
+			}
+			// A relay that never greets keeps the sending going until Stop.
+			TcpListener mute = new TcpListener(IPAddress.Loopback, 0);
+			mute.Start();
+			try
+			{
+				m.Settings.SMTPSettings.RelayServers[0].Port = ((IPEndPoint)mute.LocalEndpoint).Port;
+				CampaignMessage message = Compose("Stopped", "sam@t.test");
+				MailerHost.Answer<SMTPProgressDlg>(dlg =>
+				{
+					MailerHost.Wait(() => mute.Pending(), 10);
+					Assert.True(message.manager.thread.IsAlive);
+					MailerHost.Get<Button>(dlg, "buttonStop").PerformClick();
+				});
+				form.Send(false);
+				MailerHost.Wait(() => !message.manager.thread.IsAlive, 10);
+				Assert.Equal(CampaignMessageState.Sent, message.State);
+			}
+			finally
+			{
+				mute.Stop();
+			}
+		}
+
+		[Fact]
+		public void TheReportCountsEachResultAndSavesAndMovesTheFailed()
+		{
+			using (SmtpServer relay = new SmtpServer())
+			{
+				UseRelay(relay);
+				ContactLists.List list = m.listManager.NewList("Report list", "");
+				m.listManager.ImportFromTextFile(Temp("report.txt", "ok@r.test", "later1@r.test", "later2@r.test"), list);
+				CampaignMessage message = NewCampaign("Report", "Report list").Messages[0];
+				form.textBoxSubject.Text = "Report";
+				form.htmlEditorBox.textBox.Text = "<html><body><p>Hi</p></body></html>";
+				form.SaveMessage();
+
+				Send(message);
+
+				string report = MailerHost.Get<Label>(form, "labelReport").Text;
+				Assert.Contains("Sent: 1   Failed: 2", report);
+				Assert.Contains(m.SendingResults[Common.SendingStatus.GreyListed].Name + ": 2", report);
+				string path = Path.Combine(MailerHost.Home, "failed.txt");
+				MailerHost.Answer(f => f.GetType().Name == "DialogForm", f =>
+				{
+					SaveFileDialog dlg = MailerHost.Get<SaveFileDialog>(f, "owner");
+					MailerHost.Get<ComboBox>(dlg, "fileNameComboBox").Text = path;
+					MailerHost.Get<Button>(dlg, "openSaveButton").PerformClick();
+				});
+				Menu("Save &failed to a file...");
+				Assert.Equal(new[] { "later1@r.test", "later2@r.test" }, File.ReadAllLines(path).OrderBy(e => e));
+
+				MailerHost.Answer<MoveToListDlg>(dlg =>
+				{
+					ContactLists.MoveToBox box = MailerHost.Get<ContactLists.MoveToBox>(dlg, "moveToBox");
+					box.radioButtonNew.Checked = true;
+					box.textBoxNewList.Text = "Failed list";
+					MailerHost.Get<Button>(dlg, "buttonOK").PerformClick();
+				});
+				Menu("&Move failed to a list...");
+				Assert.Equal(2, m.Lists["Failed list"].Count);
+				Assert.Equal(1, m.Lists["Report list"].Count);
+				object ra;
+				ADODB.Recordset rs = ContactLists.Lists.cn.Execute("SELECT Email FROM Addresses WHERE ListName = 'Failed list'", out ra, -1);
+				Assert.Equal(2, rs.RecordCount);
+			}
+		}
+
+		void Menu(string text)
+		{
+			form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<ToolStripItem>()).First(i => i.Text == text).PerformClick();
+		}
+
+		[Fact]
 		public void CampaignWizardMakesACampaignAndAMessage()
 		{
 			ContactLists.List list = m.listManager.NewList("Wizard list", "");

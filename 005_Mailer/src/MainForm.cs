@@ -176,6 +176,7 @@ namespace Mailer
 		public void ShowReport(CampaignMessage message)
 		{
 			SendingReport report = message.Report;
+			report.RequeryData(true);
 			string text = string.Format("To: {0}    State: {1}\r\nTotal: {2}   Sent: {3}   Failed: {4}   Unsubscribed: {5}",
 				message.RecipientsSource.To, message.Status, message.RecipientsCount, report.CountOK, report.CountFailed, report.CountUnsubscribed);
 			for (int i = 2; i < report.statescnt.Length; i++)
