@@ -45,6 +45,7 @@ namespace ADODB
 		internal Recordset Run(string text, IList<object> args, out object affected, int options)
 		{
 			Recordset rs = new Recordset();
+			rs.CursorLocation = CursorLocation;
 			JetDb.Rows r;
 			try
 			{
