@@ -1,8 +1,7 @@
 namespace Mailer
 {
 	/// <summary>
-	/// What an opt-in form does with the address posted: the visitor chooses with
-	/// Subscribe_UnSubscribe.
+	/// What an opt-in form offers its visitor.
 	/// </summary>
 	public enum OptInAction
 	{

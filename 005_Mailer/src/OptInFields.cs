@@ -4,14 +4,14 @@ using System.Collections;
 namespace Mailer
 {
 	/// <summary>
-	/// The fields an opt-in form may ask for, in form order; the checked ones appear on it.
+	/// The contact fields an opt-in form may ask for, in form order.
 	/// </summary>
 	[Serializable]
 	public class OptInFields : ArrayList
 	{
 		public new OptInField this[int index]
 		{
-			get { return ( OptInField ) base[index]; }
+			get { return (OptInField)base[index]; }
 			set { base[index] = value; }
 		}
 	}
