@@ -19,6 +19,7 @@ namespace Mailer
 		public bool LoadResourcesIntoMessage = true;
 		public bool DeleteScriptFromHtml = true;
 
+		public string TrackingServiceUrl = "http://localhost:8080";
 		public bool TrackEnabled = false;
 		public bool TrackUseUserDomain = false;
 		public string TrackUserDomain = "";
