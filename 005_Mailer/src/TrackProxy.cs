@@ -536,6 +536,32 @@ namespace Mailer
 			return ( value == null ) ? null : value.Replace( "'", "''" );
 		}
 
+		/// <summary>
+		/// A page of a message's report from the local store: up to pageSize rows after startID.
+		/// </summary>
+		public static DataTable GetReport( int messageID, string link, int pageSize, int startID )
+		{
+			ADODBComponents.AdoDynamicTable report = Track.TrackingManager.GetTrackingReport( messageID, link );
+			DataTable table = new DataTable();
+			for ( int i = 0; i < report.Fields.Count; i++ )
+				table.Columns.Add( report.Fields[i].Name );
+			for ( ; !report.EOF && table.Rows.Count < pageSize; report.MoveNext() )
+			{
+				if ( Convert.ToInt32( report.Fields["ID"].Value ) <= startID )
+					continue;
+				DataRow row = table.NewRow();
+				for ( int i = 0; i < report.Fields.Count; i++ )
+					row[i] = report.Fields[i].Value ?? DBNull.Value;
+				table.Rows.Add( row );
+			}
+			return table;
+		}
+
+		public static string[] GetLinkEmailList( int messageID, string link )
+		{
+			return Track.TrackingManager.GetEmailList( messageID, link, true ).Rows.Cast<DataRow>().Select( row => row[0].ToString() ).ToArray();
+		}
+
 		public void StartGetTrackStatistics()
 		{
 			getTrackingThread = new Thread( new ThreadStart( GetTrackingStatistics ) );

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.IO;
 
-using Mailer.ContactLists;
+using ContactLists;
 
 using Common;
 

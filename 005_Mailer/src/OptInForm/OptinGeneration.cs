@@ -85,7 +85,7 @@ namespace Mailer.OptInForm
 		private static string GetTemplateCode(string filename)
 		{
 			string code = string.Empty;
-			string a_file = System.Windows.Forms.Application.StartupPath + "\\data\\SigninTemplates\\" + filename;
+			string a_file = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "data", "SigninTemplates", filename);
 			if (!System.IO.File.Exists(a_file))
 			{
 				return "";

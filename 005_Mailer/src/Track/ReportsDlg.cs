@@ -14,13 +14,13 @@ namespace Mailer.Track
 
 		private DevExpress.XtraTab.XtraTabControl xtraTabControl;
 		private DevExpress.XtraTab.XtraTabPage xtraTabPage1;
-		private Mailer.Track.TrackingStatisticsBox trackingStatisticsBox;
+		private Mailer.TrackingStatisticsBox trackingStatisticsBox;
 		private Mailer.Track.GraphTrackReportsBox graphTrackReportsBoxForOpens;
 		private DevExpress.XtraTab.XtraTabPage xtraTabPage2;
 		private DevExpress.XtraTab.XtraTabPage xtraTabPage3;
 		private Mailer.Track.LinksStatisticBox linksStatisticBox;
 		private Mailer.Track.GraphTrackReportsBox graphTrackReportsBoxForClicks;
-		private Mailer.Track.TrackingStatisticsBox trackingStatisticsBoxForUnsubscribed;
+		private Mailer.TrackingStatisticsBox trackingStatisticsBoxForUnsubscribed;
 		private Mailer.Track.GraphTrackReportsBox graphTrackReportsBoxUnsubscribe;
 
 		private int MessageId;
@@ -52,13 +52,13 @@ namespace Mailer.Track
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReportsDlg));
             this.xtraTabControl = new DevExpress.XtraTab.XtraTabControl();
             this.xtraTabPage1 = new DevExpress.XtraTab.XtraTabPage();
-            this.trackingStatisticsBox = new Mailer.Track.TrackingStatisticsBox();
+            this.trackingStatisticsBox = new Mailer.TrackingStatisticsBox();
             this.graphTrackReportsBoxForOpens = new Mailer.Track.GraphTrackReportsBox();
             this.xtraTabPage2 = new DevExpress.XtraTab.XtraTabPage();
             this.linksStatisticBox = new Mailer.Track.LinksStatisticBox();
             this.graphTrackReportsBoxForClicks = new Mailer.Track.GraphTrackReportsBox();
             this.xtraTabPage3 = new DevExpress.XtraTab.XtraTabPage();
-            this.trackingStatisticsBoxForUnsubscribed = new Mailer.Track.TrackingStatisticsBox();
+            this.trackingStatisticsBoxForUnsubscribed = new Mailer.TrackingStatisticsBox();
             this.graphTrackReportsBoxUnsubscribe = new Mailer.Track.GraphTrackReportsBox();
             ((System.ComponentModel.ISupportInitialize)(this.xtraTabControl)).BeginInit();
             this.xtraTabControl.SuspendLayout();
