@@ -25,6 +25,8 @@ namespace Mailer
 		public static string cnstringTemplate = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}";
 		public static CultureInfo cultureInfo = CultureInfo.InvariantCulture;
 		public static CultureInfo cultureInfoTracking = CultureInfo.CurrentCulture;
+		public static ContactLists.Lists Lists;
+		public static ContactLists.ListManager listManager;
 
 		/// <summary>
 		/// Creates the globals that the program's parts use.
@@ -36,6 +38,8 @@ namespace Mailer
 			SendingResults = new Common.SendingResults();
 			Log = new Log(FileNames.Log);
 			Mailer = new Network.SMTP.Mailer();
+			ContactLists.StaticLists.Lists = Lists = new ContactLists.Lists(FileNames.ContactsDatabases, FileNames.TemplDatabaseFileName, Folders.Data);
+			listManager = ContactLists.StaticLists.ListManager;
 		}
 
 		public static void Register()
