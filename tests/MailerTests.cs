@@ -1,6 +1,13 @@
 extern alias MailerApp;
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using MailerApp::Mailer;
 using Xunit;
@@ -20,8 +27,8 @@ namespace Tests
 		{
 			Home = Path.Combine(Path.GetTempPath(), "mailer-" + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Home);
+			AppDomain.CurrentDomain.ProcessExit += delegate { try { Directory.Delete(Home, true); } catch (IOException) {} };
 			string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
-			FileNames.TemplDatabaseFileName = Path.Combine(data, "ContactLists.mdb");
 			FileNames.TemplTrackingFileName = Path.Combine(data, "Tracking.mdb");
 			FileNames.SendingResultsTemplate = Path.Combine(data, "SendingResults.mdb");
 			FileNames.LogTemplate = Path.Combine(data, "log.mdb");
@@ -29,10 +36,304 @@ namespace Tests
 			settings.ShowWizardWhenStartApp = false;
 			settings.Save();
 			MainForm = Program.Start();
+			MainForm.Show();
 		}
 
 		public static void Init()
 		{
+		}
+
+		/// <summary>
+		/// Runs action on the first visible form of type T once it opens (inside its modal loop).
+		/// </summary>
+		public static void Answer<T>(Action<T> action) where T : Form
+		{
+			Answer(f => f is T, f => action((T)f));
+		}
+
+		public static void Answer(Func<Form, bool> match, Action<Form> action)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+				if (form == null)
+					return;
+				timer.Stop();
+				timer.Dispose();
+				action(form);
+			};
+			timer.Start();
+		}
+
+		/// <summary>
+		/// Answers the next message box with the button of that text; hands on its text.
+		/// </summary>
+		public static void AnswerBox(string button, Action<string> text = null)
+		{
+			Answer(f => f.GetType().Name == "MessageBoxForm", f =>
+			{
+				if (text != null)
+					text(Get<string>(f, "msgbox_text"));
+				Get<Button[]>(f, "buttons").First(b => b != null && b.Text.Replace("&", "") == button).PerformClick();
+			});
+		}
+
+		public static T Get<T>(object owner, string name)
+		{
+			for (Type t = owner.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null)
+					return (T)f.GetValue(owner);
+			}
+			throw new ArgumentException(name);
+		}
+
+		public static void Click(object owner, string name)
+		{
+			Get<Button>(owner, name).PerformClick();
+		}
+
+		public static void Wait(Func<bool> done, int seconds = 60)
+		{
+			for (DateTime until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until; )
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Assert.True(done());
+		}
+	}
+}
+
+namespace Tests
+{
+	/// <summary>
+	/// An SMTP server (aiosmtpd) on a loopback address: it keeps each recipient's messages in a
+	/// file named by the address, logs every RCPT and answers 451 to addresses starting "later".
+	/// </summary>
+	public class SmtpServer : IDisposable
+	{
+		const string Script = @"
+import sys, os
+from aiosmtpd.controller import Controller
+host, port, out = sys.argv[1], int(sys.argv[2]), sys.argv[3]
+class H:
+    async def handle_RCPT(self, server, session, envelope, address, options):
+        open(os.path.join(out, 'rcpt.log'), 'a').write(address + '\n')
+        if address.startswith('later'):
+            return '451 4.7.1 Try again later'
+        envelope.rcpt_tos.append(address)
+        return '250 OK'
+    async def handle_DATA(self, server, session, envelope):
+        for r in envelope.rcpt_tos:
+            open(os.path.join(out, r), 'ab').write(envelope.original_content)
+        return '250 OK'
+c = Controller(H(), hostname=host, port=port)
+c.start()
+print('ready', flush=True)
+sys.stdin.read()
+c.stop()
+";
+		Process process;
+		public string Folder;
+		public int Port;
+
+		public SmtpServer(string host = "127.0.0.1", int port = 0)
+		{
+			if (port == 0)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+			}
+			Port = port;
+			Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			Directory.CreateDirectory(Folder);
+			string script = Path.Combine(Folder, "server.py");
+			File.WriteAllText(script, Script);
+			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", script + " " + host + " " + port + " " + Folder)
+				{ UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+			Assert.Equal("ready", process.StandardOutput.ReadLine());
+		}
+
+		public string Received(string address)
+		{
+			string path = Path.Combine(Folder, address);
+			return File.Exists(path) ? File.ReadAllText(path) : null;
+		}
+
+		public string[] Rcpts
+		{
+			get
+			{
+				string path = Path.Combine(Folder, "rcpt.log");
+				return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
+			}
+		}
+
+		public void Dispose()
+		{
+			process.StandardInput.Close();
+			if (!process.WaitForExit(5000))
+				process.Kill();
+			Directory.Delete(Folder, true);
+		}
+	}
+
+	/// <summary>
+	/// Campaigns made, sent and reported from the main window, against SMTP servers on loopback.
+	/// </summary>
+	[Collection("Mailer")]
+	public class MailerTests
+	{
+		MainForm form = MailerHost.MainForm;
+
+		static string Temp(string name, params string[] lines)
+		{
+			string path = Path.Combine(MailerHost.Home, name);
+			File.WriteAllLines(path, lines);
+			return path;
+		}
+
+		/// <summary>
+		/// Campaign wizard: name, sender (the Settings step), a contact list as recipients; then a
+		/// second message for the campaign.
+		/// </summary>
+		Campaign NewCampaign(string name, string listName)
+		{
+			MailerHost.Answer<CampaignWizard>(w =>
+			{
+				MailerHost.Get<TextBox>(w, "textBoxCampaignName").Text = name;
+				MailerHost.Click(w, "buttonNext");
+				if (m.Settings.FromList.Count == 0)
+				{
+					MailerHost.Click(w, "buttonPrev");
+					MailerHost.Get<TextBox>(w, "textBoxNameFrom").Text = "Ann Sender";
+					MailerHost.Get<TextBox>(w, "textBoxMailFrom").Text = "ann@sender.test";
+					MailerHost.Click(w, "buttonNext");
+				}
+				MailerHost.Get<RadioButton>(w, "radioButtonList").Checked = true;
+				MailerHost.Answer<RecipientsWizard>(r =>
+				{
+					r.listBoxNames.SelectedItem = listName;
+					r.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+				});
+				MailerHost.Click(w, "buttonNext");
+			});
+			form.NewCampaign();
+			return m.Campaigns[name];
+		}
+
+
+		/// <summary>
+		/// The message of a new campaign composed in the message view: subject, sender and HTML
+		/// with a merge field, saved through CampaignMessage's build; its recipients a text file.
+		/// </summary>
+		CampaignMessage Compose(string campaign, params string[] recipients)
+		{
+			if (m.Lists["Compose list"] == null)
+			{
+				ContactLists.List list = m.listManager.NewList("Compose list", "");
+				m.listManager.ImportFromTextFile(Temp("compose.txt", "eve@example.test"), list);
+			}
+			CampaignMessage message = NewCampaign(campaign, "Compose list").Messages[0];
+			Assert.Same(message, form.SelectedMessage);
+			form.textBoxSubject.Text = "News for [Email]";
+			form.htmlEditorBox.textBox.Text = "<html><body><p>Hello [Email]</p></body></html>";
+			form.SaveMessage();
+			RecipientsSource source = new RecipientsSource();
+			source.Type = RecipientsSourceType.TextFile;
+			source.Name = Temp(campaign + ".txt", recipients);
+			message.RecipientsSource = source;
+			return message;
+		}
+
+		/// <summary>
+		/// Sends the selected message from the main window and closes the sending monitor when done.
+		/// </summary>
+		void Send(CampaignMessage message, bool test = false)
+		{
+			MailerHost.Answer<SMTPProgressDlg>(dlg =>
+			{
+				MailerHost.Wait(() => message.manager.thread != null && !message.manager.thread.IsAlive);
+				dlg.Close();
+			});
+			form.Send(test);
+		}
+
+		static Dictionary<string, int> Statuses(CampaignMessage message)
+		{
+			Dictionary<string, int> statuses = new Dictionary<string, int>();
+			ADODB.Connection cn = new ADODB.Connection();
+			cn.Open(string.Format(m.cnstringTemplate, message.fileNameSendingResults), "", "", -1);
+			object ra;
+			ADODB.Recordset rs = cn.Execute("SELECT Email, Status FROM SendingResults", out ra, -1);
+			for (; !rs.EOF; rs.MoveNext())
+				statuses[(string)rs.Fields["Email"].Value] = Convert.ToInt32(rs.Fields["Status"].Value);
+			cn.Close();
+			return statuses;
+		}
+
+		[Fact]
+		public void ARelaySendsEachRecipientItsMessageAndReportsTheFailures()
+		{
+			using (SmtpServer relay = new SmtpServer())
+			{
+				Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
+				smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
+				smtp.RelayServers.Clear();
+				smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
+				smtp.Attempts = 2;
+				smtp.UseDontSendDomains = true;
+				smtp.DontSendDomains = new List<string> { "blocked.test" };
+				CampaignMessage message = Compose("Relay", "ann@a.test", "bob@b.test", "not-an-address", "carl@blocked.test", "later@c.test");
+
+				Send(message);
+
+				Assert.Contains("Hello ann@a.test", relay.Received("ann@a.test"));
+				Assert.Contains("Subject: News for bob@b.test", relay.Received("bob@b.test"));
+				Assert.Contains("From: Ann Sender <ann@sender.test>", relay.Received("bob@b.test"));
+				Assert.Equal(3, relay.Rcpts.Count(r => r == "later@c.test"));
+				Dictionary<string, int> statuses = Statuses(message);
+				Assert.Equal(Common.SendingStatus.OK, statuses["ann@a.test"]);
+				Assert.Equal(Common.SendingStatus.GreyListed, statuses["later@c.test"]);
+				Assert.Equal(2, message.Report.CountOK);
+				// Addresses refused before sending are counted, not stored.
+				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.WrongSyntax]);
+				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.DontSendDomain]);
+				Assert.Equal(CampaignMessageState.Sent, message.State);
+			}
+		}
+
+		[Fact]
+		public void CampaignWizardMakesACampaignAndAMessage()
+		{
+			ContactLists.List list = m.listManager.NewList("Wizard list", "");
+			m.listManager.ImportFromTextFile(Temp("wizard.txt", "cy@example.test", "dan@example.test"), list);
+
+			Campaign campaign = NewCampaign("Spring", "Wizard list");
+			Assert.Equal(1, campaign.Messages.Count);
+			Assert.Equal(RecipientsSourceType.List, campaign.Messages[0].RecipientsSource.Type);
+			Assert.Equal("Wizard list", campaign.Messages[0].RecipientsSource.Name);
+			Assert.Equal(2, campaign.Messages[0].RecipientsCount);
+			Assert.Equal("ann@sender.test", m.Settings.FromList[0].Email);
+
+			MailerHost.Answer<CampaignWizard>(w =>
+			{
+				MailerHost.Answer<RecipientsWizard>(r =>
+				{
+					r.listBoxNames.SelectedItem = "Wizard list";
+					r.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+				});
+				MailerHost.Click(w, "buttonNext");
+			});
+			form.NewMessage();
+			Assert.Equal(2, campaign.Messages.Count);
+			Assert.Equal(2, Campaigns.Deserialize(FileNames.Campaigns)["Spring"].Messages.Count);
+			Assert.Same(campaign.Messages[1], form.SelectedMessage);
 		}
 	}
 }

@@ -56,7 +56,7 @@ namespace ContactLists
 				return null;
 			List list = new List(name.Trim(), comments);
 			lists.Add(list);
-			return SelectedList = list;
+			return list;
 		}
 
 		public bool EditList(List list)
@@ -328,9 +328,10 @@ namespace ContactLists
 		public List SplitList(List from, int count)
 		{
 			List first = null;
+			string name = from.Name;
 			for (int part = 2; count > 0 && from.Count > count; part++)
 			{
-				List to = NewList(from.Name + " " + part, "");
+				List to = NewList(name + " " + part, "");
 				if (to == null)
 					break;
 				ExtractSurplus(from, count, to);
@@ -446,7 +447,7 @@ namespace ContactLists
 			if (fileName == null)
 				return DialogResult.Cancel;
 			DataSource dataSource = new DataSource(DataSourceFormat.Excel97, fileName);
-			List to = AskTo(messages.Import, messages.Worksheet, dataSource.GetWorkSheets());
+			List to = AskTo(messages.Import, messages.Worksheet, dataSource.GetTables());
 			if (to == null)
 				return DialogResult.Cancel;
 			dataSource.TableName = Parameter;
@@ -596,6 +597,8 @@ namespace ContactLists
 			DataConverter converter = new DataConverter();
 			converter.Destination = new DataSource(DataSourceFormat.Excel97, fileName);
 			ManualResetEvent done = new ManualResetEvent(false);
+			converter.InitProgress += delegate { };
+			converter.Progress += delegate { };
 			converter.ProgressCompleted += delegate { done.Set(); };
 			converter.Error += delegate(object sender, ErrorArgs args) { done.Set(); };
 			converter.ExportToExcel(rs);

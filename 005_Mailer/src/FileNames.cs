@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 
@@ -24,6 +25,7 @@ namespace Mailer
 		public static string	SendingResultsTemplate;
 		public static string	SendingResultsXml;
 		public static string	LogTemplate;
+		public static string	UserImage;
 		public static string	Help;
 
 		/// <summary>
@@ -34,7 +36,7 @@ namespace Mailer
 		{
 			// Files under StartupPath are shipped with the program next to the executable. Files
 			// under Folders.Data are the per-user copies and settings.
-			TemplDatabaseFileName = Path.Combine(Application.StartupPath, "data", "ContactLists.mdb");
+			TemplDatabaseFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "ContactLists.mdb");
 			TemplTrackingFileName = Path.Combine(Application.StartupPath, "data", "Tracking.mdb");
 			ContactsDatabases	= Path.Combine(Folders.Data, "ContactsDatabase.bin");
 			Log					= Path.Combine(Folders.Data, "log.mdb");
@@ -51,6 +53,7 @@ namespace Mailer
 			SendingResultsTemplate = Path.Combine(Application.StartupPath, "data", "SendingResults.mdb");
 			SendingResultsXml		= Path.Combine(Application.StartupPath, "data", "SendingResults.Xml");	
 			LogTemplate			= Path.Combine(Application.StartupPath, "data", "log.mdb");
+			UserImage			= Path.Combine(Application.StartupPath, "data", "User Image.JPG");
 
 			// Unlike the paths above, this one is outside the data subfolder.
 			Help				= Path.Combine(Application.StartupPath, "fede.chm");

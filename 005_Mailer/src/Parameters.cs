@@ -15,6 +15,20 @@ namespace Mailer
 			set { base[index] = value; }
 		}
 
+		/// <summary>
+		/// The value of the named parameter, or "" when there is none.
+		/// </summary>
+		public string this[string name]
+		{
+			get
+			{
+				foreach (Parameter p in this)
+					if (p.Name == name)
+						return p.Value;
+				return "";
+			}
+		}
+
 		public int Add(string name, string value)
 		{
 			return base.Add(new Parameter(name, value));

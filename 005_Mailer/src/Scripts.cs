@@ -5,23 +5,30 @@ using Common;
 namespace Mailer
 {
 	/// <summary>
-	/// The user's scripts, saved in FileNames.Scripts.
+	/// The user's scripts in the order they were added, saved to their file on every change.
 	/// </summary>
 	[Serializable]
 	public class Scripts : ArrayList
 	{
-		public delegate bool IsUsed(string name);
+		public string fileName;
 		[NonSerialized]
 		public IsUsed isUsed;
-		[NonSerialized]
-		public string fileName;
+
+		public delegate bool IsUsed(string name);
 
 		public new Script this[int index]
 		{
 			get { return (Script)base[index]; }
-			set { base[index] = value; }
+			set
+			{
+				base[index] = value;
+				Serialize();
+			}
 		}
 
+		/// <summary>
+		/// The script of that name, or null.
+		/// </summary>
 		public Script this[string name]
 		{
 			get
@@ -50,11 +57,20 @@ namespace Mailer
 			BinarySerializer.Serialize(fileName, this);
 		}
 
+		/// <summary>
+		/// A missing or unreadable file gives an empty list.
+		/// </summary>
 		public static Scripts Deserialize(string fileName)
 		{
 			Scripts scripts = null;
-			if (System.IO.File.Exists(fileName))
+			try
+			{
 				scripts = (Scripts)BinarySerializer.Deserialize(fileName);
+			}
+			catch (Exception e)
+			{
+				ExMgr.Alert(e);
+			}
 			if (scripts == null)
 				scripts = new Scripts();
 			scripts.fileName = fileName;
