@@ -365,7 +365,7 @@ namespace Mailer
 						labelDescription.Text = Common.DatabasesBox.WizardStepDescription;
 						buttonPrev.Enabled = false;
 
-						this.databasesBox.Open(App.Databases);
+						this.databasesBox.Open(m.Databases);
 						break;
 
 					case ActionType.Next:
@@ -381,7 +381,7 @@ namespace Mailer
 						if (listViewIndex < 0) return;
 						string databaseName = this.databasesBox.listView.Items[listViewIndex].Text;
 
-						database = App.Databases[databaseName];
+						database = m.Databases[databaseName];
 
 						Go("Table");
 
@@ -520,9 +520,9 @@ namespace Mailer
 						// that list so the new statuses are on view.
 						if (subscriptionFromBox.radioButtonList.Checked)
 						{
-							ContactLists.List list = App.Lists[subscriptionFromBox.UnsubscriptionValue];
-							App.MainForm.contactListsBox.Bind(App.Lists);
-							App.MainForm.contactListsBox.SelectList(list);
+							ContactLists.List list = m.Lists[subscriptionFromBox.UnsubscriptionValue];
+							m.MainForm.contactListsBox.Bind(m.Lists);
+							m.MainForm.contactListsBox.SelectList(list);
 						}
 
 						DialogResult = DialogResult.OK;
