@@ -151,8 +151,18 @@ namespace ContactLists
 			Recount(from, to);
 		}
 
+		/// <summary>
+		/// A program's own subscription wizard, which the screen's Subscription opens when set.
+		/// </summary>
+		public static Action Subscription;
+
 		public void ManageSubscription()
 		{
+			if (Subscription != null)
+			{
+				Subscription();
+				return;
+			}
 			ToBox toBox = new ToBox();
 			toBox.Open(lists, messages.Addresses, null, false);
 			toBox.radioButtonNew.Visible = toBox.textBoxNewList.Visible = false;

@@ -120,7 +120,8 @@ namespace Mailer
 	[Serializable()]
 	public class OptInList : ISerializable
 	{
-		private ArrayList items = new ArrayList();
+		[System.Xml.Serialization.XmlArrayItem( typeof( OptInItem ) )]
+		public ArrayList items = new ArrayList();
 		public DateTime lastSubscriptionDate = DateTime.MinValue;
 
 		public OptInList() 

@@ -23,6 +23,7 @@ namespace Mailer
 		public SchedulerBox schedulerBox;
 		public ScriptsBox scriptsBox;
 		public InsertAttributeBox insertAttributeBox;
+		public OptInForm.OptInFormsListBox optInFormsListBox;
 
 		public MainForm()
 		{
@@ -33,6 +34,7 @@ namespace Mailer
 			contactListsBox = new ContactLists.ContactListsBox { Dock = DockStyle.Fill };
 			m.Lists.ContactListsBox = contactListsBox;
 			contactListsBox.Bind(m.Lists);
+			ContactLists.ListManager.Subscription = delegate { new SubscriptionWizard().Open(); };
 			treeView.Nodes.Add("Contact lists").Tag = contactListsBox;
 			nodeCampaigns = treeView.Nodes.Add("Campaigns");
 			schedulerBox = new SchedulerBox { Dock = DockStyle.Fill, flSelectSchedulerBox = true };
@@ -40,6 +42,9 @@ namespace Mailer
 			scriptsBox = new ScriptsBox { Dock = DockStyle.Fill };
 			scriptsBox.Bind(m.Scripts);
 			treeView.Nodes.Add("Scripts").Tag = scriptsBox;
+			optInFormsListBox = new OptInForm.OptInFormsListBox { Dock = DockStyle.Fill };
+			optInFormsListBox.Bind();
+			treeView.Nodes.Add("Opt-in forms").Tag = optInFormsListBox;
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
 
 			panelMessage = new Panel { Dock = DockStyle.Fill };
@@ -70,6 +75,7 @@ namespace Mailer
 			message.DropDownItems.Add("&Test send...", null, delegate { Send(true); });
 			message.DropDownItems.Add("Save &failed to a file...", null, delegate { SelectedMessage.Report.SaveToTextFile(); });
 			message.DropDownItems.Add("&Move failed to a list...", null, delegate { SelectedMessage.Report.MoveToList(); });
+			message.DropDownItems.Add("Re&ports...", null, delegate { new Track.ReportsDlg().Open(SelectedMessage.TrackID); });
 			message.DropDownItems.Add("Insert f&ield...", null, delegate { InsertField(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
 			message.DropDownItems.Add("Insert s&cript...", null, delegate { InsertScript(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
 			message.DropDownItems.Add("Sen&ders...", null, delegate { ChooseSender(); });
@@ -194,6 +200,8 @@ namespace Mailer
 			message.Message.Subject = textBoxSubject.Text;
 			if (!message.Build(null, htmlEditorBox.Document, message.LoadResources))
 				return;
+			if (message.TrackOpens)
+				message.FindTrackLinkCall();
 			message.SaveMime();
 			message.Serialize();
 			treeView.SelectedNode.Text = message.Message.Subject;

@@ -24,6 +24,8 @@ namespace Mailer
 		public static MainForm Start()
 		{
 			m.Init();
+			m.TrackProxy.Init();
+			m.TrackProxy.StartGetTrackStatistics();
 			m.MainForm = new MainForm();
 			ContactLists.StaticLists.MainForm = Common.StaticCommon.MainForm = m.MainForm;
 			return m.MainForm;
