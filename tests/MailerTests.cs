@@ -191,7 +191,7 @@ c.stop()
 	{
 		MainForm form = MailerHost.MainForm;
 
-		static string Temp(string name, params string[] lines)
+		internal static string Temp(string name, params string[] lines)
 		{
 			string path = Path.Combine(MailerHost.Home, name);
 			File.WriteAllLines(path, lines);
@@ -202,7 +202,7 @@ c.stop()
 		/// Campaign wizard: name, sender (the Settings step), a contact list as recipients; then a
 		/// second message for the campaign.
 		/// </summary>
-		Campaign NewCampaign(string name, string listName)
+		internal static Campaign NewCampaign(string name, string listName)
 		{
 			MailerHost.Answer<CampaignWizard>(w =>
 			{
@@ -223,7 +223,7 @@ c.stop()
 				});
 				MailerHost.Click(w, "buttonNext");
 			});
-			form.NewCampaign();
+			MailerHost.MainForm.NewCampaign();
 			return m.Campaigns[name];
 		}
 
@@ -254,14 +254,14 @@ c.stop()
 		/// <summary>
 		/// Sends the selected message from the main window and closes the sending monitor when done.
 		/// </summary>
-		void Send(CampaignMessage message, bool test = false)
+		internal static void Send(CampaignMessage message, bool test = false)
 		{
 			MailerHost.Answer<SMTPProgressDlg>(dlg =>
 			{
 				MailerHost.Wait(() => message.manager.thread != null && !message.manager.thread.IsAlive);
 				dlg.Close();
 			});
-			form.Send(test);
+			MailerHost.MainForm.Send(test);
 		}
 
 		static Dictionary<string, int> Statuses(CampaignMessage message)

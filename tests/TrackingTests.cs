@@ -1,9 +1,13 @@
 extern alias MailerApp;
 using System;
+using System.Linq;
 using System.Net;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Threading;
 using MailerApp::Mailer;
+using MailerApp::Mailer.OptInForm;
 using MailerApp::Mailer.Track;
 using Stubs.TrackingServer;
 using Xunit;
@@ -54,9 +58,16 @@ namespace Tests
 			m.TrackProxy.SynchronizeTrackingData();
 		}
 
+		/// <summary>
+		/// Later starts of the Mailer find no account and the default service again.
+		/// </summary>
 		public void Dispose()
 		{
 			Server.Stop();
+			m.Settings.TrackingServiceUrl = new Settings().TrackingServiceUrl;
+			m.Settings.TrackEnabled = false;
+			m.Settings.Save();
+			Microsoft.Win32.Registry.LocalMachine.CreateSubKey(m.HKEY).CreateSubKey("Track").DeleteValue("ClientID", false);
 		}
 	}
 
@@ -64,14 +75,62 @@ namespace Tests
 	public class TrackingTests : IClassFixture<TrackingServiceFixture>
 	{
 		TrackingServiceFixture service;
+		MainForm form = MailerHost.MainForm;
+		static string Paid = DateTime.Now.AddYears(1).ToString("yyyy-MM-dd");
 
 		public TrackingTests(TrackingServiceFixture service)
 		{
 			this.service = service;
 		}
 
+		static SmtpServer Relay()
+		{
+			SmtpServer relay = new SmtpServer();
+			m.Settings.SMTPSettings.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
+			m.Settings.SMTPSettings.RelayServers.Clear();
+			m.Settings.SMTPSettings.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
+			return relay;
+		}
+
+		/// <summary>
+		/// A message to a new list of these addresses, with one link, sent through a relay.
+		/// </summary>
+		CampaignMessage SendWithALink(SmtpServer relay, string name, params string[] addresses)
+		{
+			m.listManager.ImportFromTextFile(MailerTests.Temp(name + ".txt", addresses), m.listManager.NewList(name, ""));
+			CampaignMessage message = MailerTests.NewCampaign(name, name).Messages[0];
+			form.textBoxSubject.Text = "News";
+			form.htmlEditorBox.textBox.Text = "<html><body><p><a href=\"http://example.test/news.htm\">Read</a></p></body></html>";
+			form.SaveMessage();
+			MailerTests.Send(message);
+			return message;
+		}
+
+		/// <summary>
+		/// The addresses that a received message's links and images call.
+		/// </summary>
+		static string[] Calls(string mail)
+		{
+			mail = Regex.Replace(mail.Replace("=\r\n", ""), "=([0-9A-F]{2})", x => ((char)Convert.ToInt32(x.Groups[1].Value, 16)).ToString());
+			return Regex.Matches(mail, "(?:href|src)=\"([^\"]*)\"").Cast<Match>().Select(x => WebUtility.HtmlDecode(x.Groups[1].Value)).ToArray();
+		}
+
+		static void ItemClick(object box, string item, string handler)
+		{
+			object bar = MailerHost.Get<object>(box, item);
+			box.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(box, new object[] { null, new DevExpress.XtraBars.ItemClickEventArgs((DevExpress.XtraBars.BarItem)bar, null) });
+		}
+
+		static bool Subscribed(string list, string email)
+		{
+			bool subscribed = false;
+			Assert.True(m.Lists[list].IsEmailExists(email, ref subscribed));
+			return subscribed;
+		}
+
 		[Fact]
-		public void UnpaidPlanLeavesTrackingOffUntilAPlanIsPaid()
+		public void UnpaidPlanLeavesTrackingOffAndSendingUnlimited()
 		{
 			service.SetPlan(0, "");
 			string message;
@@ -79,8 +138,16 @@ namespace Tests
 			Assert.False(m.TrackProxy.IsTrackingSettingsOK(out message));
 			Assert.Equal("Tracking subscription isnt active", message);
 			Assert.False(m.TrackProxy.IsTrackOK);
+			using (SmtpServer relay = Relay())
+			{
+				CampaignMessage sent = SendWithALink(relay, "Unpaid", "ann@u.test", "bob@u.test");
+				Assert.False(sent.TrackOpens);
+				Assert.False(sent.manager.PlanExceeded);
+				Assert.Equal(2, sent.Report.CountOK);
+				Assert.Equal(new[] { "http://example.test/news.htm" }, Calls(relay.Received("bob@u.test")));
+			}
 
-			service.SetPlan(100, DateTime.Now.AddYears(1).ToString("yyyy-MM-dd"));
+			service.SetPlan(100, Paid);
 			Assert.True(m.TrackProxy.IsTrackOK);
 			Assert.Equal(100, m.Settings.Plan);
 
@@ -90,26 +157,84 @@ namespace Tests
 		}
 
 		[Fact]
-		public void OpenClickAndUnsubscribeOfAMessageReachItsReports()
+		public void ASentMessagesOpenClickAndUnsubscribeReachItsReportsAndItsList()
 		{
-			int messageID = ++m.TrackProxy.LastMessageID;
-			string query = "?c=" + m.TrackProxy.ClientID + "&cm=1&m=" + messageID + "&e=ann@example.test";
-			service.Get("/open" + query);
-			service.Get("/open" + query.Replace("ann@", "bob@"));
-			service.Get("/unsubscribe" + query.Replace("ann@", "bob@"));
-			string link = service.Server.Url + "/TestPage.htm";
-			Assert.Contains("Test", service.Get("/click" + query + "&url=" + WebUtility.UrlEncode(link)));
+			service.SetPlan(100, Paid);
+			using (SmtpServer relay = Relay())
+			{
+				CampaignMessage message = SendWithALink(relay, "Tracked", "ann@t.test", "bob@t.test");
+				Assert.True(message.TrackOpens);
+				string[] ann = Calls(relay.Received("ann@t.test")), bob = Calls(relay.Received("bob@t.test"));
+				Assert.Equal(3, bob.Length);
+				Assert.Contains("url=" + Uri.EscapeDataString("http://example.test/news.htm"), bob[0]);
+				service.Get(ann[1].Substring(ann[1].IndexOf("/open")));
+				service.Get(bob[1].Substring(bob[1].IndexOf("/open")));
+				HttpWebRequest click = (HttpWebRequest)WebRequest.Create(bob[0]);
+				click.AllowAutoRedirect = false;
+				using (HttpWebResponse response = (HttpWebResponse)click.GetResponse())
+					Assert.Equal("http://example.test/news.htm", response.Headers["Location"]);
+				Assert.Contains("unsubscribed", service.Get(bob[2].Substring(bob[2].IndexOf("/unsubscribe"))));
 
-			m.TrackProxy.StartGetTrackStatistics();
-			for (int i = 0; i < 100 && TrackingManager.GetEmailList(messageID, "Unsubscribe", true).Rows.Count == 0; i++)
-				Thread.Sleep(50);
+				m.TrackProxy.StartGetTrackStatistics();
+				MailerHost.Wait(() => !Subscribed("Tracked", "bob@t.test"));
+				Assert.True(Subscribed("Tracked", "ann@t.test"));
 
-			Assert.Equal(2, TrackingManager.GetTrackingReport(messageID, "").Count);
-			TracksData links = TrackingManager.GetLinkStatistics(messageID);
-			Assert.Equal(link, links[0].Argument);
-			Assert.Equal(1, links[0].ArgValue);
-			Assert.Equal("bob@example.test", TrackingManager.GetEmailList(messageID, "Unsubscribe", true).Rows[0][0]);
-			Assert.Equal(2, TrackingManager.GetDateStatistics(messageID, 1)[0].ArgValue);
+				int opens = 0, unsubscribes = 0;
+				ListView links = null;
+				MailerHost.Answer<ReportsDlg>(dlg =>
+				{
+					opens = MailerHost.Get<TrackingStatisticsBox>(dlg, "trackingStatisticsBox").recordsCount;
+					unsubscribes = MailerHost.Get<TrackingStatisticsBox>(dlg, "trackingStatisticsBoxForUnsubscribed").recordsCount;
+					links = MailerHost.Get<ListView>(MailerHost.Get<LinksStatisticBox>(dlg, "linksStatisticBox"), "listViewLinks");
+					dlg.Close();
+				});
+				form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<ToolStripItem>()).First(i => i.Text == "Re&ports...").PerformClick();
+				Assert.Equal(2, opens);
+				Assert.Equal(1, unsubscribes);
+				Assert.Equal("http://example.test/news.htm", links.Items[0].SubItems[1].Text);
+				Assert.Equal("1", links.Items[0].SubItems[2].Text);
+			}
+		}
+
+		[Fact]
+		public void AnOptInFormsSignUpLandsInItsListAfterUpdate()
+		{
+			service.SetPlan(100, Paid);
+			m.listManager.NewList("Sign-ups", "");
+			OptInFormsListBox box = form.optInFormsListBox;
+			MailerHost.Answer<OptInFormsWizard>(w =>
+			{
+				OptInSettingsBox settings = MailerHost.Get<OptInSettingsBox>(w, "optInSettingsBox");
+				settings.textBoxName.Text = "Newsletter";
+				settings.comboBoxLists.SelectedItem = "Sign-ups";
+				settings.checkedListBoxFields.SetItemChecked(0, true);
+				MailerHost.Click(w, "buttonNext");
+			});
+			ItemClick(box, "barButtonItemAdd", "barButtonItemAdd_ItemClick");
+			string html = null;
+			MailerHost.Answer<OptInGenerationDlg>(dlg =>
+			{
+				html = dlg.optInGenerationBox.textBoxCode.Text;
+				dlg.Close();
+			});
+			ItemClick(box, "barButtonItemGenerateHtml", "barButtonItemGenerate_Click");
+
+			Assert.Matches("action=\"[^\"]*/Subscribe\"", html);
+			string post = string.Join("&", Regex.Matches(html, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().Select(x => x.Groups[1].Value + "=" + x.Groups[2].Value))
+				+ "&email=" + WebUtility.UrlEncode("new@s.test") + "&name=New";
+			Assert.Contains("form_id=", post);
+			Assert.Contains("action_id=1", post);
+			using (WebClient client = new WebClient())
+			{
+				client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+				client.UploadString(service.Server.Url + "/Subscribe", post);
+			}
+			MailerHost.AnswerBox("OK");
+			ItemClick(box, "barButtonItemUpdate", "barButtonItemUpdate_ItemClick");
+			bool subscribed = false;
+			MailerHost.Wait(() => m.Lists["Sign-ups"].IsEmailExists("new@s.test", ref subscribed));
+			Assert.True(subscribed);
+			Assert.Equal("Sign-ups", Settings.Load(FileNames.Settings).OptInList["Newsletter"].ListName);
 		}
 	}
 }

@@ -658,13 +658,17 @@ namespace Mailer
 		{
 			try
 			{
-				// Only the first campaign is searched for the message.
-				if ( m.Campaigns[0] == null )
+				// The message is searched in the campaign of its tracking ID.
+				Campaign campaign = null;
+				for ( int i = 0; i < m.Campaigns.Count; i++ )
+					if ( m.Campaigns[i].TrackID == campaignID )
+						campaign = m.Campaigns[i];
+				if ( campaign == null )
 				{
 					return;
 				}
 
-				CampaignMessage message = m.Campaigns[0].Messages.GetMessageByTrackID( messageID );
+				CampaignMessage message = campaign.Messages.GetMessageByTrackID( messageID );
 
 				if ( message == null )
 				{

@@ -79,13 +79,13 @@ namespace Mailer.OptInForm
 			return result;
 		}
 		/// <summary>
-		/// Reads a template from data\SigninTemplates under the startup folder, returning "" when
+		/// Reads a template from data\SigninTemplates under the program's folder, returning "" when
 		/// the file is absent or a read fails.
 		/// </summary>
 		private static string GetTemplateCode(string filename)
 		{
 			string code = string.Empty;
-			string a_file = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "data", "SigninTemplates", filename);
+			string a_file = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "data", "SigninTemplates", filename);
 			if (!System.IO.File.Exists(a_file))
 			{
 				return "";
