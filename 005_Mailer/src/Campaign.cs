@@ -171,8 +171,8 @@ namespace Mailer
             for(int i=0;i<items.Count;i++)
             {
                 // Builds the per-message path from the stored ID, e.g. ID 7 gives Messages
-                // folder\7\Message.bin.
-                string fileName = string.Format("{0}\\{1}\\Message.bin",Folders.Messages,(int)items[i]);
+                // folder\7\message.bin.
+                string fileName = string.Format("{0}\\{1}\\message.bin",Folders.Messages,(int)items[i]);
                 CampaignMessage m = CampaignMessage.Deserialize(fileName);
                 m.Campaign = Campaign;
                 campaignMessages.Add(m);
