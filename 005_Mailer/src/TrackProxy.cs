@@ -535,6 +535,32 @@ namespace Mailer
 			return ( value == null ) ? null : value.Replace( "'", "''" );
 		}
 
+		/// <summary>
+		/// A page of a message's report from the local store: up to pageSize rows after startID.
+		/// </summary>
+		public static DataTable GetReport( int messageID, string link, int pageSize, int startID )
+		{
+			ADODBComponents.AdoDynamicTable report = Track.TrackingManager.GetTrackingReport( messageID, link );
+			DataTable table = new DataTable();
+			for ( int i = 0; i < report.Fields.Count; i++ )
+				table.Columns.Add( report.Fields[i].Name );
+			for ( ; !report.EOF && table.Rows.Count < pageSize; report.MoveNext() )
+			{
+				if ( Convert.ToInt32( report.Fields["ID"].Value ) <= startID )
+					continue;
+				DataRow row = table.NewRow();
+				for ( int i = 0; i < report.Fields.Count; i++ )
+					row[i] = report.Fields[i].Value ?? DBNull.Value;
+				table.Rows.Add( row );
+			}
+			return table;
+		}
+
+		public static string[] GetLinkEmailList( int messageID, string link )
+		{
+			return Track.TrackingManager.GetEmailList( messageID, link, true ).Rows.Cast<DataRow>().Select( row => row[0].ToString() ).ToArray();
+		}
+
 		public void StartGetTrackStatistics()
 		{
 			getTrackingThread = new Thread( new ThreadStart( GetTrackingStatistics ) );
@@ -632,13 +658,17 @@ namespace Mailer
 		{
 			try
 			{
-				// Only the first campaign is searched for the message.
-				if ( m.Campaigns[0] == null )
+				// The message is searched in the campaign of its tracking ID.
+				Campaign campaign = null;
+				for ( int i = 0; i < m.Campaigns.Count; i++ )
+					if ( m.Campaigns[i].TrackID == campaignID )
+						campaign = m.Campaigns[i];
+				if ( campaign == null )
 				{
 					return;
 				}
 
-				CampaignMessage message = m.Campaigns[0].Messages.GetMessageByTrackID( messageID );
+				CampaignMessage message = campaign.Messages.GetMessageByTrackID( messageID );
 
 				if ( message == null )
 				{

@@ -1,87 +1,106 @@
 using System;
 using System.Data;
-using System.Web.Services;
-using System.Web.Services.Protocols;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web;
 
 namespace Mailer.TrackingService
 {
 	/// <summary>
-	/// Client of the tracking web service (SOAP) at Url.
+	/// Client of the tracking web service at Url (the settings give it): each call is a form post
+	/// to Url/Method, answered with a number or with a DataSet written as XML. The Begin calls run
+	/// on the thread pool and hand the callback their result.
 	/// </summary>
-	[WebServiceBinding(Name = "TrackingServiceSoap", Namespace = "http://tempuri.org/")]
-	public class TrackingService : SoapHttpClientProtocol
+	public class TrackingService
 	{
-		[SoapDocumentMethod("http://tempuri.org/CreateAccount")]
-		public int CreateAccount()
+		public string Url;
+
+		public TrackingService()
 		{
-			return (int)Invoke("CreateAccount", new object[0])[0];
+			Url = m.Settings.TrackingServiceUrl;
 		}
 
-		public IAsyncResult BeginCreateAccount(AsyncCallback callback, object asyncState)
+		private string Call( string method, params object[] args )
 		{
-			return BeginInvoke("CreateAccount", new object[0], callback, asyncState);
+			StringBuilder sb = new StringBuilder();
+			for ( int i = 0; i < args.Length; i += 2 )
+				sb.Append( ( i == 0 ? "" : "&" ) + args[i] + "=" + HttpUtility.UrlEncode( Convert.ToString( args[i + 1], CultureInfo.InvariantCulture ) ) );
+			using ( WebClient client = new WebClient() )
+			{
+				client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+				return client.UploadString( Url.TrimEnd( '/' ) + "/" + method, sb.ToString() );
+			}
 		}
 
-		public int EndCreateAccount(IAsyncResult asyncResult)
+		private DataSet CallDataSet( string method, params object[] args )
 		{
-			return (int)EndInvoke(asyncResult)[0];
+			DataSet ds = new DataSet();
+			ds.ReadXml( new StringReader( Call( method, args ) ), XmlReadMode.ReadSchema );
+			return ds;
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/UpdateAccount")]
-		public void UpdateAccount(int clientID, string productKey, string installDate, string version, string os, string framework, string ie, string mdac, string jet)
+		private IAsyncResult Begin<T>( Func<T> call, AsyncCallback callback, object asyncState )
 		{
-			Invoke("UpdateAccount", new object[] { clientID, productKey, installDate, version, os, framework, ie, mdac, jet });
+			Task<T> task = Task.Factory.StartNew( s => call(), asyncState );
+			if ( callback != null )
+				task.ContinueWith( t => callback( t ) );
+			return task;
 		}
 
-		public IAsyncResult BeginUpdateAccount(int clientID, string productKey, string installDate, string version, string os, string framework, string ie, string mdac, string jet, AsyncCallback callback, object asyncState)
+		public IAsyncResult BeginCreateAccount( AsyncCallback callback, object asyncState )
 		{
-			return BeginInvoke("UpdateAccount", new object[] { clientID, productKey, installDate, version, os, framework, ie, mdac, jet }, callback, asyncState);
+			return Begin( () => Convert.ToInt32( Call( "CreateAccount" ) ), callback, asyncState );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/DeleteMessageReports")]
-		public void DeleteMessageReports(int clientID, int messageID)
+		public int EndCreateAccount( IAsyncResult asyncResult )
 		{
-			Invoke("DeleteMessageReports", new object[] { clientID, messageID });
+			return ( ( Task<int> ) asyncResult ).Result;
 		}
 
-		public IAsyncResult BeginDeleteMessageReports(int clientID, int messageID, AsyncCallback callback, object asyncState)
+		public IAsyncResult BeginUpdateAccount( int clientID, string productKey, string instDate, string version, string os,
+			string clr, string ie, string mdac, string jet, AsyncCallback callback, object asyncState )
 		{
-			return BeginInvoke("DeleteMessageReports", new object[] { clientID, messageID }, callback, asyncState);
+			return Begin( () => Call( "UpdateAccount", "ClientID", clientID, "ProductKey", productKey, "InstDate", instDate,
+				"Version", version, "OS", os, "CLR", clr, "IE", ie, "MDAC", mdac, "Jet", jet ), callback, asyncState );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/DeleteMessageLinkReports")]
-		public void DeleteMessageLinkReports(int clientID, int messageID, string link)
+		public IAsyncResult BeginDeleteMessageReports( int clientID, int messageID, AsyncCallback callback, object asyncState )
 		{
-			Invoke("DeleteMessageLinkReports", new object[] { clientID, messageID, link });
+			return Begin( () => Call( "DeleteMessageReports", "ClientID", clientID, "MessageID", messageID ), callback, asyncState );
 		}
 
-		public IAsyncResult BeginDeleteMessageLinkReports(int clientID, int messageID, string link, AsyncCallback callback, object asyncState)
+		public IAsyncResult BeginDeleteMessageLinkReports( int clientID, int messageID, string link, AsyncCallback callback, object asyncState )
 		{
-			return BeginInvoke("DeleteMessageLinkReports", new object[] { clientID, messageID, link }, callback, asyncState);
+			return Begin( () => Call( "DeleteMessageLinkReports", "ClientID", clientID, "MessageID", messageID, "Link", link ), callback, asyncState );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/SynchronizeData")]
-		public DataSet SynchronizeData(int clientID)
+		/// <summary>
+		/// One row: the account's tracking domain, the end date of its plan and the plan.
+		/// </summary>
+		public DataSet SynchronizeData( int clientID )
 		{
-			return (DataSet)Invoke("SynchronizeData", new object[] { clientID })[0];
+			return CallDataSet( "SynchronizeData", "ClientID", clientID );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/GetSubscribersList")]
-		public DataSet GetSubscribersList(int clientID, int lastID)
+		public DataSet GetSubscribersList( int clientID, int lastID )
 		{
-			return (DataSet)Invoke("GetSubscribersList", new object[] { clientID, lastID })[0];
+			return CallDataSet( "GetSubscribersList", "ClientID", clientID, "LastID", lastID );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/GetSubscribersList2")]
-		public DataSet GetSubscribersList2(int clientID, DateTime lastSubscriptionDate)
+		public DataSet GetSubscribersList2( int clientID, DateTime lastSubscriptionDate )
 		{
-			return (DataSet)Invoke("GetSubscribersList2", new object[] { clientID, lastSubscriptionDate })[0];
+			return CallDataSet( "GetSubscribersList2", "ClientID", clientID, "Date", lastSubscriptionDate.ToString( "s" ) );
 		}
 
-		[SoapDocumentMethod("http://tempuri.org/GetTrackingStatistics")]
-		public DataSet GetTrackingStatistics(int clientID, int lastID)
+		/// <summary>
+		/// The events after lastID, at most 1000, in ID order.
+		/// </summary>
+		public DataSet GetTrackingStatistics( int clientID, int lastID )
 		{
-			return (DataSet)Invoke("GetTrackingStatistics", new object[] { clientID, lastID })[0];
+			return CallDataSet( "GetTrackingStatistics", "ClientID", clientID, "LastID", lastID );
 		}
 	}
 }
