@@ -44,29 +44,8 @@ namespace Tests
 		/// </summary>
 		CampaignMessage NewMessage(string name, params string[] recipients)
 		{
-			string file = Path.Combine(MailerHost.Home, name + ".txt");
-			File.WriteAllLines(file, recipients);
-			m.listManager.ImportFromTextFile(file, m.listManager.NewList(name, ""));
-			MailerHost.Answer<CampaignWizard>(w =>
-			{
-				MailerHost.Get<TextBox>(w, "textBoxCampaignName").Text = name;
-				MailerHost.Click(w, "buttonNext");
-				if (m.Settings.FromList.Count == 0)
-				{
-					MailerHost.Click(w, "buttonPrev");
-					MailerHost.Get<TextBox>(w, "textBoxNameFrom").Text = "Ann Sender";
-					MailerHost.Get<TextBox>(w, "textBoxMailFrom").Text = "ann@sender.test";
-					MailerHost.Click(w, "buttonNext");
-				}
-				MailerHost.Get<RadioButton>(w, "radioButtonList").Checked = true;
-				MailerHost.Answer<RecipientsWizard>(r =>
-				{
-					r.listBoxNames.SelectedItem = name;
-					r.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-				});
-				MailerHost.Click(w, "buttonNext");
-			});
-			form.NewCampaign();
+			m.listManager.ImportFromTextFile(MailerTests.Temp(name + ".txt", recipients), m.listManager.NewList(name, ""));
+			MailerTests.NewCampaign(name, name);
 			form.textBoxSubject.Text = "News";
 			form.htmlEditorBox.textBox.Text = "<p>Hello</p>";
 			return form.SelectedMessage;
