@@ -23,11 +23,21 @@ namespace Tests
 		[Fact]
 		public void VerifierProStarts()
 		{
+			// Here both programs share one process and the shared libraries' statics: the Mailer's
+			// come back after.
+			Assert.NotNull(MailerHost.MainForm);
+			ContactLists.Lists mailerLists = ContactLists.StaticLists.Lists;
+			Common.SendingResults results = Common.StaticCommon.SendingResults;
 			Form form = VerifierApp::VerifierPro.Program.Start();
 			form.Show();
 			Application.DoEvents();
 			Assert.True(form.Visible);
 			form.Close();
+			ContactLists.StaticLists.MainForm = Common.StaticCommon.MainForm = MailerHost.MainForm;
+			Common.StaticCommon.SendingResults = results;
+			Common.DBSource.Verifier = false;
+			ContactLists.StaticLists.Lists = mailerLists;
+			mailerLists.Open(mailerLists.ContactsDatabases.Current);
 		}
 	}
 }
