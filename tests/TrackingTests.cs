@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Net.Sockets;
 using System.Threading;
 using MailerApp::Mailer;
 using MailerApp::Mailer.OptInForm;
@@ -15,8 +14,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The tracking service's stand-in on a free loopback port, the Mailer's settings pointing at
-	/// it, and the account that TrackProxy.Init makes there.
+	/// The tracking service's stand-in at the address the Mailer's settings give by default, and
+	/// the account that TrackProxy.Init makes there.
 	/// </summary>
 	public class TrackingServiceFixture : IDisposable
 	{
@@ -25,13 +24,9 @@ namespace Tests
 		public TrackingServiceFixture()
 		{
 			Assert.NotNull(MailerHost.MainForm);
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			Server = new TrackingServer(port, null);
+			// At the default address, where the generated opt-in forms post.
+			Server = new TrackingServer(new Uri(new Settings().TrackingServiceUrl).Port, null);
 			Server.Start();
-			m.Settings.TrackingServiceUrl = Server.Url;
 			m.Settings.TrackEnabled = true;
 			Microsoft.Win32.Registry.LocalMachine.CreateSubKey(m.HKEY).CreateSubKey("Track").DeleteValue("ClientID", false);
 			m.TrackProxy.Init();
@@ -59,12 +54,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Later starts of the Mailer find no account and the default service again.
+		/// Later starts of the Mailer find no account.
 		/// </summary>
 		public void Dispose()
 		{
 			Server.Stop();
-			m.Settings.TrackingServiceUrl = new Settings().TrackingServiceUrl;
 			m.Settings.TrackEnabled = false;
 			m.Settings.Save();
 			Microsoft.Win32.Registry.LocalMachine.CreateSubKey(m.HKEY).CreateSubKey("Track").DeleteValue("ClientID", false);
@@ -219,7 +213,7 @@ namespace Tests
 			});
 			ItemClick(box, "barButtonItemGenerateHtml", "barButtonItemGenerate_Click");
 
-			Assert.Matches("action=\"[^\"]*/Subscribe\"", html);
+			string action = Regex.Match(html, "action=\"([^\"]*)\"").Groups[1].Value;
 			string post = string.Join("&", Regex.Matches(html, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().Select(x => x.Groups[1].Value + "=" + x.Groups[2].Value))
 				+ "&email=" + WebUtility.UrlEncode("new@s.test") + "&name=New";
 			Assert.Contains("form_id=", post);
@@ -227,7 +221,7 @@ namespace Tests
 			using (WebClient client = new WebClient())
 			{
 				client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-				client.UploadString(service.Server.Url + "/Subscribe", post);
+				client.UploadString(action, post);
 			}
 			MailerHost.AnswerBox("OK");
 			ItemClick(box, "barButtonItemUpdate", "barButtonItemUpdate_ItemClick");

@@ -24,8 +24,9 @@ namespace Stubs.TrackingServer
 		public TrackingServer(int port, string file)
 		{
 			this.file = file;
-			Url = "http://127.0.0.1:" + port;
+			Url = "http://localhost:" + port;
 			listener.Prefixes.Add(Url + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			Table("Accounts", "ID:Int32 Domain EndDate:DateTime Plan:Int32 ProductKey InstDate Version OS");
 			Table("Events", "ID:Int32 ClientID:Int32 Date:DateTime CampaignID:Int32 MessageID:Int32 Email Type:Int32 Link IP Country");
 			Table("Subscribers", "ID:Int32 ClientID:Int32 FormID:Int32 Email Name Title FirstName MiddleName LastName Company Address City State Zip Country Phone Fax JobTitle Department Office SubscriptionDate:DateTime SubscriptionStatus:Boolean");
