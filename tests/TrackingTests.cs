@@ -230,5 +230,34 @@ namespace Tests
 			Assert.True(subscribed);
 			Assert.Equal("Sign-ups", Settings.Load(FileNames.Settings).OptInList["Newsletter"].ListName);
 		}
+
+		[Fact]
+		public void TheSubscriptionWizardUnsubscribesAndSubscribesAnExternalTablesAddresses()
+		{
+			m.listManager.ImportFromTextFile(MailerTests.Temp("Members.txt", "ann@w.test", "bob@w.test", "cy@w.test"), m.listManager.NewList("Members", ""));
+			Common.Database leavers = new Common.Database { Name = "Leavers", DataSource = DataTests.MakeDb("Leavers.mdb",
+				"CREATE TABLE People (ID INTEGER PRIMARY KEY, Email TEXT); INSERT INTO People (Email) VALUES ('ann@w.test'), ('bob@w.test')") };
+			leavers.InitConnectionString();
+			m.Databases.Add(leavers);
+			foreach (string action in new[] { "radioButtonUnsubscribe", "radioButtonSubscribe" })
+			{
+				MailerHost.Answer<SubscriptionWizard>(w =>
+				{
+					MailerHost.Get<Common.DatabasesBox>(w, "databasesBox").SelectDatabase("Leavers");
+					MailerHost.Click(w, "buttonNext");
+					MailerHost.Click(w, "buttonNext");
+					MailerHost.Click(w, "buttonNext");
+					MailerHost.Get<ComboBox>(MailerHost.Get<SubscriptionFromBox>(w, "subscriptionFromBox"), "comboBoxLists").SelectedItem = "Members";
+					MailerHost.Get<RadioButton>(w, action).Checked = true;
+					MailerHost.Click(w, "buttonNext");
+					MailerHost.Wait(() => MailerHost.Get<Button>(w, "buttonNext").Enabled);
+					MailerHost.Click(w, "buttonNext");
+				});
+				ItemClick(form.contactListsBox, "barButtonItemSubscription", "barButtonItem_Click");
+				Assert.Equal(action == "radioButtonSubscribe", Subscribed("Members", "ann@w.test"));
+				Assert.Equal(action == "radioButtonSubscribe", Subscribed("Members", "bob@w.test"));
+				Assert.True(Subscribed("Members", "cy@w.test"));
+			}
+		}
 	}
 }

@@ -29,9 +29,13 @@ namespace Common
 			};
 		}
 
+		/// <summary>
+		/// Opens the database, if it is not yet, and lists its tables.
+		/// </summary>
 		public void Open(Database database)
 		{
 			this.database = database;
+			database.Open();
 			tablesBox.Open(database.GetTableNames());
 		}
 	}
