@@ -154,6 +154,7 @@ namespace Tests
 		public void ASentMessagesOpenClickAndUnsubscribeReachItsReportsAndItsList()
 		{
 			service.SetPlan(100, Paid);
+			m.listManager.ImportFromTextFile(MailerTests.Temp("Others.txt", "bob@t.test"), m.listManager.NewList("Others", ""));
 			using (SmtpServer relay = Relay())
 			{
 				CampaignMessage message = SendWithALink(relay, "Tracked", "ann@t.test", "bob@t.test");
@@ -180,6 +181,12 @@ namespace Tests
 					opens = MailerHost.Get<TrackingStatisticsBox>(dlg, "trackingStatisticsBox").recordsCount;
 					unsubscribes = MailerHost.Get<TrackingStatisticsBox>(dlg, "trackingStatisticsBoxForUnsubscribed").recordsCount;
 					links = MailerHost.Get<ListView>(MailerHost.Get<LinksStatisticBox>(dlg, "linksStatisticBox"), "listViewLinks");
+					MailerHost.Answer<UnsubscribeDlg>(u =>
+					{
+						MailerHost.Get<SubscriptionFromBox>(u, "subscriptionFromBox").radioButtonGlobal.Checked = true;
+						MailerHost.Click(u, "buttonOk");
+					});
+					MailerHost.Get<TrackingStatisticsBox>(dlg, "trackingStatisticsBoxForUnsubscribed").toolStripButtonUnsubscribe.PerformClick();
 					dlg.Close();
 				});
 				form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.OfType<ToolStripItem>()).First(i => i.Text == "Re&ports...").PerformClick();
@@ -187,6 +194,8 @@ namespace Tests
 				Assert.Equal(1, unsubscribes);
 				Assert.Equal("http://example.test/news.htm", links.Items[0].SubItems[1].Text);
 				Assert.Equal("1", links.Items[0].SubItems[2].Text);
+				// The report's Unsubscribe takes the address out of every list.
+				Assert.False(Subscribed("Others", "bob@t.test"));
 			}
 		}
 
