@@ -267,7 +267,8 @@ namespace Tests
 				Button next = Find<Button>(wizard, "buttonNext");
 				Find<DevExpress.XtraEditors.RadioGroup>(wizard, "radioGroupAction").SelectedIndex = action;
 				steps(wizard, next);
-				When(() => next.Enabled, () => next.PerformClick());
+				// Finish once the work's thread has ended: closing aborts a thread still running.
+				When(() => next.Enabled && !MailerHost.Get<Thread>(wizard, "thread").IsAlive, () => next.PerformClick());
 			});
 			box.buttonProcess.PerformClick();
 		}
