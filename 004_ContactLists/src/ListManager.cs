@@ -359,12 +359,17 @@ namespace ContactLists
 		}
 
 		/// <summary>
+		/// The rows whose address the list named by the parameter does not hold.
+		/// </summary>
+		const string NotInList = "Email NOT IN (SELECT Email FROM Addresses WHERE ListName = ? AND Email IS NOT NULL)";
+
+		/// <summary>
 		/// Copies the addresses of both lists to the list to, each address once.
 		/// </summary>
 		public List MergeLists(List a, List b, List to)
 		{
-			Copy(a, to, "Email NOT IN (SELECT Email FROM Addresses WHERE ListName = ? AND Email IS NOT NULL)", to.Name);
-			Copy(b, to, "Email NOT IN (SELECT Email FROM Addresses WHERE ListName = ? AND Email IS NOT NULL)", to.Name);
+			Copy(a, to, NotInList, to.Name);
+			Copy(b, to, NotInList, to.Name);
 			return Selected(to);
 		}
 
@@ -394,7 +399,7 @@ namespace ContactLists
 		/// </summary>
 		public List SubstractList(List a, List b, List to)
 		{
-			Copy(a, to, "Email NOT IN (SELECT Email FROM Addresses WHERE ListName = ? AND Email IS NOT NULL)", b.Name);
+			Copy(a, to, NotInList, b.Name);
 			return Selected(to);
 		}
 		#endregion
