@@ -222,6 +222,13 @@ namespace Tests
 			});
 			ItemClick(box, "barButtonItemGenerateHtml", "barButtonItemGenerate_Click");
 
+			// The WordPress page: the same form in opt-in.php, saved where the file dialog says.
+			string php = System.IO.Path.Combine(MailerHost.Home, "opt-in.php");
+			BounceTests.Press("Save", php);
+			MailerHost.AnswerBox("OK");
+			ItemClick(box, "barButtonItemGenerateWordpress", "barButtonItemGenerate_Click");
+			Assert.Contains("name=\"form_id\" value=\"" + m.Settings.OptInList["Newsletter"].ID + "\"", System.IO.File.ReadAllText(php));
+
 			string action = Regex.Match(html, "action=\"([^\"]*)\"").Groups[1].Value;
 			string post = string.Join("&", Regex.Matches(html, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().Select(x => x.Groups[1].Value + "=" + x.Groups[2].Value))
 				+ "&email=" + WebUtility.UrlEncode("new@s.test") + "&name=New";
