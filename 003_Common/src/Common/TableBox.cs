@@ -27,15 +27,7 @@ namespace Common
 			ADODB.Recordset rs = database.GetTop100Recordset(tableName);
 			try
 			{
-				for (int i = 0; i < rs.Fields.Count; i++)
-					dt.Columns.Add(rs.Fields[i].Name);
-				for (; !rs.EOF; rs.MoveNext())
-				{
-					object[] row = new object[rs.Fields.Count];
-					for (int i = 0; i < row.Length; i++)
-						row[i] = rs.Fields[i].Value;
-					dt.Rows.Add(row);
-				}
+				Data.DBTools.Fill(dt, rs);
 			}
 			catch (Exception e)
 			{

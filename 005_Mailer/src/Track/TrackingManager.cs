@@ -71,15 +71,7 @@ namespace Mailer.Track
 		{
 			Recordset rs = Execute( null, sql, args );
 			DataTable table = new DataTable();
-			for ( int i = 0; i < rs.Fields.Count; i++ )
-				table.Columns.Add( rs.Fields[i].Name );
-			for ( ; !rs.EOF; rs.MoveNext() )
-			{
-				DataRow row = table.NewRow();
-				for ( int i = 0; i < rs.Fields.Count; i++ )
-					row[i] = rs.Fields[i].Value ?? DBNull.Value;
-				table.Rows.Add( row );
-			}
+			Common.Data.DBTools.Fill( table, rs );
 			return table;
 		}
 

@@ -1,16 +1,37 @@
+using System;
+using System.Data;
 using ADODB;
 
 namespace Common.Data
 {
 	/// <summary>
-	/// Runs a statement that returns no rows on an open connection.
+	/// Statements and recordsets on ADO connections.
 	/// </summary>
 	public static class DBTools
 	{
+		/// <summary>
+		/// Runs a statement that returns no rows on an open connection.
+		/// </summary>
 		public static void Execute(Connection cn, string sql)
 		{
 			object recordsAffected;
 			cn.Execute(sql, out recordsAffected, (int)ExecuteOptionEnum.adExecuteNoRecords);
+		}
+
+		/// <summary>
+		/// Adds a column a field to table, and the recordset's rows from where it stands.
+		/// </summary>
+		public static void Fill(DataTable table, Recordset rs)
+		{
+			for (int i = 0; i < rs.Fields.Count; i++)
+				table.Columns.Add(rs.Fields[i].Name);
+			for (; !rs.EOF; rs.MoveNext())
+			{
+				DataRow row = table.NewRow();
+				for (int i = 0; i < rs.Fields.Count; i++)
+					row[i] = rs.Fields[i].Value ?? DBNull.Value;
+				table.Rows.Add(row);
+			}
 		}
 	}
 }
