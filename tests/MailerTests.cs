@@ -355,23 +355,8 @@ c.stop()
 		[Fact]
 		public void DirectSendingLooksUpEachDomainsMX()
 		{
-			UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-			int port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
-			probe.Close();
-			Process dns = Process.Start(new ProcessStartInfo("/usr/sbin/dnsmasq", "--no-daemon --bind-interfaces --listen-address=127.0.0.1 --port=" + port
-				+ " --no-resolv --no-hosts --local=/test/ --mx-host=direct.test,mx.direct.test --host-record=mx.direct.test,127.0.0.2")
-				{ UseShellExecute = false, RedirectStandardError = true });
-			// Ready once its port is taken.
-			for (int i = 0; i < 50; i++)
-				try
-				{
-					new UdpClient(new IPEndPoint(IPAddress.Loopback, port)).Close();
-					Thread.Sleep(100);
-				}
-				catch (SocketException)
-				{
-					break;
-				}
+			int port;
+			Process dns = DirectMailerTests.Dnsmasq("--mx-host=direct.test,mx.direct.test --host-record=mx.direct.test,127.0.0.2", out port);
 			try
 			{
 				using (SmtpServer mx = new SmtpServer("127.0.0.2", 25))

@@ -56,12 +56,20 @@ namespace Tests
 
 		public DirectMailerTests()
 		{
+			dns = Dnsmasq("--mx-host=refusing.test,mx.refusing.test --host-record=mx.refusing.test,127.0.0.254", out port);
+		}
+
+		/// <summary>
+		/// dnsmasq on a free loopback port, answering for .test with these records; returned once
+		/// it listens.
+		/// </summary>
+		internal static Process Dnsmasq(string records, out int port)
+		{
 			UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
 			port = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
 			probe.Close();
-			dns = Process.Start(new ProcessStartInfo("/usr/sbin/dnsmasq", "--no-daemon --bind-interfaces --listen-address=127.0.0.1 --port=" + port
-				+ " --no-resolv --no-hosts --local=/test/ --mx-host=refusing.test,mx.refusing.test --host-record=mx.refusing.test,127.0.0.254")
-				{ UseShellExecute = false, RedirectStandardError = true });
+			Process dns = Process.Start(new ProcessStartInfo("/usr/sbin/dnsmasq", "--no-daemon --bind-interfaces --listen-address=127.0.0.1 --port=" + port
+				+ " --no-resolv --no-hosts --local=/test/ " + records) { UseShellExecute = false, RedirectStandardError = true });
 			// Ready once its port is taken.
 			for (int i = 0; i < 50; i++)
 				try
@@ -73,6 +81,7 @@ namespace Tests
 				{
 					break;
 				}
+			return dns;
 		}
 
 		public void Dispose()

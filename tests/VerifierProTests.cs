@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -33,25 +31,11 @@ namespace Tests
 		public LocalMailServers()
 		{
 			string mx = "127.13." + new System.Random().Next(1, 255) + ".2";
-			UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-			DnsPort = ((IPEndPoint)probe.Client.LocalEndPoint).Port;
-			probe.Close();
-			dns = Process.Start(new ProcessStartInfo("/usr/sbin/dnsmasq", "--no-daemon --bind-interfaces --listen-address=127.0.0.1 --port=" + DnsPort
-				+ " --no-resolv --no-hosts --local=/test/ --mx-host=good.test,mx.good.test --mx-host=mail.test,mx.good.test --host-record=mx.good.test," + mx
-				+ " --mx-host=refusing.test,mx.refusing.test --host-record=mx.refusing.test,127.0.0.254") { UseShellExecute = false, RedirectStandardError = true });
+			dns = DirectMailerTests.Dnsmasq("--mx-host=good.test,mx.good.test --mx-host=mail.test,mx.good.test --host-record=mx.good.test," + mx
+				+ " --mx-host=refusing.test,mx.refusing.test --host-record=mx.refusing.test,127.0.0.254", out DnsPort);
 			smtp = Process.Start(new ProcessStartInfo("/usr/bin/python3", Path.Combine(Here(), "rcpt_server.py") + " " + mx + " 25 ann bob")
 				{ UseShellExecute = false, RedirectStandardOutput = true });
 			smtp.StandardOutput.ReadLine();
-			for (int i = 0; i < 50; i++)
-				try
-				{
-					new UdpClient(new IPEndPoint(IPAddress.Loopback, DnsPort)).Close();
-					Thread.Sleep(100);
-				}
-				catch (SocketException)
-				{
-					break;
-				}
 		}
 
 		static string Here([CallerFilePath] string file = "")
