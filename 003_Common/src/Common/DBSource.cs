@@ -50,20 +50,7 @@ namespace Common
 		{
 			get
 			{
-				try
-				{
-					Database.Open();
-					object affected;
-					Recordset rs = Database.cn.Execute(SelectCountQueryText, out affected, -1);
-					int count = Convert.ToInt32(rs.Fields[0].Value);
-					Tools.Close(rs);
-					return count;
-				}
-				catch (Exception e)
-				{
-					ExMgr.Alert(e);
-					return 0;
-				}
+				return Database.GetCount(SelectCountQueryText);
 			}
 		}
 

@@ -490,6 +490,27 @@ namespace Common
             return cnt;
         }
 
+        /// <summary>
+        /// Opens the database and runs a statement that counts; 0 when it can't be read.
+        /// </summary>
+        public int GetCount(string sql)
+        {
+            try
+            {
+                Open();
+                object affected;
+                Recordset rs = cn.Execute(sql, out affected, -1);
+                int count = Convert.ToInt32(rs.Fields[0].Value);
+                Tools.Close(rs);
+                return count;
+            }
+            catch (Exception e)
+            {
+                ExMgr.Alert(e);
+                return 0;
+            }
+        }
+
         public static void Upgrade(string[] upgradeDbCommands, ConnectionClass cn)
         {
             object objRecordsAffected;

@@ -83,20 +83,7 @@ namespace Common.Query
 		{
 			get
 			{
-				try
-				{
-					Database.Open();
-					object affected;
-					Recordset rs = Database.cn.Execute("SELECT Count(*) FROM (" + GetSelectText() + ") AS q", out affected, -1);
-					int count = Convert.ToInt32(rs.Fields[0].Value);
-					Tools.Close(rs);
-					return count;
-				}
-				catch (Exception e)
-				{
-					ExMgr.Alert(e);
-					return 0;
-				}
+				return Database.GetCount("SELECT Count(*) FROM (" + GetSelectText() + ") AS q");
 			}
 		}
 
