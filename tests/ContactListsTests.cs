@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ContactLists;
 using DataConversion;
 using DevExpress.XtraBars;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -100,15 +99,8 @@ namespace Tests
 		[Fact]
 		public void ImportFromAnAccessDatabase()
 		{
-			string path = Path.Combine(dir, "Source.mdb");
-			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
-			{
-				cn.Open();
-				SqliteCommand cmd = cn.CreateCommand();
-				cmd.CommandText = "CREATE TABLE People (Mail TEXT(100), FirstName TEXT(50), City TEXT(50));"
-					+ "INSERT INTO People VALUES ('Ann <ann@a.com>', 'Ann', 'Oslo'), ('bob@b.org', 'Bob', NULL), (NULL, 'Nobody', 'Rome')";
-				cmd.ExecuteNonQuery();
-			}
+			string path = DataTests.MakeDb("Source.mdb", "CREATE TABLE People (Mail TEXT(100), FirstName TEXT(50), City TEXT(50));"
+				+ "INSERT INTO People VALUES ('Ann <ann@a.com>', 'Ann', 'Oslo'), ('bob@b.org', 'Bob', NULL), (NULL, 'Nobody', 'Rome')");
 			DataSource dataSource = new DataSource(DataSourceFormat.Access, path);
 			dataSource.TableName = "People";
 			List list = manager.NewList("People", "");

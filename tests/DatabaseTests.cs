@@ -1,6 +1,4 @@
-using System.IO;
 using Common;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace Tests
@@ -13,20 +11,9 @@ namespace Tests
 		[Fact]
 		public void AccessDatabaseOpensListsAndReads()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "DatabaseTests");
-			Directory.CreateDirectory(dir);
-			string path = Path.Combine(dir, "Contacts.mdb");
-			File.Delete(path);
-			SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
-			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
-			{
-				cn.Open();
-				SqliteCommand cmd = cn.CreateCommand();
-				cmd.CommandText = "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY AUTOINCREMENT, Email TEXT(100), Visits LONG);"
-					+ "INSERT INTO Contacts (Email, Visits) VALUES ('ann@example.com', 3), ('bob@example.com', 5);"
-					+ "CREATE TABLE Notes (Body MEMO)";
-				cmd.ExecuteNonQuery();
-			}
+			string path = DataTests.MakeDb("Opened.mdb", "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY AUTOINCREMENT, Email TEXT(100), Visits LONG);"
+				+ "INSERT INTO Contacts (Email, Visits) VALUES ('ann@example.com', 3), ('bob@example.com', 5);"
+				+ "CREATE TABLE Notes (Body MEMO)");
 
 			Database db = new Database();
 			db.DataProvider = DataProviderEnum.Access;

@@ -230,17 +230,9 @@ namespace Tests
 		[Fact]
 		public void DatabaseSourceIsVerifiedIntoItsColumns()
 		{
-			string path = Path.Combine(m.Folder, "Contacts.mdb");
-			SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
-			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
-			{
-				cn.Open();
-				SqliteCommand cmd = cn.CreateCommand();
-				cmd.CommandText = "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY, Email TEXT(100), Code LONG, Result TEXT(100), Description MEMO,"
-					+ " SMTPServer TEXT(100), SMTPServerReply MEMO, [Date] DATETIME, Log MEMO);"
-					+ "INSERT INTO Contacts (Email) VALUES ('bob@good.test'), ('zed@good.test')";
-				cmd.ExecuteNonQuery();
-			}
+			string path = DataTests.MakeDb("Verified.mdb", "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY, Email TEXT(100), Code LONG, Result TEXT(100), Description MEMO,"
+				+ " SMTPServer TEXT(100), SMTPServerReply MEMO, [Date] DATETIME, Log MEMO);"
+				+ "INSERT INTO Contacts (Email) VALUES ('bob@good.test'), ('zed@good.test')");
 			Database db = new Database();
 			db.Name = "Contacts";
 			db.DataProvider = DataProviderEnum.Access;
