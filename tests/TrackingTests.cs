@@ -251,10 +251,8 @@ namespace Tests
 		public void TheSubscriptionWizardUnsubscribesAndSubscribesAnExternalTablesAddresses()
 		{
 			m.listManager.ImportFromTextFile(MailerTests.Temp("Members.txt", "ann@w.test", "bob@w.test", "cy@w.test"), m.listManager.NewList("Members", ""));
-			Common.Database leavers = new Common.Database { Name = "Leavers", DataSource = DataTests.MakeDb("Leavers.mdb",
-				"CREATE TABLE People (ID INTEGER PRIMARY KEY, Email TEXT); INSERT INTO People (Email) VALUES ('ann@w.test'), ('bob@w.test')") };
-			leavers.InitConnectionString();
-			m.Databases.Add(leavers);
+			DataTests.AddDatabase(m.Databases, "Leavers", DataTests.MakeDb("Leavers.mdb",
+				"CREATE TABLE People (ID INTEGER PRIMARY KEY, Email TEXT); INSERT INTO People (Email) VALUES ('ann@w.test'), ('bob@w.test')"));
 			foreach (string action in new[] { "radioButtonUnsubscribe", "radioButtonSubscribe" })
 			{
 				MailerHost.Answer<SubscriptionWizard>(w =>

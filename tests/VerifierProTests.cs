@@ -233,13 +233,8 @@ namespace Tests
 			string path = DataTests.MakeDb("Verified.mdb", "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY, Email TEXT(100), Code LONG, Result TEXT(100), Description MEMO,"
 				+ " SMTPServer TEXT(100), SMTPServerReply MEMO, [Date] DATETIME, Log MEMO);"
 				+ "INSERT INTO Contacts (Email) VALUES ('bob@good.test'), ('zed@good.test')");
-			Database db = new Database();
-			db.Name = "Contacts";
-			db.DataProvider = DataProviderEnum.Access;
-			db.DataSource = path;
-			db.InitConnectionString();
 			Databases databases = Databases.Deserialize(Path.Combine(m.Folder, "Databases.bin"));
-			databases.Add(db);
+			Database db = DataTests.AddDatabase(databases, "Contacts", path);
 			DBSource source = new DBSource();
 			source.Name = "Contacts";
 			source.Database = db;
