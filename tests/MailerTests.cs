@@ -275,22 +275,26 @@ c.stop()
 		}
 
 
-		void UseRelay(SmtpServer relay)
+		/// <summary>
+		/// A relay on loopback that the settings send through, each message tried once.
+		/// </summary>
+		internal static SmtpServer Relay()
 		{
+			SmtpServer relay = new SmtpServer();
 			Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
 			smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
 			smtp.RelayServers.Clear();
 			smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
 			smtp.Attempts = 0;
 			smtp.UseDontSendDomains = false;
+			return relay;
 		}
 
 		[Fact]
 		public void TheTrialStopsASessionAfter50MessagesWithItsNotice()
 		{
-			using (SmtpServer relay = new SmtpServer())
+			using (SmtpServer relay = Relay())
 			{
-				UseRelay(relay);
 				CampaignMessage message = Compose("Trial", Enumerable.Range(1, 60).Select(i => "r" + i + "@trial.test").ToArray());
 				string notice = null;
 				MailerHost.AnswerBox("OK", text => notice = text);
@@ -386,9 +390,8 @@ c.stop()
 		[Fact]
 		public void ARelaySendsEachRecipientItsMessageAndReportsTheFailures()
 		{
-			using (SmtpServer relay = new SmtpServer())
+			using (SmtpServer relay = Relay())
 			{
-				UseRelay(relay);
 				Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
 				smtp.Attempts = 2;
 				smtp.UseDontSendDomains = true;
@@ -415,9 +418,8 @@ c.stop()
 		[Fact]
 		public void ATestSendGoesToTheTestAddressesOnlyAndStopEndsASending()
 		{
-			using (SmtpServer relay = new SmtpServer())
+			using (SmtpServer relay = Relay())
 			{
-				UseRelay(relay);
 				CampaignMessage message = Compose("Test send", "real@t.test");
 				MailerHost.Answer<TestEmailDlg>(dlg =>
 				{
@@ -458,9 +460,8 @@ c.stop()
 		[Fact]
 		public void TheReportCountsEachResultAndSavesAndMovesTheFailed()
 		{
-			using (SmtpServer relay = new SmtpServer())
+			using (SmtpServer relay = Relay())
 			{
-				UseRelay(relay);
 				ContactLists.List list = m.listManager.NewList("Report list", "");
 				m.listManager.ImportFromTextFile(Temp("report.txt", "ok@r.test", "later1@r.test", "later2@r.test"), list);
 				CampaignMessage message = NewCampaign("Report", "Report list").Messages[0];

@@ -51,16 +51,6 @@ namespace Tests
 			return form.SelectedMessage;
 		}
 
-		static SmtpServer Relay()
-		{
-			SmtpServer relay = new SmtpServer();
-			Network.SMTP.SMTPSettings smtp = m.Settings.SMTPSettings;
-			smtp.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
-			smtp.RelayServers.Clear();
-			smtp.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
-			return relay;
-		}
-
 		void Send(CampaignMessage message)
 		{
 			form.SaveMessage();
@@ -109,7 +99,7 @@ namespace Tests
 			form.InsertScript(form.htmlEditorBox.textBox);
 			Assert.Contains("{{Dear /Email=Email}}", form.htmlEditorBox.textBox.Text);
 
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				Send(message);
 				Assert.Contains("Dear ann@a.test", relay.Received("ann@a.test"));
@@ -124,7 +114,7 @@ namespace Tests
 			CampaignMessage message = NewMessage("Unscripted", "cy@c.test");
 			form.htmlEditorBox.textBox.Text = "<p>{{Nothing}}</p>";
 			string error = null;
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				MailerHost.AnswerBox("OK", text => error = text);
 				Send(message);
@@ -147,7 +137,7 @@ namespace Tests
 			form.InsertField(form.textBoxSubject);
 			Assert.Equal("News for [Email]", form.textBoxSubject.Text);
 
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				Send(message);
 				Assert.Contains("Subject: News for dan@d.test", relay.Received("dan@d.test"));
@@ -173,7 +163,7 @@ namespace Tests
 			Assert.Contains(form.schedulerBox.ListViewShedules.Items.Cast<ListViewItem>(), i => i.Tag == message);
 
 			Scheduler scheduler = new Scheduler();
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				scheduler.Start();
 				MailerHost.Wait(() => relay.Received("fay@f.test") != null);

@@ -77,15 +77,6 @@ namespace Tests
 			this.service = service;
 		}
 
-		static SmtpServer Relay()
-		{
-			SmtpServer relay = new SmtpServer();
-			m.Settings.SMTPSettings.SendingMode = Network.SMTP.SendingMode.SMTPRelay;
-			m.Settings.SMTPSettings.RelayServers.Clear();
-			m.Settings.SMTPSettings.RelayServers.Add(new Network.SMTP.RelayServer { Host = "127.0.0.1", Port = relay.Port });
-			return relay;
-		}
-
 		/// <summary>
 		/// A message to a new list of these addresses, with one link, sent through a relay.
 		/// </summary>
@@ -132,7 +123,7 @@ namespace Tests
 			Assert.False(m.TrackProxy.IsTrackingSettingsOK(out message));
 			Assert.Equal("Tracking subscription isnt active", message);
 			Assert.False(m.TrackProxy.IsTrackOK);
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				CampaignMessage sent = SendWithALink(relay, "Unpaid", "ann@u.test", "bob@u.test");
 				Assert.False(sent.TrackOpens);
@@ -155,7 +146,7 @@ namespace Tests
 		{
 			service.SetPlan(100, Paid);
 			m.listManager.ImportFromTextFile(MailerTests.Temp("Others.txt", "bob@t.test"), m.listManager.NewList("Others", ""));
-			using (SmtpServer relay = Relay())
+			using (SmtpServer relay = MailerTests.Relay())
 			{
 				CampaignMessage message = SendWithALink(relay, "Tracked", "ann@t.test", "bob@t.test");
 				Assert.True(message.TrackOpens);
