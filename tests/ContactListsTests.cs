@@ -69,20 +69,13 @@ namespace Tests
 			return form.Controls.OfType<T>().First();
 		}
 
-		static void Click(ContactListsBox box, string item, string handler)
-		{
-			BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-			BarItem barItem = (BarItem)typeof(ContactListsBox).GetField(item, flags).GetValue(box);
-			typeof(ContactListsBox).GetMethod(handler, flags).Invoke(box, new object[] { null, new ItemClickEventArgs(barItem, null) });
-		}
-
 		[Fact]
 		public void NewListFromTheScreenTakesATextFileAndRefusesAWrongName()
 		{
 			ContactListsBox box = new ContactListsBox();
 			box.Bind(lists);
 			Answer(f => Box<ToBox>(f).textBoxNewList.Text = "Customers");
-			Click(box, "barButtonItemNew", "barButtonItem_Click");
+			DataTests.ItemClick(box, "barButtonItemNew");
 			List list = lists["Customers"];
 
 			File.WriteAllLines(Path.Combine(dir, "in.txt"), new[] { "ann@a.com, Ann", "no address here", "Bob <bob@b.org>", "cy@c.net" });
@@ -159,7 +152,7 @@ namespace Tests
 			box.Bind(lists);
 			manager.SelectedList = list;
 			Answer(f => Box<ToBox>(f).textBoxNewList.Text = "Repeats");
-			Click(box, "barButtonItemRemoveDuplicates", "barButtonItem_Click");
+			DataTests.ItemClick(box, "barButtonItemRemoveDuplicates");
 			Assert.Equal(new[] { "ann@a.com", "bob@b.org" }, Emails(list));
 			Assert.Equal(2, lists["Repeats"].Count);
 		}

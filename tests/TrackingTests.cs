@@ -100,13 +100,6 @@ namespace Tests
 			return Regex.Matches(mail, "(?:href|src)=\"([^\"]*)\"").Cast<Match>().Select(x => WebUtility.HtmlDecode(x.Groups[1].Value)).ToArray();
 		}
 
-		static void ItemClick(object box, string item, string handler)
-		{
-			object bar = MailerHost.Get<object>(box, item);
-			box.GetType().GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.Invoke(box, new object[] { null, new DevExpress.XtraBars.ItemClickEventArgs((DevExpress.XtraBars.BarItem)bar, null) });
-		}
-
 		static bool Subscribed(string list, string email)
 		{
 			bool subscribed = false;
@@ -204,20 +197,20 @@ namespace Tests
 				settings.checkedListBoxFields.SetItemChecked(0, true);
 				MailerHost.Click(w, "buttonNext");
 			});
-			ItemClick(box, "barButtonItemAdd", "barButtonItemAdd_ItemClick");
+			DataTests.ItemClick(box, "barButtonItemAdd");
 			string html = null;
 			MailerHost.Answer<OptInGenerationDlg>(dlg =>
 			{
 				html = dlg.optInGenerationBox.textBoxCode.Text;
 				dlg.Close();
 			});
-			ItemClick(box, "barButtonItemGenerateHtml", "barButtonItemGenerate_Click");
+			DataTests.ItemClick(box, "barButtonItemGenerateHtml");
 
 			// The WordPress page: the same form in opt-in.php, saved where the file dialog says.
 			string php = System.IO.Path.Combine(MailerHost.Home, "opt-in.php");
 			BounceTests.Press("Save", php);
 			MailerHost.AnswerBox("OK");
-			ItemClick(box, "barButtonItemGenerateWordpress", "barButtonItemGenerate_Click");
+			DataTests.ItemClick(box, "barButtonItemGenerateWordpress");
 			Assert.Contains("name=\"form_id\" value=\"" + m.Settings.OptInList["Newsletter"].ID + "\"", System.IO.File.ReadAllText(php));
 
 			string action = Regex.Match(html, "action=\"([^\"]*)\"").Groups[1].Value;
@@ -231,7 +224,7 @@ namespace Tests
 				client.UploadString(action, post);
 			}
 			MailerHost.AnswerBox("OK");
-			ItemClick(box, "barButtonItemUpdate", "barButtonItemUpdate_ItemClick");
+			DataTests.ItemClick(box, "barButtonItemUpdate");
 			bool subscribed = false;
 			MailerHost.Wait(() => m.Lists["Sign-ups"].IsEmailExists("new@s.test", ref subscribed));
 			Assert.True(subscribed);
@@ -258,7 +251,7 @@ namespace Tests
 					MailerHost.Wait(() => MailerHost.Get<Button>(w, "buttonNext").Enabled);
 					MailerHost.Click(w, "buttonNext");
 				});
-				ItemClick(form.contactListsBox, "barButtonItemSubscription", "barButtonItem_Click");
+				DataTests.ItemClick(form.contactListsBox, "barButtonItemSubscription");
 				Assert.Equal(action == "radioButtonSubscribe", Subscribed("Members", "ann@w.test"));
 				Assert.Equal(action == "radioButtonSubscribe", Subscribed("Members", "bob@w.test"));
 				Assert.True(Subscribed("Members", "cy@w.test"));
