@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using MailerApp::Mailer;
@@ -78,13 +77,7 @@ namespace Tests
 
 		public static T Get<T>(object owner, string name)
 		{
-			for (Type t = owner.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null)
-					return (T)f.GetValue(owner);
-			}
-			throw new ArgumentException(name);
+			return DataTests.Get<T>(owner, name);
 		}
 
 		public static void Click(object owner, string name)

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -88,7 +87,7 @@ namespace Tests
 				foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
 					if (form.GetType().Name == "MessageBoxForm")
 					{
-						messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+						messages.Add(DataTests.Get<string>(form, "msgbox_text"));
 						form.Close();
 					}
 					else
@@ -98,11 +97,6 @@ namespace Tests
 			job();
 			timer.Stop();
 			return messages;
-		}
-
-		static T Get<T>(object o, string field)
-		{
-			return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
 		}
 
 		/// <summary>
@@ -199,10 +193,10 @@ namespace Tests
 			Dictionary<string, string> counts = null;
 			Answering(dlg =>
 			{
-				ListView listView = Get<Common.EmailStatisticsBox>(dlg, "emailStatisticsBox").listView;
+				ListView listView = DataTests.Get<Common.EmailStatisticsBox>(dlg, "emailStatisticsBox").listView;
 				counts = listView.Items.Cast<ListViewItem>().ToDictionary(i => i.Text, i => i.SubItems[1].Text);
 				listView.Items.Cast<ListViewItem>().First(i => i.Text == "Wrong mailbox").Checked = true;
-				Get<Button>(dlg, "buttonVerify").PerformClick();
+				DataTests.Get<Button>(dlg, "buttonVerify").PerformClick();
 			}, () => Run(form.contactListsBox.barButtonItemStart));
 			Assert.Equal("1", counts["OK"]);
 			Assert.Equal("1", counts["Wrong mailbox"]);
