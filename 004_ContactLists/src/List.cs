@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Text;
 using ADODB;
+using Common.Data;
 using Common;
 
 namespace ContactLists
@@ -69,7 +70,7 @@ namespace ContactLists
 		/// </summary>
 		public ADODBComponents.AdoDynamicTable GetTable()
 		{
-			return new ADODBComponents.AdoDynamicTable(Lists.Query(Lists.cn, "SELECT * FROM Addresses WHERE ListName = ? ORDER BY EmailID", Name));
+			return new ADODBComponents.AdoDynamicTable(DBTools.Query(Lists.cn, "SELECT * FROM Addresses WHERE ListName = ? ORDER BY EmailID", Name));
 		}
 
 		/// <summary>
@@ -77,7 +78,7 @@ namespace ContactLists
 		/// </summary>
 		public int GetRecordsCountByCriteria(string criteria)
 		{
-			return Convert.ToInt32(Lists.Query(Lists.cn, "SELECT COUNT(*) FROM Addresses WHERE ListName = ?"
+			return Convert.ToInt32(DBTools.Query(Lists.cn, "SELECT COUNT(*) FROM Addresses WHERE ListName = ?"
 				+ (criteria.Length > 0 ? " AND (" + criteria + ")" : ""), Name).Fields[0].Value);
 		}
 
@@ -95,7 +96,7 @@ namespace ContactLists
 		public void GetListStatistics()
 		{
 			statescnt = new int[SendingStatus.GreyListed + 1];
-			Recordset rs = Lists.Query(Lists.cn, "SELECT StatusCode, COUNT(*) AS Cnt FROM Addresses WHERE ListName = ? GROUP BY StatusCode", Name);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT StatusCode, COUNT(*) AS Cnt FROM Addresses WHERE ListName = ? GROUP BY StatusCode", Name);
 			for (; !rs.EOF; rs.MoveNext())
 			{
 				int code = rs.Fields["StatusCode"].Value == DBNull.Value ? SendingStatus.New : Convert.ToInt32(rs.Fields["StatusCode"].Value);
@@ -110,7 +111,7 @@ namespace ContactLists
 		/// </summary>
 		public bool IsEmailExists(string email, ref bool subscribed)
 		{
-			Recordset rs = Lists.Query(Lists.cn, "SELECT SubscriptionStatus FROM Addresses WHERE ListName = ? AND Email = ?", Name, email);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT SubscriptionStatus FROM Addresses WHERE ListName = ? AND Email = ?", Name, email);
 			bool exists = !rs.EOF;
 			if (exists)
 				subscribed = rs.Fields[0].Value == DBNull.Value || Convert.ToBoolean(rs.Fields[0].Value);

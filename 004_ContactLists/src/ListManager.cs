@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ADODB;
 using Common;
+using Common.Data;
 using ContactLists.Properties;
 using DataConversion;
 using SylaRa;
@@ -311,7 +312,7 @@ namespace ContactLists
 		public List ExtractSpecificStatus()
 		{
 			ArrayList statuses = new ArrayList();
-			Recordset rs = Lists.Query(Lists.cn, "SELECT DISTINCT StatusName FROM Addresses WHERE ListName = ? AND StatusName IS NOT NULL", SelectedList.Name);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT DISTINCT StatusName FROM Addresses WHERE ListName = ? AND StatusName IS NOT NULL", SelectedList.Name);
 			for (; !rs.EOF; rs.MoveNext())
 				statuses.Add(rs.Fields[0].Value.ToString());
 			List to = AskTo(messages.Extract_status, messages.Status, (string[])statuses.ToArray(typeof(string)));
@@ -553,7 +554,7 @@ namespace ContactLists
 		/// </summary>
 		public void ExportToTextFile(List list, string fileName)
 		{
-			Recordset rs = Lists.Query(Lists.cn, "SELECT Email FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT Email FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
 			using (StreamWriter writer = new StreamWriter(fileName, false))
 				for (; !rs.EOF; rs.MoveNext())
 					writer.WriteLine(rs.Fields[0].Value);
@@ -577,16 +578,16 @@ namespace ContactLists
 			cn.Open("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + fileName, "", "", -1);
 			try
 			{
-				Lists.Query(cn, "INSERT INTO Lists (ListName, Comments) VALUES (?, ?)", list.Name, list.Comments);
+				DBTools.Query(cn, "INSERT INTO Lists (ListName, Comments) VALUES (?, ?)", list.Name, list.Comments);
 				string columns = "[" + string.Join("], [", List.Columns) + "]";
-				Recordset rs = Lists.Query(Lists.cn, "SELECT ListName, " + columns + " FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
+				Recordset rs = DBTools.Query(Lists.cn, "SELECT ListName, " + columns + " FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
 				string values = "?" + new StringBuilder().Insert(0, ", ?", List.Columns.Length);
 				for (; !rs.EOF; rs.MoveNext())
 				{
 					object[] args = new object[rs.Fields.Count];
 					for (int i = 0; i < args.Length; i++)
 						args[i] = rs.Fields[i].Value == DBNull.Value ? null : rs.Fields[i].Value;
-					Lists.Query(cn, "INSERT INTO Addresses (ListName, " + columns + ") VALUES (" + values + ")", args);
+					DBTools.Query(cn, "INSERT INTO Addresses (ListName, " + columns + ") VALUES (" + values + ")", args);
 				}
 				rs.Close();
 			}
@@ -608,7 +609,7 @@ namespace ContactLists
 		/// </summary>
 		public void ExportExcel(List list, string fileName)
 		{
-			Recordset rs = Lists.Query(Lists.cn, "SELECT [" + string.Join("], [", List.Columns) + "] FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT [" + string.Join("], [", List.Columns) + "] FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
 			DataConverter converter = new DataConverter();
 			converter.Destination = new DataSource(DataSourceFormat.Excel97, fileName);
 			ManualResetEvent done = new ManualResetEvent(false);
@@ -648,7 +649,7 @@ namespace ContactLists
 		/// </summary>
 		private int LastID(List list, int count)
 		{
-			Recordset rs = Lists.Query(Lists.cn, "SELECT EmailID FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
+			Recordset rs = DBTools.Query(Lists.cn, "SELECT EmailID FROM Addresses WHERE ListName = ? ORDER BY EmailID", list.Name);
 			int id = 0;
 			for (int i = 0; i < count && !rs.EOF; i++, rs.MoveNext())
 				id = Convert.ToInt32(rs.Fields[0].Value);

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using ADODB;
+using Common.Data;
 
 namespace ContactLists
 {
@@ -72,13 +73,13 @@ namespace ContactLists
 			cn.CursorLocation = CursorLocationEnum.adUseClient;
 			cn.Open(cnstring, "", "", -1);
 			base.Clear();
-			Recordset rs = Query(cn, "SELECT ListName, Comments FROM Lists ORDER BY ListName");
+			Recordset rs = DBTools.Query(cn, "SELECT ListName, Comments FROM Lists ORDER BY ListName");
 			for (; !rs.EOF; rs.MoveNext())
 				base.Add(new List(rs.Fields["ListName"].Value.ToString(), Convert.ToString(rs.Fields["Comments"].Value)));
 			rs.Close();
 			if (Recycle == null)
 				Add(new List("Recycle", ""));
-			rs = Query(cn, "SELECT ListName, COUNT(*) AS Cnt FROM Addresses GROUP BY ListName");
+			rs = DBTools.Query(cn, "SELECT ListName, COUNT(*) AS Cnt FROM Addresses GROUP BY ListName");
 			for (; !rs.EOF; rs.MoveNext())
 				if (this[Convert.ToString(rs.Fields["ListName"].Value)] != null)
 					this[Convert.ToString(rs.Fields["ListName"].Value)].Count = Convert.ToInt32(rs.Fields["Cnt"].Value);
@@ -112,7 +113,7 @@ namespace ContactLists
 
 		public static int GetRecordsCountForMultipleLists(ArrayList listNames)
 		{
-			return Convert.ToInt32(Query(cn, "SELECT COUNT(*) FROM (SELECT DISTINCT Email FROM Addresses WHERE " + InLists(listNames)
+			return Convert.ToInt32(DBTools.Query(cn, "SELECT COUNT(*) FROM (SELECT DISTINCT Email FROM Addresses WHERE " + InLists(listNames)
 				+ " AND " + List.Subscribed + ")", listNames.ToArray()).Fields[0].Value);
 		}
 
@@ -122,7 +123,7 @@ namespace ContactLists
 		public static Recordset GetRecordsetForSendingMultiple(Connection cn, bool sort, ArrayList listNames)
 		{
 			string where = InLists(listNames) + " AND " + List.Subscribed;
-			return Query(cn, "SELECT * FROM Addresses WHERE " + where + " AND EmailID IN (SELECT MIN(EmailID) FROM Addresses WHERE "
+			return DBTools.Query(cn, "SELECT * FROM Addresses WHERE " + where + " AND EmailID IN (SELECT MIN(EmailID) FROM Addresses WHERE "
 				+ where + " GROUP BY Email)" + (sort ? " ORDER BY Email" : ""), Concat(listNames.ToArray(), listNames.ToArray()));
 		}
 
@@ -151,16 +152,6 @@ namespace ContactLists
 			lock (cn)
 				cmd.Execute(out affected, ref parameters, -1);
 			return Convert.ToInt32(affected);
-		}
-
-		internal static Recordset Query(Connection connection, string sql, params object[] args)
-		{
-			Command cmd = new Command();
-			cmd.ActiveConnection = connection;
-			cmd.CommandText = sql;
-			object affected, parameters = args;
-			lock (connection)
-				return cmd.Execute(out affected, ref parameters, -1);
 		}
 	}
 }

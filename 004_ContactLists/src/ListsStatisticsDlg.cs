@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Windows.Forms;
 using Common;
+using Common.Data;
 
 namespace ContactLists
 {
@@ -31,7 +32,7 @@ namespace ContactLists
 			Add("Subscribed", list.GetRecordsCountByCriteria(List.Subscribed));
 			Add("Unsubscribed", list.GetRecordsCountByCriteria("NOT " + List.Subscribed));
 			Hashtable domains = new Hashtable();
-			ADODB.Recordset rs = Lists.Query(Lists.cn, "SELECT Email FROM Addresses WHERE ListName = ?", list.Name);
+			ADODB.Recordset rs = DBTools.Query(Lists.cn, "SELECT Email FROM Addresses WHERE ListName = ?", list.Name);
 			for (; !rs.EOF; rs.MoveNext())
 				domains[EmailTools.GetDomain(System.Convert.ToString(rs.Fields[0].Value)).ToLower()] = null;
 			rs.Close();

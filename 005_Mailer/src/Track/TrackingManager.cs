@@ -54,11 +54,7 @@ namespace Mailer.Track
 			}
 			try
 			{
-				Command cmd = new CommandClass();
-				cmd.ActiveConnection = cn;
-				cmd.CommandText = sql;
-				object affected, parameters = args;
-				return cmd.Execute( out affected, ref parameters, -1 );
+				return Common.Data.DBTools.Query( cn, sql, args );
 			}
 			finally
 			{

@@ -19,6 +19,19 @@ namespace Common.Data
 		}
 
 		/// <summary>
+		/// Runs a statement on cn, one caller at a time, with its '?' bound to args in order.
+		/// </summary>
+		public static Recordset Query(Connection cn, string sql, params object[] args)
+		{
+			Command cmd = new Command();
+			cmd.ActiveConnection = cn;
+			cmd.CommandText = sql;
+			object affected, parameters = args;
+			lock (cn)
+				return cmd.Execute(out affected, ref parameters, -1);
+		}
+
+		/// <summary>
 		/// Adds a column a field to table, and the recordset's rows from where it stands.
 		/// </summary>
 		public static void Fill(DataTable table, Recordset rs)
