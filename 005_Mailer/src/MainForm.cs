@@ -64,7 +64,7 @@ namespace Mailer
 			panelMessage.Controls.Add(messageEditorBox);
 			panelMessage.Controls.Add(labelReport);
 			insertAttributeBox = new InsertAttributeBox { Dock = DockStyle.Right };
-			insertAttributeBox.ButtonClick += delegate { Insert(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox, "[" + insertAttributeBox.FieldName + "]"); };
+			insertAttributeBox.ButtonClick += delegate { Insert(InsertTarget, "[" + insertAttributeBox.FieldName + "]"); };
 			panelMessage.Controls.Add(insertAttributeBox);
 
 			MenuStrip menu = new MenuStrip();
@@ -81,8 +81,8 @@ namespace Mailer
 			message.DropDownItems.Add("Save &failed to a file...", null, delegate { SelectedMessage.Report.SaveToTextFile(); });
 			message.DropDownItems.Add("&Move failed to a list...", null, delegate { SelectedMessage.Report.MoveToList(); });
 			message.DropDownItems.Add("Re&ports...", null, delegate { new Track.ReportsDlg().Open(SelectedMessage.TrackID); });
-			message.DropDownItems.Add("Insert f&ield...", null, delegate { InsertField(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
-			message.DropDownItems.Add("Insert s&cript...", null, delegate { InsertScript(textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox); });
+			message.DropDownItems.Add("Insert f&ield...", null, delegate { InsertField(InsertTarget); });
+			message.DropDownItems.Add("Insert s&cript...", null, delegate { InsertScript(InsertTarget); });
 			message.DropDownItems.Add("Sen&ders...", null, delegate { ChooseSender(); });
 			ToolStripMenuItem loadTemplate = (ToolStripMenuItem)message.DropDownItems.Add("&Load template");
 			message.DropDownOpening += delegate { ListTemplates(loadTemplate, LoadTemplate); };
@@ -124,6 +124,14 @@ namespace Mailer
 					node = node.Parent;
 				return node == null ? null : node.Tag as Campaign;
 			}
+		}
+
+		/// <summary>
+		/// Where an inserted field or script goes: the subject when it has the focus, else the HTML.
+		/// </summary>
+		private TextBox InsertTarget
+		{
+			get { return textBoxSubject.Focused ? textBoxSubject : htmlEditorBox.textBox; }
 		}
 
 		public CampaignMessage SelectedMessage
