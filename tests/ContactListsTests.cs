@@ -74,9 +74,10 @@ namespace Tests
 		{
 			ContactListsBox box = new ContactListsBox();
 			box.Bind(lists);
-			Answer(f => Box<ToBox>(f).textBoxNewList.Text = "Customers");
+			Answer(f => { Box<ToBox>(f).textBoxNewList.Text = "Customers"; Box<ToBox>(f).comboBoxParameter.Text = "Bought in May"; });
 			DataTests.ItemClick(box, "barButtonItemNew");
 			List list = lists["Customers"];
+			Assert.Equal("Bought in May", list.Comments);
 
 			File.WriteAllLines(Path.Combine(dir, "in.txt"), new[] { "ann@a.com, Ann", "no address here", "Bob <bob@b.org>", "cy@c.net" });
 			Assert.Equal(DialogResult.OK, manager.ImportFromTextFile(Path.Combine(dir, "in.txt"), list));
@@ -168,7 +169,9 @@ namespace Tests
 			Assert.Equal(new[] { "4@x.com", "5@x.com" }, Emails(manager.Intersection(a, b, manager.NewList("I", ""))));
 			Assert.Equal(new[] { "1@x.com", "2@x.com", "3@x.com" }, Emails(manager.SubstractList(a, b, manager.NewList("S", ""))));
 
-			List first = manager.SplitList(a, 2);
+			manager.SelectedList = a;
+			Answer(f => Box<ToBox>(f).comboBoxParameter.Text = "2");
+			List first = manager.SplitList();
 			Assert.Equal(new[] { "1@x.com", "2@x.com" }, Emails(a));
 			Assert.Equal(new[] { "3@x.com", "4@x.com" }, Emails(first));
 			Assert.Equal(new[] { "5@x.com" }, Emails(lists["A 3"]));
@@ -182,7 +185,9 @@ namespace Tests
 			Lists.cn.Execute("UPDATE Addresses SET StatusCode = 11, StatusName = 'Wrong mailbox' WHERE Email = 'dan@d.com'", out n, -1);
 			Assert.Equal(1, manager.ManageSubscription(list, "Please drop eve@e.com", false));
 
-			Assert.Equal(new[] { "info@a.com", "ann@a.com" }, Emails(manager.ExtractFromDomain(list, "a.com", manager.NewList("Domain", ""))));
+			manager.SelectedList = list;
+			Answer(f => { Box<ToBox>(f).comboBoxParameter.Text = "a.com"; Box<ToBox>(f).textBoxNewList.Text = "Domain"; });
+			Assert.Equal(new[] { "info@a.com", "ann@a.com" }, Emails(manager.ExtractFromDomain()));
 			Assert.Equal(new[] { "sales@f.com" }, Emails(manager.ExtractNames(list, "sales, webmaster", manager.NewList("Names", ""))));
 			Assert.Equal(new[] { "eve@e.com" }, Emails(manager.ExtractUnsubscribedEmails(list, manager.NewList("Unsubscribed", ""))));
 			Assert.Equal(new[] { "dan@d.com" }, Emails(manager.ExtractBadEmails(list, manager.NewList("Bad", ""))));

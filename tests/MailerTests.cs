@@ -499,6 +499,21 @@ c.stop()
 		}
 
 		[Fact]
+		public void AListThatACampaignSendsToIsNotDeleted()
+		{
+			ContactLists.List list = m.listManager.NewList("Used list", "");
+			m.listManager.ImportFromTextFile(Temp("used.txt", "uma@example.test"), list);
+			NewCampaign("Uses a list", "Used list");
+			form.contactListsBox.Bind(m.Lists);
+			form.contactListsBox.SelectList(list);
+			string warning = null;
+			MailerHost.AnswerBox("OK", text => warning = text);
+			DataTests.ItemClick(form.contactListsBox, "barButtonItemDelete");
+			Assert.Equal("List is in use!", warning);
+			Assert.Same(list, m.Lists["Used list"]);
+		}
+
+		[Fact]
 		public void CampaignWizardMakesACampaignAndAMessage()
 		{
 			ContactLists.List list = m.listManager.NewList("Wizard list", "");

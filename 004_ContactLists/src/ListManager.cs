@@ -736,7 +736,10 @@ namespace ContactLists
 				dlg.FormBorderStyle = FormBorderStyle.FixedDialog;
 				dlg.StartPosition = FormStartPosition.CenterParent;
 				dlg.ClientSize = new System.Drawing.Size(360, box.Height + buttons.Height);
-				return dlg.ShowDialog(StaticLists.MainForm) == DialogResult.OK;
+				bool answer = dlg.ShowDialog(StaticLists.MainForm) == DialogResult.OK;
+				// Out of the dialog before it is disposed, so that the caller still reads what was typed.
+				dlg.Controls.Remove(box);
+				return answer;
 			}
 		}
 	}

@@ -56,6 +56,8 @@ namespace Mailer
 			Campaigns = Campaigns.Deserialize(FileNames.Campaigns);
 			Campaigns.Init();
 			Scripts.isUsed = Campaigns.OnUsedScript;
+			Lists.isUsed = Campaigns.OnUsedRecipientSource;
+			Lists.isUsedByOptIn = Settings.OptInList.OnUsedList;
 			RecipientsWizard = new RecipientsWizard();
 		}
 
