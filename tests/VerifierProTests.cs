@@ -235,8 +235,7 @@ namespace Tests
 			source.table = new Common.Query.Table("Contacts");
 			foreach (FieldMapping mapping in source.fieldMappings)
 			{
-				if (mapping.Name != "ID")
-					mapping.TableField = mapping.Name;
+				mapping.TableField = mapping.Name;
 				source.table.Fields.Add(new Common.Query.Field(mapping.Name) { Checked = true });
 			}
 			source.CreateSqlText();
@@ -257,6 +256,18 @@ namespace Tests
 				Assert.True(reader.Read());
 				Assert.Equal(new object[] { "zed@good.test", 11L, "Wrong mailbox" }, new object[] { reader[0], reader[1], reader[2] });
 				Assert.Contains("user unknown", (string)reader[3]);
+			}
+
+			// Clear results empties the results and keeps the key and the address.
+			Assert.Empty(Answering(f => f.Close(), () => Click(form.dbSourceBox.barButtonItemClearResults)));
+			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+			{
+				cn.Open();
+				SqliteCommand cmd = cn.CreateCommand();
+				cmd.CommandText = "SELECT ID, Email, Code, Result FROM Contacts ORDER BY ID";
+				SqliteDataReader reader = cmd.ExecuteReader();
+				Assert.True(reader.Read());
+				Assert.Equal(new object[] { 1L, "bob@good.test", DBNull.Value, DBNull.Value }, new object[] { reader[0], reader[1], reader[2], reader[3] });
 			}
 		}
 

@@ -45,6 +45,10 @@ namespace Mailer
 			treeView.Nodes.Add("Bounced emails").Tag = new Bounced.BouncedBox { Dock = DockStyle.Fill };
 			Common.DBSourcesBoxOld dbSourcesBox = new Common.DBSourcesBoxOld { Dock = DockStyle.Fill };
 			dbSourcesBox.Bind(m.Databases, m.DBSources);
+			// The Mailer verifies no addresses: the box's verifier commands are not shown.
+			foreach (DevExpress.XtraBars.BarItem item in new DevExpress.XtraBars.BarItem[] { dbSourcesBox.barButtonItemStart,
+				dbSourcesBox.barButtonItemStop, dbSourcesBox.barButtonItemClearResults, dbSourcesBox.barButtonItemMonitor, dbSourcesBox.barButtonItemStatistics })
+				item.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
 			treeView.Nodes.Add("Database sources").Tag = dbSourcesBox;
 			optInFormsListBox = new OptInForm.OptInFormsListBox { Dock = DockStyle.Fill };
 			optInFormsListBox.Bind();

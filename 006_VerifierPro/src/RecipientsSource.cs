@@ -106,10 +106,10 @@ namespace VerifierPro
 					bool first = true;
 					string cmdsetcolumnsvector = DBSource.Database.GetCmdTableName(DBSource.table.Name);
 					StringBuilder sb = new StringBuilder("UPDATE " + cmdsetcolumnsvector + " SET ");
-					// A mapping is skipped when its name is a substring of "Date-Email" (Date and
-					// Email themselves) or when it has no table column.
+					// A mapping is skipped when its name is a substring of "Date-Email-ID" (Date,
+					// Email and the table's key ID themselves) or when it has no table column.
 					for (int j=0; j<DBSource.fieldMappings.Count; j++)
-						if ("Date-Email".IndexOf(DBSource.fieldMappings[j].Name) == -1 && DBSource.fieldMappings[j].TableField.Length > 0)
+						if ("Date-Email-ID".IndexOf(DBSource.fieldMappings[j].Name) == -1 && DBSource.fieldMappings[j].TableField.Length > 0)
 						{
 							if (first)
 								first = false;

@@ -670,12 +670,14 @@ namespace Common
 
         public void Stop()
         {
-            this.barButtonItemStart.Enabled = true;
-            this.barButtonItemRemove.Enabled = true;
-            this.barButtonItemRename.Enabled = true;
-            this.barButtonItemEdit.Enabled = true;
-            this.barButtonItemClearResults.Enabled = true;
-            this.barButtonItemStatistics.Enabled = true;
+            // The source commands come back only when there is a source to act on.
+            bool any = this.dtDBSource.Rows.Count > 0;
+            this.barButtonItemStart.Enabled = any;
+            this.barButtonItemRemove.Enabled = any;
+            this.barButtonItemRename.Enabled = any;
+            this.barButtonItemEdit.Enabled = any;
+            this.barButtonItemClearResults.Enabled = any;
+            this.barButtonItemStatistics.Enabled = any;
             this.barButtonItemStop.Enabled = false;
             this.barButtonItemMonitor.Enabled = false;
         }

@@ -170,7 +170,7 @@ namespace Common
                                     Go("Server");
                                     break;
                                 default:
-                                    Go("");
+                                    Go("cnstring");
                                     break;
                             }
                             break;
@@ -319,7 +319,7 @@ namespace Common
                             else
                             {
                                 if (this.database.DataProvider == DataProviderEnum.MySQL)
-                                    Go("");
+                                    Go("cnstringMySql");
                             }
                             break;
 
@@ -426,7 +426,7 @@ namespace Common
                                     Go("Database");
                                     break;
                                 default:
-                                    Go("");
+                                    Go("cnstring");
                                     break;
                             }
                             break;

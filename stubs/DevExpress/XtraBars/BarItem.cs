@@ -12,6 +12,8 @@ namespace DevExpress.XtraBars
 {
 	public enum BarButtonStyle { Default, Check, DropDown }
 
+	public enum BarItemVisibility { Always, Never }
+
 	public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
 	public class ItemClickEventArgs : EventArgs
@@ -31,6 +33,7 @@ namespace DevExpress.XtraBars
 		readonly List<ToolStripItem> views = new List<ToolStripItem>();
 		string caption, description;
 		bool enabled = true;
+		BarItemVisibility visibility;
 
 		public int Id { get; set; }
 		public string Name { get; set; }
@@ -55,6 +58,12 @@ namespace DevExpress.XtraBars
 		{
 			get { return enabled; }
 			set { enabled = value; Update(); }
+		}
+
+		public BarItemVisibility Visibility
+		{
+			get { return visibility; }
+			set { visibility = value; Update(); }
 		}
 
 		// Makes the button (ribbon) or menu item (popup) that shows this item for a link.
@@ -103,6 +112,7 @@ namespace DevExpress.XtraBars
 				v.Text = caption;
 				v.ToolTipText = description;
 				v.Enabled = enabled;
+				v.Available = visibility != BarItemVisibility.Never;
 			}
 		}
 
