@@ -514,6 +514,62 @@ c.stop()
 		}
 
 		[Fact]
+		public void AReopenedMessageKeepsItsImageAndItsReportStaysInView()
+		{
+			string page = Path.Combine(MailerHost.Home, "page");
+			Directory.CreateDirectory(page);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "User Image.JPG"), Path.Combine(page, "pic.jpg"), true);
+			File.WriteAllText(Path.Combine(page, "Message.htm"), "<html><body><p>See</p><img src=\"pic.jpg\"></body></html>");
+			CampaignMessage message = Compose("Picture", "pia@p.test");
+			form.htmlEditorBox.Load(Path.Combine(page, "Message.htm"));
+			form.SaveMessage();
+			Assert.Contains("image/jpeg", message.Message.Data);
+			TreeNode node = form.treeView.SelectedNode;
+			form.treeView.SelectedNode = form.treeView.Nodes[0];
+			form.treeView.SelectedNode = node;
+			form.SaveMessage();
+			Assert.Contains("image/jpeg", message.Message.Data);
+			Assert.Contains("src=\"cid:", message.Message.HTMLBody);
+
+			Application.DoEvents();
+			Assert.False(form.messageEditorBox.Bounds.IntersectsWith(form.labelReport.Bounds));
+			Assert.True(form.panelMessage.ClientRectangle.Contains(form.messageEditorBox.Bounds));
+			Assert.True(form.panelMessage.ClientRectangle.Contains(form.labelReport.Bounds));
+		}
+
+		[Fact]
+		public void TheSenderStepExplainsItselfAndWarnsOfAnEmptyAddress()
+		{
+			object[] senders = m.Settings.FromList.ToArray();
+			m.Settings.FromList.Clear();
+			string description = null, warning = null;
+			MailerHost.Answer<CampaignWizard>(w =>
+			{
+				MailerHost.Get<TextBox>(w, "textBoxCampaignName").Text = "No sender";
+				MailerHost.Click(w, "buttonNext");
+				MailerHost.Click(w, "buttonPrev");
+				description = MailerHost.Get<Label>(w, "labelDescription").Text;
+				MailerHost.Get<TextBox>(w, "textBoxNameFrom").Text = "Ann Sender";
+				MailerHost.AnswerBox("OK", text => warning = text);
+				MailerHost.Click(w, "buttonNext");
+				// The wizard closes only once a sender is stored.
+				MailerHost.Get<TextBox>(w, "textBoxMailFrom").Text = "ann@sender.test";
+				MailerHost.Click(w, "buttonNext");
+				if (senders.Length > 0)
+				{
+					m.Settings.FromList.Clear();
+					m.Settings.FromList.AddRange(senders);
+					m.Settings.Save();
+				}
+				MailerHost.Click(w, "buttonCancel");
+			});
+			form.NewCampaign();
+			Assert.Equal("Specify your name and email, which will appear in the 'From' field of the outgoing message", description);
+			Assert.Equal("Domain email field can't be empty", warning);
+			Assert.Null(m.Campaigns["No sender"]);
+		}
+
+		[Fact]
 		public void CampaignWizardMakesACampaignAndAMessage()
 		{
 			ContactLists.List list = m.listManager.NewList("Wizard list", "");

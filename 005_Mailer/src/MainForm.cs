@@ -62,8 +62,9 @@ namespace Mailer
 			htmlEditorBox = new HTMLEditorBox { Dock = DockStyle.Fill };
 			messageEditorBox = new HTMLEditor.MessageEditorBox();
 			messageEditorBox.Controls.Add(htmlEditorBox);
-			messageEditorBox.SetBounds(8, 88, 640, 380);
-			messageEditorBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			// The editor fills what the fields above, the report below and the fields list beside leave.
+			messageEditorBox.Dock = DockStyle.Fill;
+			panelMessage.Padding = new Padding(8, 88, 0, 0);
 			labelReport = new Label { Dock = DockStyle.Bottom, Height = 90 };
 			panelMessage.Controls.Add(messageEditorBox);
 			panelMessage.Controls.Add(labelReport);
@@ -188,6 +189,8 @@ namespace Mailer
 			textBoxFromName.Text = message.FromEmail.Length > 0 ? message.FromName : from.Name;
 			textBoxFromEmail.Text = message.FromEmail.Length > 0 ? message.FromEmail : from.Email;
 			htmlEditorBox.Bind();
+			// The body and its images go to the message's html folder first, where the editor reads them.
+			message.SaveHTML();
 			htmlEditorBox.textBox.Text = message.Message.HTMLBody;
 			htmlEditorBox.BaseUrl = message.dirNameHtml;
 			insertAttributeBox.RecipientSource = message.RecipientsSource;

@@ -70,7 +70,7 @@ namespace Common
 			panelButtons.Height = 45;
 			panelButtons.Dock = DockStyle.Bottom;
 			panelButtons.Controls.AddRange(new Control[] { buttonPrev, buttonNext, buttonCancel });
-			panelButtons.Resize += delegate
+			panelButtons.Layout += delegate
 			{
 				buttonCancel.SetBounds(panelButtons.Width - 87, 12, 75, 23);
 				buttonNext.SetBounds(panelButtons.Width - 173, 12, 75, 23);
