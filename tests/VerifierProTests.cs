@@ -245,30 +245,32 @@ namespace Tests
 			form.dbSourceBox.DBSource = source;
 			Run(form.dbSourceBox.barButtonItemStart);
 
-			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+			Func<List<object[]>> rows = () =>
 			{
-				cn.Open();
-				SqliteCommand cmd = cn.CreateCommand();
-				cmd.CommandText = "SELECT Email, Code, Result, SMTPServerReply FROM Contacts ORDER BY Email";
-				SqliteDataReader reader = cmd.ExecuteReader();
-				Assert.True(reader.Read());
-				Assert.Equal(new object[] { "bob@good.test", 1L, "OK" }, new object[] { reader[0], reader[1], reader[2] });
-				Assert.True(reader.Read());
-				Assert.Equal(new object[] { "zed@good.test", 11L, "Wrong mailbox" }, new object[] { reader[0], reader[1], reader[2] });
-				Assert.Contains("user unknown", (string)reader[3]);
-			}
+				List<object[]> list = new List<object[]>();
+				using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+				{
+					cn.Open();
+					SqliteCommand cmd = cn.CreateCommand();
+					cmd.CommandText = "SELECT ID, Email, Code, Result, SMTPServerReply FROM Contacts ORDER BY ID";
+					SqliteDataReader reader = cmd.ExecuteReader();
+					while (reader.Read())
+					{
+						object[] values = new object[reader.FieldCount];
+						reader.GetValues(values);
+						list.Add(values);
+					}
+				}
+				return list;
+			};
+			List<object[]> verified = rows();
+			Assert.Equal(new object[] { 1L, "bob@good.test", 1L, "OK" }, verified[0].Take(4));
+			Assert.Equal(new object[] { 2L, "zed@good.test", 11L, "Wrong mailbox" }, verified[1].Take(4));
+			Assert.Contains("user unknown", (string)verified[1][4]);
 
 			// Clear results empties the results and keeps the key and the address.
 			Assert.Empty(Answering(f => f.Close(), () => Click(form.dbSourceBox.barButtonItemClearResults)));
-			using (SqliteConnection cn = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
-			{
-				cn.Open();
-				SqliteCommand cmd = cn.CreateCommand();
-				cmd.CommandText = "SELECT ID, Email, Code, Result FROM Contacts ORDER BY ID";
-				SqliteDataReader reader = cmd.ExecuteReader();
-				Assert.True(reader.Read());
-				Assert.Equal(new object[] { 1L, "bob@good.test", DBNull.Value, DBNull.Value }, new object[] { reader[0], reader[1], reader[2], reader[3] });
-			}
+			Assert.Equal(new object[] { 1L, "bob@good.test", DBNull.Value, DBNull.Value, DBNull.Value }, rows()[0]);
 		}
 
 		[Fact]
