@@ -34,6 +34,7 @@ namespace Mailer
 			contactListsBox = new ContactLists.ContactListsBox { Dock = DockStyle.Fill };
 			m.Lists.ContactListsBox = contactListsBox;
 			contactListsBox.Bind(m.Lists);
+			contactListsBox.barButtonItemRegister.ItemClick += delegate { m.Register(); };
 			ContactLists.ListManager.Subscription = delegate { new SubscriptionWizard().Open(); };
 			treeView.Nodes.Add("Contact lists").Tag = contactListsBox;
 			nodeCampaigns = treeView.Nodes.Add("Campaigns");
@@ -45,9 +46,10 @@ namespace Mailer
 			treeView.Nodes.Add("Bounced emails").Tag = new Bounced.BouncedBox { Dock = DockStyle.Fill };
 			Common.DBSourcesBoxOld dbSourcesBox = new Common.DBSourcesBoxOld { Dock = DockStyle.Fill };
 			dbSourcesBox.Bind(m.Databases, m.DBSources);
-			// The Mailer verifies no addresses: the box's verifier commands are not shown.
+			// The Mailer verifies no addresses: the boxes' verifier commands are not shown.
 			foreach (DevExpress.XtraBars.BarItem item in new DevExpress.XtraBars.BarItem[] { dbSourcesBox.barButtonItemStart,
-				dbSourcesBox.barButtonItemStop, dbSourcesBox.barButtonItemClearResults, dbSourcesBox.barButtonItemMonitor, dbSourcesBox.barButtonItemStatistics })
+				dbSourcesBox.barButtonItemStop, dbSourcesBox.barButtonItemClearResults, dbSourcesBox.barButtonItemMonitor, dbSourcesBox.barButtonItemStatistics,
+				contactListsBox.barButtonItemStart, contactListsBox.barButtonItemStop, contactListsBox.barButtonItemClearResults, contactListsBox.barButtonItemMonitor })
 				item.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
 			treeView.Nodes.Add("Database sources").Tag = dbSourcesBox;
 			optInFormsListBox = new OptInForm.OptInFormsListBox { Dock = DockStyle.Fill };

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress.XtraBars.Ribbon (DevExpress WinForms, not served here): the ribbon is a
 // ToolStrip showing the groups of its selected page (the first one if none is set) as large
 // buttons, a separator between groups.
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -21,6 +22,8 @@ namespace DevExpress.XtraBars.Ribbon
 			Dock = DockStyle.Top;
 			GripStyle = ToolStripGripStyle.Hidden;
 			ImageScalingSize = new Size(32, 32);
+			// Buttons that do not fit wrap to a second row, as Mono paints overflowed items over the first ones.
+			LayoutStyle = ToolStripLayoutStyle.Flow;
 		}
 
 		public BarButtonItem ExpandCollapseItem { get; } = new BarButtonItem();
@@ -52,6 +55,16 @@ namespace DevExpress.XtraBars.Ribbon
 			// Tall enough for a large glyph above its caption (a ToolStrip under Mono does not grow to its buttons).
 			AutoSize = false;
 			Height = ImageScalingSize.Height + Font.Height + 12;
+		}
+
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			int bottom = 0;
+			foreach (ToolStripItem v in base.Items)
+				if (v.Available) bottom = Math.Max(bottom, v.Bounds.Bottom);
+			if (bottom > 0 && Height != bottom + Padding.Bottom + 2)
+				Height = bottom + Padding.Bottom + 2;
 		}
 
 		void ISupportInitialize.BeginInit() { }
