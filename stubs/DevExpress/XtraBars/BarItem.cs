@@ -76,13 +76,7 @@ namespace DevExpress.XtraBars
 				v.TextImageRelation = TextImageRelation.ImageAboveText;
 			}
 			v.Tag = this;
-			EventHandler click = delegate
-			{
-				// The drop-downs it stands in (the ribbon's overflow among them) close before the command runs.
-				for (ToolStripItem i = v; i != null && i.GetCurrentParent() is ToolStripDropDown dropDown; i = dropDown.OwnerItem)
-					dropDown.Close();
-				OnClick(link);
-			};
+			EventHandler click = delegate { OnClick(link); };
 			if (v is ToolStripSplitButton split) split.ButtonClick += click;
 			else if (!(v is ToolStripDropDownButton)) v.Click += click;
 			views.Add(v);
