@@ -325,7 +325,7 @@ c.stop()
 		}
 
 		[Fact]
-		public void AboutOffersRegisteringAndAKeyIsRefused()
+		public void AboutOffersRegisteringAKeyIsRefusedAndTheTrialHasNoContactListsChoice()
 		{
 			AboutDlg about = new AboutDlg();
 			about.Show(form);
@@ -346,6 +346,9 @@ c.stop()
 			Assert.NotNull(warning);
 			Assert.True(m.Registration.IsTrial);
 			about.Dispose();
+			// Several contact lists as recipients are the Enterprise edition's.
+			using (CampaignWizard wizard = new CampaignWizard())
+				Assert.False(MailerHost.Get<RadioButton>(wizard, "radioButtonLists").Enabled);
 		}
 
 
