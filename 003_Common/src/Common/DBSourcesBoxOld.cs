@@ -672,12 +672,9 @@ namespace Common
         {
             // The source commands come back only when there is a source to act on.
             bool any = this.dtDBSource.Rows.Count > 0;
+            this.SetButtonEnabled(any);
             this.barButtonItemStart.Enabled = any;
-            this.barButtonItemRemove.Enabled = any;
-            this.barButtonItemRename.Enabled = any;
-            this.barButtonItemEdit.Enabled = any;
             this.barButtonItemClearResults.Enabled = any;
-            this.barButtonItemStatistics.Enabled = any;
             this.barButtonItemStop.Enabled = false;
             this.barButtonItemMonitor.Enabled = false;
         }
