@@ -224,6 +224,9 @@ namespace Tests
 		[Fact]
 		public void DatabaseSourceIsVerifiedIntoItsColumns()
 		{
+			// A run that ends while there is no source leaves the tab's Start usable for the next.
+			Show(NewList("ann@good.test"));
+			Run(form.contactListsBox.barButtonItemStart);
 			string path = DataTests.MakeDb("Verified.mdb", "CREATE TABLE Contacts (ID INTEGER PRIMARY KEY, Email TEXT(100), Code LONG, Result TEXT(100), Description MEMO,"
 				+ " SMTPServer TEXT(100), SMTPServerReply MEMO, [Date] DATETIME, Log MEMO);"
 				+ "INSERT INTO Contacts (Email) VALUES ('bob@good.test'), ('zed@good.test')");

@@ -670,11 +670,9 @@ namespace Common
 
         public void Stop()
         {
-            // The source commands come back only when there is a source to act on.
-            bool any = this.dtDBSource.Rows.Count > 0;
-            this.SetButtonEnabled(any);
-            this.barButtonItemStart.Enabled = any;
-            this.barButtonItemClearResults.Enabled = any;
+            this.barButtonItemStart.Enabled = true;
+            this.SetButtonEnabled(this.dtDBSource.Rows.Count > 0);
+            this.barButtonItemClearResults.Enabled = true;
             this.barButtonItemStop.Enabled = false;
             this.barButtonItemMonitor.Enabled = false;
         }
