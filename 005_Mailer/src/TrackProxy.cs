@@ -540,20 +540,7 @@ namespace Mailer
 		/// </summary>
 		public static DataTable GetReport( int messageID, string link, int pageSize, int startID )
 		{
-			ADODBComponents.AdoDynamicTable report = Track.TrackingManager.GetTrackingReport( messageID, link );
-			DataTable table = new DataTable();
-			for ( int i = 0; i < report.Fields.Count; i++ )
-				table.Columns.Add( report.Fields[i].Name );
-			for ( ; !report.EOF && table.Rows.Count < pageSize; report.MoveNext() )
-			{
-				if ( Convert.ToInt32( report.Fields["ID"].Value ) <= startID )
-					continue;
-				DataRow row = table.NewRow();
-				for ( int i = 0; i < report.Fields.Count; i++ )
-					row[i] = report.Fields[i].Value ?? DBNull.Value;
-				table.Rows.Add( row );
-			}
-			return table;
+			return Track.TrackingManager.GetTrackingReport( messageID, link, pageSize, startID );
 		}
 
 		public static string[] GetLinkEmailList( int messageID, string link )

@@ -109,6 +109,8 @@ namespace Mailer.Track
 			}
 		}
 
+		private const string Report = "SELECT ID, [Date], Email, Link, IP, Country FROM Tracking";
+
 		/// <summary>
 		/// The events of a message for TrackingStatisticsBox, in the order they came.
 		/// </summary>
@@ -116,7 +118,20 @@ namespace Mailer.Track
 		{
 			object[] args;
 			string where = Where( link, out args, messageID );
-			return new ADODBComponents.AdoDynamicTable( Execute( null, "SELECT ID, [Date], Email, Link, IP, Country FROM Tracking" + where + " ORDER BY ID", args ) );
+			return new ADODBComponents.AdoDynamicTable( Execute( null, Report + where + " ORDER BY ID", args ) );
+		}
+
+		/// <summary>
+		/// A page of that report: up to pageSize events after startID.
+		/// </summary>
+		public static DataTable GetTrackingReport( int messageID, string link, int pageSize, int startID )
+		{
+			object[] args;
+			string where = Where( link, out args, messageID );
+			DataTable table = GetTable( Report + where + " AND ID > ? ORDER BY ID", args.Concat( new object[] { startID } ).ToArray() );
+			while ( table.Rows.Count > pageSize )
+				table.Rows.RemoveAt( pageSize );
+			return table;
 		}
 
 		/// <summary>
