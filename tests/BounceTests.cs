@@ -234,7 +234,6 @@ namespace Tests
 			{
 				ListView rules = Find<BounceEmailProcessor.Rules.Forms.BouncedRulesBox>(dlg, "bouncedRulesBox").listViewRules;
 				ListViewItem item = rules.Items.Cast<ListViewItem>().First(i => i.Text == full);
-				item.Selected = true;
 				item.Checked = false;
 				OnOpen<BounceEmailProcessor.Rules.Forms.BouncedRuleDlg>(ruleDlg =>
 				{

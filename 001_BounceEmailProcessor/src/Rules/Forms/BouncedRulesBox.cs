@@ -437,8 +437,6 @@ namespace BounceEmailProcessor.Rules.Forms
     private void listViewRules_ItemChecked(object sender, ItemCheckedEventArgs e)
     {
       if (listViewRules.Items.Count == 0) return;
-      // A box that changes while no row is selected is not written to the rules or saved.
-      if (listViewRules.SelectedItems.Count == 0) return;
 
       // e.Item.Index is used as the position in BounceRules, so this relies on the view and the
       // list sharing one order.
