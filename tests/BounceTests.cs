@@ -253,6 +253,11 @@ namespace Tests
 			Assert.False(loaded.First(rule => rule.Pattern == full).Enabled);
 			Assert.Equal("Lunch", loaded[loaded.Count - 1].Pattern);
 			Assert.Equal(BounceEmailProcessor.BouncePart.Subject, loaded[loaded.Count - 1].BouncePart);
+
+			// A rules file that can't be read is left as it is, not replaced by the built-in rules.
+			File.WriteAllText(MailerApp::Mailer.FileNames.CustomRulesSettings, "not rules");
+			new BouncedBox();
+			Assert.Equal("not rules", File.ReadAllText(MailerApp::Mailer.FileNames.CustomRulesSettings));
 		}
 
 		/// <summary>

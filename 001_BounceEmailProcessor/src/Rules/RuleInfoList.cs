@@ -26,11 +26,12 @@ namespace BounceEmailProcessor.Rules
 
         /// <summary>
         /// Loads the saved list, or builds the default rules when loading fails or yields null,
-        /// then always writes the result back under fileName.
+        /// then writes the result back under fileName unless an existing file failed to load.
         /// </summary>
         public static RuleInfoList Load(string fileName)
         {
             RuleInfoList ruleInfoList = null;
+            bool existingFileFailed = false;
 
             // Any failure while reading, such as a missing or unreadable file, is reported through
             // ExMgr and then treated like an absent list, so a default set replaces it.
@@ -40,6 +41,7 @@ namespace BounceEmailProcessor.Rules
             }
             catch (Exception ex)
             {
+                existingFileFailed = System.IO.File.Exists(fileName);
                 ExMgr.Alert(ex);
             }
 
@@ -309,8 +311,8 @@ namespace BounceEmailProcessor.Rules
             // Set after the defaults are added so that building them does not write the file once
             // per rule.
             ruleInfoList.FileName = fileName;
-            // Always writes, so a file that failed to load is overwritten with the default set.
-            ruleInfoList.Save();
+            // An existing file that failed to load is left on disk rather than overwritten here.
+            if (!existingFileFailed) ruleInfoList.Save();
 
             return ruleInfoList;
         }
