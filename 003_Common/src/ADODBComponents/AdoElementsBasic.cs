@@ -58,7 +58,9 @@ namespace ADODBComponents
                 // select returns.
                 countQuery = "select count(*) from " + table + cond;
                 rs = new ADODB.Recordset();
-                // A dynamic, optimistic cursor lets Add and Delete write through this recordset.
+                // A client-side, optimistic cursor lets Add and Delete write through this recordset
+                // and lets Sort order it.
+                rs.CursorLocation = ADODB.CursorLocationEnum.adUseClient;
                 rs.Open(selectQuery, cn, ADODB.CursorTypeEnum.adOpenDynamic, ADODB.LockTypeEnum.adLockOptimistic, -1);
                 // Opened is set only when the recordset opened. On failure the error is reported
                 // and state stays as it was.
@@ -208,9 +210,10 @@ namespace ADODBComponents
         public void Create(string name, Interfaces.iFields fields)
         {
             object ra;
-            string query = "create table " + name + " ";
+            string query = "create table " + name + " (";
             for (int i = 0; i < fields.Count; i++)
-                query += fields[i].Name + " " + AdoFunctions.ConvertSystemTypeToAdo(fields[i].Type) + "(" + 10 + ")";
+                query += (i > 0 ? ", " : "") + fields[i].Name + " " + AdoFunctions.ConvertSystemTypeToAdo(fields[i].Type) + "(" + 10 + ")";
+            query += ")";
             cn.Execute(query, out ra, (int)ADODB.ExecuteOptionEnum.adExecuteNoRecords);
         }
 
