@@ -205,8 +205,13 @@ namespace ADODBComponents
 
         public void Move(Interfaces.iFolder folder, Interfaces.iFolder toFolder)
         {
+            Interfaces.iFolders oldParent = folder.Parent;
             toFolder.Folders.Add(folder);
-            folder.Parent.Parent.Folders.Remove(folder);
+            Folders oldFolders = oldParent as Folders;
+            if (oldFolders != null)
+                oldFolders.folders.Remove(folder);
+            else if (oldParent != null)
+                oldParent.Remove(folder);
         }
     }
 
@@ -312,8 +317,8 @@ namespace ADODBComponents
 		public Interfaces.iStore Store
 		{
             get { return store; }
-            // The setter discards the value.
-            set { }
+            // The setter keeps the value only when it is an AdoStore.
+            set { store = value as AdoStore; }
         }
 
         public Interfaces.iFolder Parent
