@@ -143,6 +143,11 @@ namespace Common
 
 		public void GotIP()
 		{
+			if(this.InvokeRequired)
+			{
+				this.Invoke(new VoidDelegate(this.GotIP));
+				return;
+			}
 			textBoxIP.Text = wi.IP;
 		}
 
@@ -157,6 +162,11 @@ namespace Common
 
 		public void BlackListsChecked()
 		{
+			if(this.InvokeRequired)
+			{
+				this.Invoke(new VoidDelegate(this.BlackListsChecked));
+				return;
+			}
 			StringBuilder sb = new StringBuilder();
 			sb.Append("Black lists: \r\n");
 			if(wi.Items==null)
