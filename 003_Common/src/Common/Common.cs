@@ -148,11 +148,34 @@ namespace Common
 			}
 		}
 
+		/// <summary>
+		/// Opens HKEY under the machine key for writing, creating it when missing. Returns null when
+		/// the user may not write there, as without administrator rights, so no report is sent.
+		/// </summary>
+		static RegistryKey OpenKey()
+		{
+			try
+			{
+				RegistryKey rk = Registry.LocalMachine.OpenSubKey(HKEY,true);
+				if (rk==null)
+					rk=Registry.LocalMachine.CreateSubKey(HKEY);
+				return rk;
+			}
+			catch (SecurityException)
+			{
+				return null;
+			}
+			catch (UnauthorizedAccessException)
+			{
+				return null;
+			}
+		}
+
 		public static void SendWebReportI()
 		{
-			RegistryKey rk = Registry.LocalMachine.OpenSubKey(HKEY,true);
+			RegistryKey rk = OpenKey();
 			if (rk==null)
-				rk=Registry.LocalMachine.CreateSubKey(HKEY);
+				return;
 
 			// WebValue holds one letter per report that has been acknowledged. The install report
 			// is sent again on each run until an "I" is stored.
@@ -177,9 +200,9 @@ namespace Common
 			// and no "R" flag.
 			if (Registration.ProductKey.Length==0)
 				return;
-			RegistryKey rk = Registry.LocalMachine.OpenSubKey(HKEY,true);
+			RegistryKey rk = OpenKey();
 			if (rk==null)
-				rk=Registry.LocalMachine.CreateSubKey(HKEY);
+				return;
 
 			string value = Convert.ToString( rk.GetValue( ValueName ) );
 			if ( value.IndexOf("R") == -1 )
@@ -212,9 +235,9 @@ namespace Common
 
 		public static void SendWebReportUpgrade()
 		{
-			RegistryKey rk = Registry.LocalMachine.OpenSubKey(HKEY,true);
+			RegistryKey rk = OpenKey();
 			if (rk==null)
-				rk=Registry.LocalMachine.CreateSubKey(HKEY);
+				return;
 
 			string version = Convert.ToString( rk.GetValue( VersionName ) );
 			// An empty stored version sends nothing. This method writes Version only after an
