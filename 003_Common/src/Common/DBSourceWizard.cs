@@ -420,7 +420,7 @@ namespace Common
                             {
                                 textBoxName.Text = DBSource.table.Name;
                             }
-                            else
+                            else if (DBSource.Name.Length > 0)
                             {
                                 textBoxName.Text = DBSource.Name;
                             }
