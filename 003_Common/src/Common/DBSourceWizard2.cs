@@ -1099,7 +1099,7 @@ namespace Common
                             {
                                 textBoxName.Text = createSqlDynamic ? tableName : DBSource.table.Name;
                             }
-                            else
+                            else if (textBoxName.Text.Length == 0)
                             {
                                 textBoxName.Text = DBSource.Name;
                             }
