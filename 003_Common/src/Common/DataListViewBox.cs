@@ -371,6 +371,7 @@ namespace Common
 
 		private void vScrollBar_Scroll(object sender, ScrollEventArgs e)
 		{
+			vScrollBar.Value = e.NewValue;
 			this.LoadData();
 		}
 
@@ -416,6 +417,7 @@ namespace Common
 				return false;				
 			}
 			vScrollBar.Minimum = 1;
+			vScrollBar.LargeChange = 1;
 			if(table.Count - pgsize + 1 > 0) 
 				vScrollBar.Maximum = table.Count - pgsize + 1;
 			else
