@@ -315,6 +315,7 @@ namespace Common
 			ADODB.Recordset rs = null;
 			try
 			{
+				rs = GetRecordset(tablename);
 				columnNames = new string[rs.Fields.Count];
 				for (int i = 0; i < rs.Fields.Count; i++)
 				{
