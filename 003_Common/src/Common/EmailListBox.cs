@@ -441,6 +441,7 @@ namespace Common
 				catch(Exception ex)
 				{
 					ExMgr.Alert(ex);
+					table.MoveNext();
 				}
 			}			
 			
