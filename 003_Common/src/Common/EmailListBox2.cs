@@ -241,10 +241,11 @@ namespace Common
 			
 			_viewInfo = viewInfo.GetVisibleColumns();
 
+			flag = false;
 			Unbind();
 			InitColumns();
 			CalculateRows();
-			// A resize since the last Bind sets flag, and the resize handler has then already run
+			// A resize during this Bind sets flag, and the resize handler has then already run
 			// Init and PagerLoad. They are skipped here once, and flag is cleared for the next
 			// Bind.
 			if (!flag)
@@ -327,6 +328,7 @@ namespace Common
 			}
 			catch
 			{
+				table = new DataTable();
 			}
 			gridControl.DataSource = table;
 		}
@@ -470,6 +472,8 @@ namespace Common
 
 		private void gridControl_Resize(object sender, EventArgs e)
 		{
+			if (DBSource==null)
+				return;
 			flag=true;
 			CalculateRows();
 			pagerBox.Init();
