@@ -126,6 +126,13 @@ namespace Tests
 				Assert.Equal("<html><body><img src=\"logo.png\"><table><tr><td>Hi</td></tr></table></body></html>", File.ReadAllText(Path.Combine(target, "Message.htm")));
 				Assert.Equal(Path.Combine(target, "logo.png"), document.NewFilesNameList[0]);
 				Assert.False(Directory.Exists(target + "_"));
+
+				// An image named only in a style's url() is copied too.
+				document = new HtmlEditorDocument();
+				document.BaseUrl = source + "/";
+				document.Html = "<html><body><ul style=\"list-style-image:url(img/logo.png)\"><li>Hi</li></ul></body></html>";
+				new HTMLBuilder(target, document, true).SaveSource();
+				Assert.True(File.Exists(Path.Combine(target, "logo.png")));
 			}
 			finally
 			{

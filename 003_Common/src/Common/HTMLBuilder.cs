@@ -131,9 +131,10 @@ namespace Common
                      }
                      // Rewrites url() references in the HTML itself, such as inline style blocks;
                      // new entries go to the end of the list.
+                     usedFileIndex = HtmlEditorDocument.SourceFilesNameList.Count - 1;
                      ReplaceImagesPathInFileAndGetOldPaths(RegexForImgInCSS, HtmlEditorDocument);
                      usedFileIndex = usedFileIndex + 1;
-                     // Starts one past the last index copied successfully in the first loop.
+                     // Starts one past the last index handled by the first loop.
                      for (i = usedFileIndex; i < HtmlEditorDocument.SourceFilesNameList.Count; i++)
                      {
                          string fileName = HtmlEditorDocument.SourceFilesNameList[i].ToString();
@@ -361,7 +362,8 @@ namespace Common
 
         /// <summary>
         /// Looks only before the first "&lt;body" or "&lt;BODY": takes the text after the first '='
-        /// following "charset", up to '&gt;' or a quote before it, trimmed and lower-cased.
+        /// following "charset" and any quote right after it, up to '&gt;' or a quote before it,
+        /// trimmed and lower-cased.
         /// Example: content="text/html; charset=UTF-8" gives "utf-8". Returns "" when no body tag
         /// or charset is found.
         /// </summary>
@@ -387,6 +389,8 @@ namespace Common
                         pos2 = head.IndexOf(">", pos1);
                         if (pos2 != -1)
                         {
+                            if (pos1 < pos2 && (head[pos1] == '"' || head[pos1] == '\''))
+                                pos1 = pos1 + 1;
                             int posTemp = 0;
                             if ((posTemp = head.IndexOf("\"", pos1, pos2 - pos1)) != -1 || (posTemp = head.IndexOf("'", pos1, pos2 - pos1)) != -1)
                                 pos2 = posTemp;
