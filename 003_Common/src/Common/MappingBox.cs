@@ -143,6 +143,7 @@ namespace Common
             comboBox.Size = new System.Drawing.Size(121, 21);
 			comboBox.TabIndex = 1;
 			comboBox.SelectedIndexChanged += new System.EventHandler(ComboBox_SelectedIndexChanged);
+			comboBox.TextChanged += new System.EventHandler(ComboBox_SelectedIndexChanged);
 			comboBox.Tag = FieldMappings[i];
 			comboBox.Items.Clear();
 			// The empty first entry lets the user clear a mapping. An empty TableField counts as
