@@ -60,9 +60,8 @@ namespace Common
 					Success = false;
 					return null;
 				}
-				// Here the end is searched from the beginning, so an end before the start stops
-				// the search.
-				int e = EndText.IndexOf(End);
+				// Searching from s skips any end marker before the start.
+				int e = EndText.IndexOf(End, s);
 				if(e == -1)
 				{
 					Success = false;
