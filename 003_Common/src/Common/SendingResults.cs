@@ -529,9 +529,11 @@ namespace Common
 				SendingResult entry = (SendingResult)this[key];
 				foreach(string smtp in entry.SMTPCodes.Split(','))
 				{
-					// Every SMTPCodes value must be a comma-separated integer list, like "554,
-					// 553, 521", because the spaces are tolerated. An entry that is not a number
-					// throws FormatException.
+					// An empty entry, as from a status loaded with no Codes, is skipped. Every other
+					// SMTPCodes value must be a comma-separated integer list, like "554, 553, 521",
+					// because the spaces are tolerated. An entry that is not a number throws
+					// FormatException.
+					if (smtp.Trim().Length == 0) continue;
 					int i = Convert.ToInt32(smtp);					
 					if (i == smtpCode) return entry;
 				}
