@@ -189,8 +189,9 @@ namespace Common
             {
 
             }
-            catch (Exception )
+            catch (Exception e)
             {
+                ExMgr.Alert(e);
             }
         }
 
