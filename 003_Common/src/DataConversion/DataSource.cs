@@ -84,6 +84,7 @@ namespace DataConversion
                 // Only Access with a non-blank value rebuilds the connection string. Other formats
                 // and blank values leave it unchanged. The untrimmed value is what goes into the
                 // string.
+                password = value;
                 if (dsFormat == DataSourceFormat.Access && (value.Trim() != null) && (value.Trim().Length != 0))
                 {
                     ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Name + ";Jet OLEDB:Engine Type=4;Jet OLEDB:Database Password=" + value + ";";
@@ -187,6 +188,7 @@ namespace DataConversion
         public DataSource(DataSourceFormat dsFormat, string sourceName, string password)
         {
             this.dsFormat = dsFormat;
+            this.password = password;
             Name = sourceName;
             TableName = "";
             txtFormat = null;
@@ -295,6 +297,7 @@ namespace DataConversion
         public void Initialize(DataSourceFormat dsFormat, string sourceName, string password)
         {
             this.dsFormat = dsFormat;
+            this.password = password;
             Name = sourceName;
             TableName = "";
             txtFormat = null;
