@@ -298,6 +298,11 @@ namespace SylaRa
 			System.Globalization.CultureInfo customCulture = new System.Globalization.CultureInfo("en-US");
 			Thread.CurrentThread.CurrentCulture = customCulture;
 				
+			if(format == null) 
+			{
+				error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
+				return;
+			}
 			// In fixed-width mode the "separator" is Width spaces. For example, Width 3 puts three
 			// spaces between fields. Column widths are not padded.
 			if(format.FixedWidth)
@@ -311,11 +316,6 @@ namespace SylaRa
 			else
 				fieldSeparator = format.FieldSeparator.ToString();
 				
-			if(format == null) 
-			{
-				error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
-				return;
-			}
 			if(Cancel)
 				return;
 			
@@ -487,6 +487,11 @@ namespace SylaRa
 			System.Globalization.CultureInfo customCulture = new System.Globalization.CultureInfo("en-US");
 			Thread.CurrentThread.CurrentCulture = customCulture;
 				
+			if(format == null) 
+			{
+				error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
+				return;
+			}
 			if(format.FixedWidth)
 			{
 				fieldSeparator = "";
@@ -498,11 +503,6 @@ namespace SylaRa
 			else
 				fieldSeparator = format.FieldSeparator.ToString();
 				
-			if(format == null) 
-			{
-				error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
-				return;
-			}
 			if(Cancel)
 				return;
 			
@@ -585,7 +585,7 @@ namespace SylaRa
 							else
 								convertedValue = FormatDateTime( (DateTime) Table.Rows[i][j], format.DateDelimiter);				
 						}
-						else if( Table.Columns[j].DataType.Equals(typeof(decimal)) && Table.Rows[i][j] != null )
+						else if( Table.Columns[j].DataType.Equals(typeof(decimal)) && Table.Rows[i][j] != System.DBNull.Value )
 						{
 							convertedValue = FormatDecimal(Table.Rows[i][j].ToString(), format.DecimalSymbol );
 						}
@@ -644,6 +644,11 @@ namespace SylaRa
 			System.Globalization.CultureInfo customCulture = new System.Globalization.CultureInfo("en-US");
 			Thread.CurrentThread.CurrentCulture = customCulture;
 				
+			if(format == null) 
+			{
+                error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
+				return;
+			}
 			if(format.FixedWidth)
 			{
 				fieldSeparator = "";
@@ -655,11 +660,6 @@ namespace SylaRa
 			else
 				fieldSeparator = format.FieldSeparator.ToString();
 				
-			if(format == null) 
-			{
-                error(this, new ErrorArgs(105, "Export to text", "Text format is missing"));
-				return;
-			}
 			if(Cancel)
 				return;
 			
@@ -915,9 +915,9 @@ namespace SylaRa
 				}
 				catch(Exception){}
 			}
-			if(Results != null)
+			if(Results != null && Results.State != (int)ADODB.ObjectStateEnum.adStateClosed)
 				Results.Close();
-			if(Connector != null) 
+			if(Connector != null && Connector.State != (int)ADODB.ObjectStateEnum.adStateClosed) 
 				Connector.Close();
 		}
 
@@ -964,13 +964,12 @@ namespace SylaRa
 
 		#region PRIVATE METHODES
 		/// <summary>
-		/// Writes month/day/year with the chosen separator and a 12-hour clock with no AM/PM
-		/// marker. With '-', a 15:30:00 time prints its time part as "03:30:00", so afternoon and
-		/// morning hours look the same.
+		/// Writes month/day/year with the chosen separator and a 24-hour clock. With '-', a
+		/// 15:30:00 time prints its time part as "15:30:00".
 		/// </summary>
 		private string FormatDateTime(System.DateTime dateTime, char separator)
 		{
-			string s = "MM" + separator + "dd" + separator + "yyyy hh:mm:ss";
+			string s = "MM" + separator + "dd" + separator + "yyyy HH:mm:ss";
 			return dateTime.ToString(s);
 		}
 
@@ -1238,11 +1237,11 @@ namespace SylaRa
             // Close with false discards unsaved changes; the workbook was already saved above when
             // the run succeeded. Quit, releasing the references and GC.Collect then let the Excel
             // process exit.
-            ExcelWorkBook.Close(false, fileName, Missing.Value); 
+            if (ExcelWorkBook != null) ExcelWorkBook.Close(false, fileName, Missing.Value); 
             ExcelAppl.Quit(); 
-            Marshal.ReleaseComObject(ExcelSheet);
-            Marshal.ReleaseComObject(ExcelSheets); 
-            Marshal.ReleaseComObject(ExcelWorkBook);
+            if (ExcelSheet != null) Marshal.ReleaseComObject(ExcelSheet);
+            if (ExcelSheets != null) Marshal.ReleaseComObject(ExcelSheets); 
+            if (ExcelWorkBook != null) Marshal.ReleaseComObject(ExcelWorkBook);
             Marshal.ReleaseComObject(ExcelWorkBooks);
             Marshal.ReleaseComObject(ExcelAppl);
             ExcelSheet = null;
@@ -1301,6 +1300,8 @@ namespace SylaRa
                 ExcelSheet = (Excel.Worksheet)ExcelSheets.Add(Missing.Value, Missing.Value, Missing.Value, Missing.Value);
             else
                 ExcelSheet = (Excel.Worksheet)ExcelSheets[1];
+            try
+            {
             if (Cancel == false)
             {
                 foreach (Excel.Worksheet sheet in ExcelSheets)
@@ -1355,6 +1356,9 @@ namespace SylaRa
                     }
                 }
             }
+            }
+            finally
+            {
             ExcelWorkBook.Close(false, fileName, Missing.Value); 
             ExcelAppl.Quit(); 
             Marshal.ReleaseComObject(ExcelSheet);
@@ -1368,6 +1372,7 @@ namespace SylaRa
             ExcelWorkBooks = null;
             ExcelAppl = null;
             GC.Collect();
+            }
 
             Thread.CurrentThread.CurrentCulture = captureCult;
         }
@@ -2053,7 +2058,7 @@ namespace SylaRa
 		/// Reads one record. The first empty line is treated as end of data. When the last field
 		/// opens a text qualifier but does not close it, the following lines are appended, without
 		/// the line break, until it closes or the file ends. A last field that is blank after
-		/// trimming makes valuecomp[0] throw.
+		/// trimming is returned as it is.
 		/// </summary>
 		private string[] GetRaw(TextFormat format, ref StreamReader rd)
 		{
@@ -2078,7 +2083,7 @@ namespace SylaRa
 			if(format.HaveTextQualifier)
 			{
 				string valuecomp = strArray[strArray.Length - 1].Trim();
-				while(valuecomp[0] == format.TextQualifier && valuecomp[valuecomp.Length - 1] != format.TextQualifier)
+				while(valuecomp.Length > 0 && valuecomp[0] == format.TextQualifier && valuecomp[valuecomp.Length - 1] != format.TextQualifier)
 				{
 					newLn = rd.ReadLine();
 					if(newLn == null)
