@@ -504,6 +504,7 @@ namespace Mailer.Bounced {
 
 		private void ExportEmails( string _fileName ) {
 			string SQLStr = "";
+			try {
 			using( StreamWriter sw = new StreamWriter( _fileName, false ) ) {
 				SQLStr = "Subject,Email,Type,Category";
 				sw.WriteLine( SQLStr );
@@ -511,16 +512,24 @@ namespace Mailer.Bounced {
 					foreach( string type in listTypes ) {
 						if( dtSource.Rows[i]["Type"].ToString() == type ) {
 							SQLStr = "";
-							SQLStr += dtSource.Rows[i]["Subject"].ToString() + ",";
-							SQLStr += dtSource.Rows[i]["Email"].ToString() + ",";
-							SQLStr += dtSource.Rows[i]["Type"].ToString() + ",";
-							SQLStr += dtSource.Rows[i]["Category"].ToString();
+							SQLStr += CsvField( dtSource.Rows[i]["Subject"].ToString() ) + ",";
+							SQLStr += CsvField( dtSource.Rows[i]["Email"].ToString() ) + ",";
+							SQLStr += CsvField( dtSource.Rows[i]["Type"].ToString() ) + ",";
+							SQLStr += CsvField( dtSource.Rows[i]["Category"].ToString() );
 							sw.WriteLine( SQLStr );
 							progressBox.ValueTS++;
 						}
 					}
 				}
 			}
+			} catch( Exception ex ) {
+				ExMgr.Error( ex );
+			}
+		}
+		private static string CsvField( string value ) {
+			if( value.IndexOfAny( new char[] { ',', '"', '\r', '\n' } ) >= 0 )
+				return "\"" + value.Replace( "\"", "\"\"" ) + "\"";
+			return value;
 		}
 		public FieldMappings GetBouncedFields() {
 			FieldMappings result = new FieldMappings();
