@@ -68,7 +68,7 @@ namespace Mailer
         public CampaignMessage this[int i]
         {
             get{ return (CampaignMessage)campaignMessages[i]; }
-            set{ campaignMessages[i] = value; }
+            set{ value.Campaign = Campaign; items[i] = value.ID; campaignMessages[i] = value; }
         }
 
         /// <summary>
