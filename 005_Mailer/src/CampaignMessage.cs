@@ -454,6 +454,7 @@ namespace Mailer
 			newMessage.Message.Data = this.Message.Data;
 
 			newMessage.Campaign = this.Campaign;
+			newMessage.TrackLinkCalls = new TrackLinkCalls(newMessage.Campaign.TrackID, newMessage.TrackID);
 
 			return (object)newMessage;
 		}
