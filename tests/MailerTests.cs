@@ -550,7 +550,6 @@ c.stop()
 			{
 				MailerHost.Get<TextBox>(w, "textBoxCampaignName").Text = "No sender";
 				MailerHost.Click(w, "buttonNext");
-				MailerHost.Click(w, "buttonPrev");
 				description = MailerHost.Get<Label>(w, "labelDescription").Text;
 				MailerHost.Get<TextBox>(w, "textBoxNameFrom").Text = "Ann Sender";
 				MailerHost.AnswerBox("OK", text => warning = text);

@@ -148,7 +148,7 @@ namespace Mailer
 							this.campaign.Description = this.textBoxDesc.Text;
 						}
 						
-						this.Go("Source");
+						this.Go("Settings");
 						
 						break;			
 				}			
@@ -217,11 +217,12 @@ namespace Mailer
 							OpenFileDialog dlg = new OpenFileDialog();
 							dlg.Filter = std.TextFilesFilterExt;
 							
-							// If the file dialog is cancelled the source stays fresh and untyped,
-							// yet the wizard still closes with OK below.
+							// If the file dialog is cancelled the wizard stays on this step.
 							if (dlg.ShowDialog(m.MainForm) == DialogResult.OK){
 								recipientSource.Type = RecipientsSourceType.TextFile;
 								recipientSource.Name = dlg.FileName;								
+							} else {
+								return;
 							}
 	
 							
