@@ -192,12 +192,15 @@ namespace Mailer
 						
 						for(int i=0; i<m.Scripts.Count; i++)
 							comboBoxSelectScript.Items.Add(m.Scripts[i].Name);
-						// This assumes at least one script exists; with an empty list, index 0 is
-						// out of range.
-						comboBoxSelectScript.SelectedIndex = 0;
+						// The first script is selected only when at least one script exists.
+						if(comboBoxSelectScript.Items.Count > 0)
+							comboBoxSelectScript.SelectedIndex = 0;
 						break;
 						//Next
 					case Common.WizardBaseOld.ActionType.TryGotoNext:
+						// With no script to choose, Next stays on this step.
+						if(comboBoxSelectScript.SelectedItem == null)
+							return;
 						script = m.Scripts[comboBoxSelectScript.SelectedItem.ToString()];
 						ScriptText = script.Name;
 
