@@ -408,6 +408,12 @@ c.stop()
 				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.WrongSyntax]);
 				Assert.Equal(1, message.Report.statescnt[Common.SendingStatus.DontSendDomain]);
 				Assert.Equal(CampaignMessageState.Sent, message.State);
+
+				// With nothing failed, no further attempt is made.
+				CampaignMessage delivered = Compose("Relay delivered", "dee@d.test");
+				Send(delivered);
+				Assert.Equal(0, delivered.Report.Attempt);
+				Assert.Equal(MessageSendType.Send, delivered.SendType);
 			}
 		}
 

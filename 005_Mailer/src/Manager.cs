@@ -216,9 +216,9 @@ namespace Mailer
 					// END wait and result processing loop
 
 					// Prepare attempt
-					if ((CampaignMessage.State == CampaignMessageState.Sending
+					if (CampaignMessage.State == CampaignMessageState.Sending
 						&& CampaignMessage.Report.CountFailed > 0
-						&& CampaignMessage.SendType == Mailer.MessageSendType.Send
+						&& (CampaignMessage.SendType == Mailer.MessageSendType.Send
 						|| m.Settings.SMTPSettings.Attempts > 0)
 						&& CampaignMessage.Report.Attempt < m.Settings.SMTPSettings.Attempts)
 						
