@@ -39,7 +39,7 @@ namespace Mailer
 				return null;
 			}
 
-			int end= EndText.IndexOf(End, start);
+			int end= EndText.IndexOf(End, start + Start.Length);
 			if (end == -1)
 			{
 				Success = false;
@@ -64,9 +64,8 @@ namespace Mailer
 					return null;
 				}
 
-				// The end marker is searched from the start of the remaining text. An end marker
-				// before the next start marker therefore ends matching.
-				int end= EndText.IndexOf(End);
+				// Searching after the start marker skips any end marker before it, as Match does.
+				int end= EndText.IndexOf(End, start + Start.Length);
 				if (end == -1)
 				{
 					Success = false;
