@@ -289,6 +289,8 @@ namespace Mailer
 			this.BackID = new ArrayList();
 
 			this.buttonBack.Enabled = false;
+			this.buttonNext.Enabled = false;
+			this.buttonSaveToFile.Enabled = false;
 			// Seeds the stack with the first page's start ID. A stack count of 1 then means the
 			// first page is shown.
 			this.BackID.Add(0);
@@ -347,6 +349,10 @@ namespace Mailer
 					((System.Data.DataTable)this.DataGrid.DataSource).Dispose();
 				}
 				this.DataGrid.DataSource = Table;
+				if (this.Table.Rows.Count == 0)
+				{
+					this.buttonNext.Enabled = false;
+				}
 				if (this.Table.Rows.Count > 0)
 				{
 					// A short page means no rows follow, so Next is turned off.
