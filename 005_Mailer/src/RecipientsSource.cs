@@ -484,7 +484,8 @@ namespace Mailer
 				}
 				else if (Type == RecipientsSourceType.Query ||
 					Type == RecipientsSourceType.List ||
-					Type == RecipientsSourceType.DBSource)
+					Type == RecipientsSourceType.DBSource ||
+					Type == RecipientsSourceType.Lists)
 				{
 					rs.MoveFirst();
 				}
