@@ -51,15 +51,17 @@ namespace Mailer
                     for (i = 0; i < m.Campaigns.Count; i++)
                         for (int j = 0; j < m.Campaigns[i].Messages.Count; j++)
                         {
+                          try
+                          {
                             message = m.Campaigns[i].Messages[j];
                             if (message.SchedulerTask.Enabled)
                             {
                                 DateTime now = DateTime.Now;
                                 if (message.SchedulerTask.Repeatedly)
                                 {
-                                    // On the first pass only, the next start time is rebuilt
-                                    // before the due check.
-                                    if (ticks == 1)
+                                    // On the first pass, or once the due window has passed, the
+                                    // next start time is rebuilt before the due check.
+                                    if (ticks == 1 || message.SchedulerTask.StartTime.AddMinutes(1) < now)
                                         message.SchedulerTask.CreteNextStartTime();
 
                                     // A due time is honoured only within one minute after
@@ -92,6 +94,15 @@ namespace Mailer
                                             }
                                 }
                             }
+                          }
+                          catch (ThreadAbortException)
+                          {
+                              throw;
+                          }
+                          catch (Exception ex)
+                          {
+                              Common.ExMgr.Alert(ex);
+                          }
                         }
                 }
                 catch (ThreadAbortException)
