@@ -561,6 +561,7 @@ namespace Mailer
 			string oldName = listViewParam.SelectedItems[0].Text;
 			if(parametrDlg.Edit(oldName) == DialogResult.Cancel)
 				return;
+			script.Parameters[listViewParam.SelectedIndices[0]].Name = parametrDlg.ParameterName;
 			listViewParam.SelectedItems[0].Text = parametrDlg.ParameterName;
 		}
 
@@ -586,7 +587,9 @@ namespace Mailer
 				{
 					int start_for_text = parameters_start+temp.Length+2;
 					parameters_start = parameters_start+temp.Length;
-					int end_for_text = TempValue.IndexOf("\"", start_for_text);
+					int end_for_text = start_for_text <= TempValue.Length ? TempValue.IndexOf("\"", start_for_text) : -1;
+					if(end_for_text < 0)
+						continue;
 					int count_for_text = end_for_text - start_for_text;
 					string par_name = text.Substring(start_for_text,count_for_text);
 					// Repeats are compared case-sensitively, so From and from are both added.
