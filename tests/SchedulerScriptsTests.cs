@@ -83,6 +83,17 @@ namespace Tests
 			values.Add("who", "Ann");
 			Assert.Equal("Dear Ann", Scripts.Deserialize(FileNames.Scripts)[name].Run(values));
 			Assert.Equal(name, form.scriptsBox.listView.Items[form.scriptsBox.listView.Items.Count - 1].Text);
+
+			// A script that was edited and then removed is gone from the saved scripts.
+			form.treeView.SelectedNode = form.treeView.Nodes.Cast<TreeNode>().First(n => n.Tag == form.scriptsBox);
+			form.scriptsBox.Bind(m.Scripts);
+			form.scriptsBox.listView.SelectedItems.Clear();
+			form.scriptsBox.listView.Items[form.scriptsBox.listView.Items.Count - 1].Selected = true;
+			MailerHost.Answer<ScriptDlg>(dlg => Click(MailerHost.Get<ToolBar>(dlg, "ToolBaredit"), 0));
+			Click(form.scriptsBox.toolBar, 1);
+			MailerHost.AnswerBox("OK");
+			Click(form.scriptsBox.toolBar, 2);
+			Assert.Null(Scripts.Deserialize(FileNames.Scripts)[name]);
 		}
 
 		[Fact]

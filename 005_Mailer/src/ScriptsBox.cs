@@ -241,6 +241,8 @@ namespace Mailer
 			if(ScriptDlg.Instance.Edit(script) == DialogResult.OK)
 			{
 				scripts[selectedIndex] = script;
+				listView.Items[selectedIndex].Text = script.Name;
+				listView.Items[selectedIndex].Tag = script;
 			}
 		}
 
