@@ -140,7 +140,8 @@ namespace Mailer
 				if ( m.Lists[i].Name != "Recycle" )
 					comboBoxLists.Items.Add( m.Lists[i].Name );
 			}
-			comboBoxLists.SelectedIndex = 0;
+			if ( comboBoxLists.Items.Count > 0 )
+				comboBoxLists.SelectedIndex = 0;
 		}
 
 		public enum UnsubscriptionTypeEnum
