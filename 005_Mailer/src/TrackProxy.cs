@@ -73,7 +73,7 @@ namespace Mailer
 			}
 			set
 			{
-				lastCampaingID = ( int ) regKey.GetValue( "LastCampaingID" );
+				lastCampaingID = Convert.ToInt32( regKey.GetValue( "LastCampaingID" ) );
 				lastCampaingID = value;
 				regKey.SetValue( "LastCampaingID", lastCampaingID );
 			}
@@ -98,7 +98,7 @@ namespace Mailer
 			}
 			set
 			{
-				lastMessageID = ( int ) regKey.GetValue( "LastMessageID" );
+				lastMessageID = Convert.ToInt32( regKey.GetValue( "LastMessageID" ) );
 				lastMessageID = value;
 				regKey.SetValue( "LastMessageID", lastMessageID );
 			}
@@ -637,6 +637,7 @@ namespace Mailer
 				catch ( Exception ex )
 				{
 					ExMgr.Alert( Properties.messages.Failed_to_retreive_tracking_data, ex );
+					break;
 				}
 			}
 		}
