@@ -322,6 +322,7 @@ namespace VerifierPro
 				{
 					Common.Tools.Close(this.rs);
 					Common.Tools.Close(cn);
+					Common.Tools.Close(cnw);
 				}
 				else if (Type == RecipientsSourceType.TextSource)
 				{
