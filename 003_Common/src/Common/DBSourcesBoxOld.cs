@@ -368,19 +368,19 @@ namespace Common
         /// </summary>
         private object[] CreateDBSourceRow(DBSource DBSource)
         {
-            object[] objArray1 = new object[3];
-            objArray1[0] = DBSource.Name;
-            objArray1[1] = DBSource.Database.Name;
-            objArray1[2] = DBSource.Database.StatusName;
-            return objArray1;
+            object[] row = new object[3];
+            row[0] = DBSource.Name;
+            row[1] = DBSource.Database.Name;
+            row[2] = DBSource.Database.StatusName;
+            return row;
         }
 
         private object[] CreateFieldMappingRow(FieldMapping fieldMapping)
         {
-            object[] objArray1 = new object[2];
-            objArray1[0] = fieldMapping.Name;
-            objArray1[1] = fieldMapping.TableField;
-            return objArray1;
+            object[] row = new object[2];
+            row[0] = fieldMapping.Name;
+            row[1] = fieldMapping.TableField;
+            return row;
         }
 
         public void Bind(Databases Databases, DBSources DBSources)
@@ -512,9 +512,9 @@ namespace Common
                 }
                 this.DBSources.RemoveAt(this.RowIndex);
                 this.DBSources.Serialize();
-                int num1 = this.RowIndex;
-                this.dtDBSource.Rows.RemoveAt(num1);
-                if (num1 == this.RowIndex)
+                int removedIndex = this.RowIndex;
+                this.dtDBSource.Rows.RemoveAt(removedIndex);
+                if (removedIndex == this.RowIndex)
                 {
                     // Removing the grid row may move the focus and raise FocusedRowChanged, which
                     // updates RowIndex. If RowIndex is unchanged, for example because the next row

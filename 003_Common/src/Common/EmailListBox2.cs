@@ -36,7 +36,7 @@ namespace Common
 		TableViewInfo _viewInfo;
 		public DataTable table = new DataTable();
 		public DBSource2 DBSource;
-		bool flag;
+		bool resizedDuringBind;
 		public Type idColumnType;
 		object firstIndex;
 		object lastIndex;
@@ -241,19 +241,19 @@ namespace Common
 			
 			_viewInfo = viewInfo.GetVisibleColumns();
 
-			flag = false;
+			resizedDuringBind = false;
 			Unbind();
 			InitColumns();
 			CalculateRows();
-			// A resize during this Bind sets flag, and the resize handler has then already run
-			// Init and PagerLoad. They are skipped here once, and flag is cleared for the next
-			// Bind.
-			if (!flag)
+			// A resize during this Bind sets resizedDuringBind, and the resize handler has then
+			// already run Init and PagerLoad. They are skipped here once, and resizedDuringBind is
+			// cleared for the next Bind.
+			if (!resizedDuringBind)
 			{
 				pagerBox.Init();
 				PagerLoad();
 			}
-			flag = false;
+			resizedDuringBind = false;
 			// Calls the focus handler by hand with row 0, so the log pane shows the first record
 			// after binding.
 			if (table.Rows.Count>0)
@@ -474,7 +474,7 @@ namespace Common
 		{
 			if (DBSource==null)
 				return;
-			flag=true;
+			resizedDuringBind=true;
 			CalculateRows();
 			pagerBox.Init();
 			PagerLoad();

@@ -238,23 +238,23 @@ namespace Common
             // first, and Replace removes every identical copy of a match.
             MyMatch matchScriptFromHTLM  = new MyMatch("<SCRIPT", "</SCRIPT>");
             MyMatch matchScriptFromHTLM2 = new MyMatch("<script", "</script>");
-            string str = matchScriptFromHTLM.Match(text);
+            string upperCaseBlock = matchScriptFromHTLM.Match(text);
             while (matchScriptFromHTLM.Success)
             {
-                if (str != null)
+                if (upperCaseBlock != null)
                 {
-                    text = text.Replace(str, "");
+                    text = text.Replace(upperCaseBlock, "");
                 }
-                str = matchScriptFromHTLM.NextMatch();
+                upperCaseBlock = matchScriptFromHTLM.NextMatch();
             }
-            string str2 = matchScriptFromHTLM2.Match(text);
+            string lowerCaseBlock = matchScriptFromHTLM2.Match(text);
             while (matchScriptFromHTLM2.Success)
             {
-                if (str2 != null)
+                if (lowerCaseBlock != null)
                 {
-                    text = text.Replace(str2, "");
+                    text = text.Replace(lowerCaseBlock, "");
                 }
-                str2 = matchScriptFromHTLM2.NextMatch();
+                lowerCaseBlock = matchScriptFromHTLM2.NextMatch();
             }
             return text;
         }

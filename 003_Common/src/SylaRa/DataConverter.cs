@@ -2605,15 +2605,15 @@ namespace SylaRa
 		/// </summary>
 		private string GetError(ADODB.Connection cnn)
 		{
-			string str1 = "Database errors:\n";
+			string errors = "Database errors:\n";
 			int cont = 0;
 			foreach(ADODB.Error err in cnn.Errors)
 			{
-				str1 += cont + ")" + string.Format("Error number: {0}\nSource: {1}\nState: {2}\nNativeError:{3}\nDescription:{4}",
+				errors += cont + ")" + string.Format("Error number: {0}\nSource: {1}\nState: {2}\nNativeError:{3}\nDescription:{4}",
 					err.Number, err.Source, err.SQLState, err.NativeError, err.Description);
 				cont++;
 			}
-			return str1;
+			return errors;
 		}
 		#endregion
 
