@@ -386,7 +386,7 @@ namespace Mailer
 					rs = m.Queries[Name].GetThreadRecordset();
 					// State 1 is adStateOpen. An empty recordset returns false even though it
 					// opened.
-					return ( (rs.State == 1) && (!rs.EOF) && (!rs.BOF) ) ;
+					return ( (rs.State == (int)ADODB.ObjectStateEnum.adStateOpen) && (!rs.EOF) && (!rs.BOF) ) ;
 				}
 				else if (Type == RecipientsSourceType.List)
 				{
@@ -396,7 +396,7 @@ namespace Mailer
 					cn = new Connection();
 					cn.Open(ContactLists.Lists.cnstring, "", "", -1);
 					rs = list.GetRecordsetForSending(cn, m.Settings.SortEmails);
-					return ( (rs.State == 1) && (!rs.EOF) && (!rs.BOF) ) ;
+					return ( (rs.State == (int)ADODB.ObjectStateEnum.adStateOpen) && (!rs.EOF) && (!rs.BOF) ) ;
 				}
 				else if (Type == RecipientsSourceType.Lists)
 				{
@@ -409,7 +409,7 @@ namespace Mailer
 					cn = new Connection();
 					cn.Open(ContactLists.Lists.cnstring, "", "", -1);
 					rs = ContactLists.Lists.GetRecordsetForSendingMultiple(cn, m.Settings.SortEmails, listForSending);
-					return ( (rs.State == 1) && (!rs.EOF) && (!rs.BOF) ) ;
+					return ( (rs.State == (int)ADODB.ObjectStateEnum.adStateOpen) && (!rs.EOF) && (!rs.BOF) ) ;
 				}
 				else if (Type == RecipientsSourceType.DBSource)
 				{
@@ -437,7 +437,7 @@ namespace Mailer
 							cmdText += String.Format(" ORDER BY {0}", fieldName);
 					}
 					rs.Open(cmdText, cn, CursorTypeEnum.adOpenDynamic, LockTypeEnum.adLockOptimistic, -1);
-					return ( (rs.State == 1) && (!rs.EOF) && (!rs.BOF) );
+					return ( (rs.State == (int)ADODB.ObjectStateEnum.adStateOpen) && (!rs.EOF) && (!rs.BOF) );
 				}
 				else if (Type == RecipientsSourceType.TextFile)
 				{
@@ -529,7 +529,7 @@ namespace Mailer
 					Type == RecipientsSourceType.List ||
 					Type == RecipientsSourceType.DBSource)
 				{
-					if (rs != null && rs.State == 1)
+					if (rs != null && rs.State == (int)ADODB.ObjectStateEnum.adStateOpen)
 						Tools.Close(rs);
 				}
 				else if (Type == RecipientsSourceType.TextFile)

@@ -396,7 +396,7 @@ namespace VerifierPro
 						// State 1 is ADO's open state, so the recordset is closed only if Open
 						// succeeded.
 						if (rsw != null)
-							if (rsw.State == 1)
+							if (rsw.State == (int)ADODB.ObjectStateEnum.adStateOpen)
 								rsw.Close();
 					}
 				}
@@ -441,7 +441,7 @@ namespace VerifierPro
 					finally
 					{
 						if (rsw != null)
-							if (rsw.State == 1)
+							if (rsw.State == (int)ADODB.ObjectStateEnum.adStateOpen)
 								rsw.Close();
 					}
 				}

@@ -200,7 +200,7 @@ namespace Common
 
 		public void Unbind()
 		{
-            if ((table != null) && (table.State == 1))
+            if ((table != null) && (table.State == (int)ADODB.ObjectStateEnum.adStateOpen))
 				table.Close();
 			listView.Items.Clear();
 			listView.Enabled = false;

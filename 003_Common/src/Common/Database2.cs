@@ -36,7 +36,7 @@ namespace Common
 					{
 						return DatabaseStatusEnum.Closed;
 					}
-					if (cn.State == 0)
+					if (cn.State == (int)ADODB.ObjectStateEnum.adStateClosed)
 					{
 						return DatabaseStatusEnum.Failed;
 					}
@@ -330,7 +330,7 @@ namespace Common
 			{
 				if (rs != null)
 				{
-					if (rs.State == 1)		// Open
+					if (rs.State == (int)ADODB.ObjectStateEnum.adStateOpen)
 						Tools.Close(rs);
 				}
 			}
