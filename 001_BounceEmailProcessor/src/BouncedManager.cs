@@ -209,8 +209,7 @@ namespace BounceEmailProcessor
             BounceResult result = new BounceResult();
             // The cast only succeeds for the AsyncResult that delegate BeginInvoke produces.
             // Passing any other IAsyncResult throws an InvalidCastException.
-            object obj = ((AsyncResult)asyncResult).AsyncDelegate;
-            ProcessCallback cbDelegate = obj as ProcessCallback;
+            ProcessCallback cbDelegate = ((AsyncResult)asyncResult).AsyncDelegate as ProcessCallback;
 
             if (cbDelegate != null)
                 result = cbDelegate.EndInvoke(asyncResult);

@@ -46,8 +46,7 @@ namespace Common
             try
             {
                 // Invoke returns the target's DialogResult boxed as object.
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Confirm), new object[] { owner, text });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Confirm), new object[] { owner, text });
             }
             catch (Exception ex)
             {
@@ -72,8 +71,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(ConfirmWithCaption), new object[] { owner, text, caption });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(ConfirmWithCaption), new object[] { owner, text, caption });
             }
             catch (Exception ex)
             {
@@ -96,8 +94,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Information), new object[] { owner, text });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Information), new object[] { owner, text });
             }
             catch (Exception ex)
             {
@@ -117,8 +114,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(InformationWithCaption), new object[] { owner, text, caption });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(InformationWithCaption), new object[] { owner, text, caption });
             }
             catch (Exception ex)
             {
@@ -146,8 +142,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Warning), new object[] { owner, text });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Warning), new object[] { owner, text });
             }
             catch (Exception ex)
             {
@@ -165,8 +160,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(WarningWithCaption), new object[] { owner, text, caption });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessageWithCaption(WarningWithCaption), new object[] { owner, text, caption });
             }
             catch (Exception ex)
             {
@@ -189,8 +183,7 @@ namespace Common
         {
             try
             {
-                object obj = StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Error), new object[] { owner, text });
-                return (DialogResult)obj;
+                return (DialogResult)StaticCommon.MainForm.Invoke(new DelegateOnShowMessage(Error), new object[] { owner, text });
             }
             catch (Exception ex)
             {
