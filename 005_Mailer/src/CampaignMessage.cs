@@ -456,7 +456,7 @@ namespace Mailer
 			newMessage.Campaign = this.Campaign;
 			newMessage.TrackLinkCalls = new TrackLinkCalls(newMessage.Campaign.TrackID, newMessage.TrackID);
 
-			return (object)newMessage;
+			return newMessage;
 		}
 
 		#endregion

@@ -194,7 +194,7 @@ namespace Mailer
 				}
 				
 			} else if (tabsHelper.curTabName == "Source") {
-				switch((ActionType)actionType) {
+				switch(actionType) {
 					case ActionType.Load:
 						this.labelStep.Text = Mailer.Properties.messages.Data_source;
 						this.labelDescription.Text = Mailer.Properties.messages.Select_data_source_or_Import_Contact_List ;
@@ -278,7 +278,7 @@ namespace Mailer
 						break;		
 				}			
 			} else if (tabsHelper.curTabName == "From") {
-				switch((ActionType)actionType) {
+				switch(actionType) {
 					case ActionType.Load:
 						this.labelStep.Text = Mailer.Properties.messages.From;
 						this.labelDescription.Text = "";
@@ -293,7 +293,7 @@ namespace Mailer
 						break;		
 				}
 			}  else if (tabsHelper.curTabName == "Import") {
-				switch((ActionType)actionType) {
+				switch(actionType) {
 					case ActionType.Load:
 						this.labelStep.Text = Mailer.Properties.messages.Data_source;
 						this.labelDescription.Text = Mailer.Properties.messages.Select_Data_Source_from_which_you_want_to_import_your_Contact_List;
