@@ -64,7 +64,6 @@ namespace Common
                      // append resolved paths to SourceFilesNameList.
                      ReplaceImagesPathInFileAndGetOldPaths(RegexForImgInHTML, HtmlEditorDocument);
                      ReplaceImagesPathInFileAndGetOldPaths(regexBackgroud, HtmlEditorDocument);
-                     usedFileIndex = 0;
                      for (i = 0; i < HtmlEditorDocument.SourceFilesNameList.Count; i++)
                      {
                          string fileName = HtmlEditorDocument.SourceFilesNameList[i].ToString();
@@ -126,15 +125,13 @@ namespace Common
                              index = retFilName.LastIndexOf(Path.DirectorySeparatorChar);
                              retFilName = retFilName.Remove(index - 1, 1);
                              this.HtmlEditorDocument.NewFilesNameList.Add(retFilName);
-                             usedFileIndex = i;
                          }
                      }
                      // Rewrites url() references in the HTML itself, such as inline style blocks;
                      // new entries go to the end of the list.
-                     usedFileIndex = HtmlEditorDocument.SourceFilesNameList.Count - 1;
+                     usedFileIndex = HtmlEditorDocument.SourceFilesNameList.Count;
                      ReplaceImagesPathInFileAndGetOldPaths(RegexForImgInCSS, HtmlEditorDocument);
-                     usedFileIndex = usedFileIndex + 1;
-                     // Starts one past the last index handled by the first loop.
+                     // Starts at the first entry that this pass added.
                      for (i = usedFileIndex; i < HtmlEditorDocument.SourceFilesNameList.Count; i++)
                      {
                          string fileName = HtmlEditorDocument.SourceFilesNameList[i].ToString();
