@@ -72,12 +72,6 @@ namespace Mailer
 					return null;
 				}
 
-				if (end < start)
-				{
-					Success = false;
-					return null;
-				}
-
 				string result = EndText.Substring(start, end-start+End.Length);
 				EndText = EndText.Substring(end+End.Length);
 				Success = true;

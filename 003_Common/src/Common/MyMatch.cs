@@ -67,11 +67,6 @@ namespace Common
 					Success = false;
 					return null;
 				}
-				if(e < s)
-				{
-					Success = false;
-					return null;
-				}
 				string m = EndText.Substring(s, e - s + End.Length);
 				EndText = EndText.Substring(e + End.Length);
 				Success = true;
