@@ -73,7 +73,6 @@ namespace Mailer
 			}
 			set
 			{
-				lastCampaingID = Convert.ToInt32( regKey.GetValue( "LastCampaingID" ) );
 				lastCampaingID = value;
 				regKey.SetValue( "LastCampaingID", lastCampaingID );
 			}
@@ -98,7 +97,6 @@ namespace Mailer
 			}
 			set
 			{
-				lastMessageID = Convert.ToInt32( regKey.GetValue( "LastMessageID" ) );
 				lastMessageID = value;
 				regKey.SetValue( "LastMessageID", lastMessageID );
 			}
