@@ -341,6 +341,7 @@ namespace Common
                             break;
 
                         case ActionType.Next:
+                            this.database.cnstring = this.textBoxConnectionStringMySql.Text;
                             if (!this.database.TestConnection())
                                 break;
 
