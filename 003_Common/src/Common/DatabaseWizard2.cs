@@ -192,7 +192,7 @@ namespace Common
 								case DataProviderEnum.MySQL:	Go("Server");
 									break;
 
-								default:						Go("");
+								default:						Go("cnstring");
 									break;
 							}
 							break;
@@ -358,7 +358,7 @@ namespace Common
 							{
 								if (database.DataProvider == DataProviderEnum.MySQL)
 								{
-									Go("");
+									Go("cnstringMySql");
 								}
 							}
 							break;
@@ -387,6 +387,8 @@ namespace Common
 
 						//--------------------
 						case ActionType.Next:
+
+							database.cnstring = textBoxConnectionStringMySql.Text;
 
 							//--------------------
 							if(database.TestConnection())
@@ -501,7 +503,7 @@ namespace Common
 								case DataProviderEnum.MySQL:	Go("Database");
 									break;
 
-								default:    					Go("");
+								default:    					Go("cnstring");
 									break;
 							}
 							break;
