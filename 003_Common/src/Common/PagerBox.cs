@@ -29,9 +29,6 @@ namespace Common
 			set	
 			{ 
 				this.pageSize = value;
-				// The stored size is one less than the value assigned, and the getter returns that
-				// stored value. Assigning 10 stores 9.
-				this.pageSize --;
 			}
 		}
 
@@ -74,8 +71,7 @@ namespace Common
 
 		public void CalculatePagesCount(int recordsCount)
 		{
-			// Rounds up with the stored size. With 9 stored, 25 records give (25 + 8) / 9 = 3
-			// pages.
+			// Rounds up: with a page size of 10, 25 records give (25 + 9) / 10 = 3 pages.
 			pagesCount = (recordsCount + this.pageSize - 1) / this.pageSize;
 
 			// Hidden when there is at most one page.

@@ -115,11 +115,6 @@ namespace Common
 			// slot i.
 			for (int i = 0; i < this.Count; )
 			{
-				if (this[i].Visible)
-				{
-					anyVisible = true;
-				}
-
 				bool found = false;
 
 				for (int j = 0; j < fields.Count; j++)
@@ -139,6 +134,11 @@ namespace Common
 				}
 				else
 				{
+					if (this[i].Visible)
+					{
+						anyVisible = true;
+					}
+
 					i++;
 				}
 			}
