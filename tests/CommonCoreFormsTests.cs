@@ -9,7 +9,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The common core's jobs that need ErrorDlg, Dialogs and StaticCommon: error details,
-	/// registration, packaging an HTML message.
+	/// saving sending results, registration, packaging an HTML message.
 	/// </summary>
 	public class CommonCoreFormsTests
 	{
@@ -65,6 +65,24 @@ namespace Tests
 			Assert.Equal("Fatal sending error.", message);
 			Assert.Contains("System.InvalidOperationException: Disk full", details);
 			Assert.Contains(nameof(UnexpectedErrorShowsErrorDlgWithItsDetails), details);
+		}
+
+		[Fact]
+		public void SendingResultsThatCanNotBeSavedSayWhy()
+		{
+			string message = null;
+			Drive(delegate
+			{
+				ErrorDlg errorDlg = Open<ErrorDlg>();
+				if (errorDlg == null)
+					return false;
+				message = errorDlg.Controls["textBoxMessage"].Text;
+				errorDlg.Close();
+				return true;
+			});
+			// Nothing loaded, so there is no file to save to.
+			new SendingResults().Save();
+			Assert.Equal("Can't save sending results: ", message);
 		}
 
 		[Fact]

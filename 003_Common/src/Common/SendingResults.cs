@@ -371,11 +371,14 @@ namespace Common
 			}
 			try
 			{
-				// Any failure is swallowed, including when no file has been loaded yet and the
-				// path is still "". The caller gets no signal.
+				// A failure is reported as Load's is, also when no file has been loaded yet and the
+				// path is still "".
 				doc.Save(LoadedFile);
 			}
-			catch{}
+			catch(Exception ex)
+			{
+				ExMgr.Error("Can't save sending results: "+LoadedFile, ex);
+			}
 		}
 
 		/// <summary>
