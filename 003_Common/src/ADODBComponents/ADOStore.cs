@@ -120,9 +120,10 @@ namespace ADODBComponents
             state = 1;
 
             cmdAddFolder.ActiveConnection = cn;
+            cmdAddFolder.Parameters.Append(cmdAddFolder.CreateParameter("id", ADODB.DataTypeEnum.adInteger, ADODB.ParameterDirectionEnum.adParamInput, 4, null));
             cmdAddFolder.Parameters.Append(cmdAddFolder.CreateParameter("parentid", ADODB.DataTypeEnum.adInteger, ADODB.ParameterDirectionEnum.adParamInput, 4, null));
             cmdAddFolder.Parameters.Append(cmdAddFolder.CreateParameter("name", ADODB.DataTypeEnum.adVarChar, ADODB.ParameterDirectionEnum.adParamInput, 50, null));
-            cmdAddFolder.CommandText = "INSERT INTO " + name + " (parentid,name) VALUES (?,?)";
+            cmdAddFolder.CommandText = "INSERT INTO " + name + " (id,parentid,name) VALUES (?,?,?)";
 
             cmdRemoveFolder.ActiveConnection = cn;
             cmdRemoveFolder.Parameters.Append(cmdRemoveFolder.CreateParameter("id", ADODB.DataTypeEnum.adInteger, ADODB.ParameterDirectionEnum.adParamInput, 4, null));
@@ -171,11 +172,12 @@ namespace ADODBComponents
         }
 
         /// <summary>
-        /// The row takes its parentid from parentFolder.Id. Folders.Add then sets Store and Parent
-        /// on newFolder.
+        /// The row takes newFolder's Id, as the table's id is not generated, and its parentid from
+        /// parentFolder.Id. Folders.Add then sets Store and Parent on newFolder.
         /// </summary>
         public void AddFolder(Interfaces.iFolder parentFolder, Interfaces.iFolder newFolder)
         {
+            cmdAddFolder.Parameters["id"].Value = newFolder.Id;
             cmdAddFolder.Parameters["parentid"].Value = parentFolder.Id;
             cmdAddFolder.Parameters["name"].Value = newFolder.Name;
             CmdExecute(cmdAddFolder);
