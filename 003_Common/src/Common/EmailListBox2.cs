@@ -263,13 +263,13 @@ namespace Common
 
 		/// <summary>
 		/// The page size is the number of fixed-height rows that fit in the view. For example, 185
-		/// px / 23 = 8 rows. A height of zero leaves the page size and page count unchanged.
+		/// px / 23 = 8 rows. A height that fits no row leaves the page size and page count unchanged.
 		/// </summary>
 		private void CalculateRows()
 		{
 			GridView view=gridControl.FocusedView as GridView;
 			int height=view.GetViewInfo().ClientBounds.Height;
-			if (height<=0)
+			if (height<defaultRowHeight)
 				return;
 			pagerBox.PageSize = height/defaultRowHeight;
 			pagerBox.CalculatePagesCount(DBSource.Count);
